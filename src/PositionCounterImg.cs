@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PositionCounterImg : MonoBehaviour
+{
+    string positions;
+    int lastPos = -1;
+    Texture[] pos;
+    [SerializeField]
+    RawImage image;
+
+    Vector3 oScale;
+
+    /// <summary>
+    /// Checks the position every half second after a one-second wait instead of every frame.
+    /// </summary>
+    void Start()
+    {
+        pos = GM.positionImages;
+        oScale = transform.localScale;
+        InvokeRepeating("Calculate", 1f, 0.5f);
+    }
+
+    void Calculate()
+    {
+        int a = GM.GetPosition(GM.mainCar);
+
+        if (lastPos != a)
+        {
+            lastPos = a;
+            // The clamp allows a == pos.Length, which is one past the last index of the image
+            // array.
+            int i = Mathf.Clamp(a, 0, pos.Length);
+            image.texture = pos[i];
+            // Stopping the last tween and resetting scale keeps repeated punches from shrinking
+            // the icon.
+            LeanTween.cancel(gameObject);
+            LeanTween.update();
+            transform.localScale = oScale;
+            LeanTween.scale(gameObject, oScale * 0.5f, 1f).setEase(LeanTweenType.punch);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns a steering wheel, or a wheel collider's steer angle, to follow look.angle.
+/// </summary>
+public class SyncronizeRotation : MonoBehaviour {
+	public TorqueLook look;
+	float oRot;
+	WheelSincronize ws;
+
+	void Start () {
+		oRot = transform.localEulerAngles.z;
+		ws = GetComponent<WheelSincronize>();
+	}
+	
+	void Update () {
+		if(look.enabled)
+		{
+			if(ws!=null)
+			{
+				// The steer angle changes only while the wheel is on the ground.
+				if(ws.CorrespondingCollider.isGrounded)
+					ws.steerAngle = Mathf.Lerp(ws.steerAngle,look.angle,Time.deltaTime);
+			}
+			else
+			{
+				Vector3 v = transform.localEulerAngles;
+				// Rotation is an offset from the starting z angle, so the mesh's rest pose is
+				// kept.
+				v.z = oRot + look.angle;
+				transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles,v,Time.deltaTime*5);
+			}
+		}
+	}
+}

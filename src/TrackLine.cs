@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Progress bar with one marker per car placed between left and right by distance covered.
+/// </summary>
+public class TrackLine : MonoBehaviour
+{
+    [SerializeField] Transform left;
+    [SerializeField] Transform right;
+    [SerializeField] Transform main;
+    [SerializeField] GameObject chars;
+
+    void Start()
+    {
+        for (int i = 0; i < GM.cars.Length; i++)
+        {
+            var a = GM.cars[i];
+
+            GameObject ob;
+            if (a == GM.mainCar)
+                ob = main.gameObject;
+            else
+            {
+                GameObject o = (GameObject)Instantiate(chars);
+                ob = o;
+                o.transform.SetParent(transform, false);
+                o.transform.localScale = Vector3.one;
+            }
+            // Multiplying by zero places every marker at the left end before the race starts.
+            ob.transform.position = (right.position - left.position) * 0 + left.position;
+            a.minimap = ob.transform;
+        }
+
+    }
+
+    void Update()
+    {
+        for (int i = 0; i < GM.cars.Length; i++)
+        {
+            var a = GM.cars[i];
+            // a.distance / GM.pathDistance gives the fraction of the bar; half the path puts the
+            // marker midway.
+            a.minimap.position = (right.position - left.position) * (a.distance / GM.pathDistance) + left.position;
+        }
+    }
+}
