@@ -1,0 +1,234 @@
+// Stand-in for the Unity engine's rendering, audio, animation and particles: nothing is drawn or heard; each keeps
+// its state (text, colour, what plays, which trigger was set) so a run can read it.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Texture : Object { public int width = 64, height = 64; }
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+	public sealed class Sprite : Object
+	{
+		Texture2D _texture;
+		public Texture2D texture { get { return _texture ?? (_texture = new Texture2D { name = name }); } }
+		public Rect rect { get { return new Rect(0, 0, texture.width, texture.height); } }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { _texture = texture, name = texture ? texture.name : "" }; }
+	}
+	public class Font : Object { public Material material; }
+	public sealed class AnimationClip : Object { public float length = 1; }
+	public sealed class AudioClip : Object { public float length = 1; }
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Texture mainTexture;
+		public Shader shader;
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
+		public void SetFloat(string n, float v) { floats[n] = v; }
+		public float GetFloat(string n) { return floats.TryGetValue(n, out var v) ? v : 0; }
+		public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material _material;
+		public Material sharedMaterial;
+		public Material material { get { return _material ?? (_material = sharedMaterial != null ? new Material(sharedMaterial) : new Material()); } set { _material = value; } }
+		public Material[] materials { get { return new[] { material }; } set { if (value != null && value.Length > 0) material = value[0]; } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		public int sortingOrder;
+	}
+	public class MeshRenderer : Renderer { }
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color { get { return material.color; } set { material.color = value; } }
+	}
+	public class TrailRenderer : Renderer { public float startWidth = 1, endWidth = 1, time = 1; }
+
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public Color[] colors = new Color[0];
+		public int[] triangles = new int[0];
+		public void RecalculateBounds() { }
+		public void RecalculateNormals() { }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
+	}
+	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { Left, Center, Right }
+	public sealed class TextMesh : Component
+	{
+		public string text = "";
+		public Font font;
+		public float characterSize = 1;
+		public int fontSize;
+		public Color color = Color.white;
+		public TextAnchor anchor;
+		public TextAlignment alignment;
+	}
+
+	public sealed class Camera : Behaviour
+	{
+		public float farClipPlane = 1000, nearClipPlane = 0.3f, fieldOfView = 60, orthographicSize = 5, depth;
+		public bool orthographic;
+		public int cullingMask = ~0;
+		public static Camera main
+		{
+			get
+			{
+				Camera first = null;
+				foreach (var c in Object.FindObjectsOfType<Camera>())
+				{
+					if (!c.enabled) continue;
+					if (c.tag == "MainCamera") return c;
+					if (first == null) first = c;
+				}
+				return first;
+			}
+		}
+		public static Camera[] allCameras { get { return Array.FindAll(Object.FindObjectsOfType<Camera>(), c => c.enabled); } }
+
+		/// <summary>Rays from the pointer report the collider the host points at (see Input.HostPointer).</summary>
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			var r = new Ray(transform.position, transform.rotation * ViewDir(p));
+			r.fromPointer = true;
+			return r;
+		}
+		Vector3 ViewDir(Vector3 p)
+		{
+			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), aspect = (float)Screen.width / Screen.height;
+			return new Vector3((p.x / Screen.width * 2 - 1) * h * aspect, (p.y / Screen.height * 2 - 1) * h, 1).normalized;
+		}
+		public Vector3 WorldToScreenPoint(Vector3 w)
+		{
+			var l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+			if (orthographic) return new Vector3((l.x / (orthographicSize * Screen.width / Screen.height) + 1) * Screen.width / 2, (l.y / orthographicSize + 1) * Screen.height / 2, l.z);
+			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), aspect = (float)Screen.width / Screen.height, z = Mathf.Abs(l.z) < 1e-5f ? 1e-5f : l.z;
+			return new Vector3((l.x / (z * h * aspect) + 1) * Screen.width / 2, (l.y / (z * h) + 1) * Screen.height / 2, l.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			if (orthographic)
+				return transform.position + transform.rotation * new Vector3((p.x / Screen.width * 2 - 1) * orthographicSize * Screen.width / Screen.height, (p.y / Screen.height * 2 - 1) * orthographicSize, p.z);
+			var d = ViewDir(p);
+			return transform.position + transform.rotation * (d / d.z * p.z);
+		}
+	}
+
+	public sealed class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
+
+	public sealed class AudioSource : Behaviour
+	{
+		/// <summary>What was played, newest last (host side, so a run can read it).</summary>
+		public static readonly List<string> played = new List<string>();
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool loop, mute, playOnAwake = true;
+		bool playing;
+		float startedAt;
+		public float time { get { return playing ? Time.unscaledTime - startedAt : 0; } set { startedAt = Time.unscaledTime - value; } }
+		public bool isPlaying { get { return playing && (loop || clip == null || Time.unscaledTime - startedAt < clip.length); } }
+		public void Play() { playing = true; startedAt = Time.unscaledTime; Note(clip); }
+		public void PlayDelayed(float delay) { Play(); startedAt += delay; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void PlayOneShot(AudioClip c) { Note(c); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { Note(c); }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { Note(c); }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { Note(c); }
+		static void Note(AudioClip c) { if (c != null) { played.Add(c.name); if (played.Count > 50) played.RemoveAt(0); } }
+	}
+
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+		public float Evaluate(float t)
+		{
+			if (keys.Length == 0) return 0;
+			if (t <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (t <= keys[i].time)
+				{
+					var a = keys[i - 1]; var b = keys[i];
+					return Mathf.Lerp(a.value, b.value, (t - a.time) / Mathf.Max(b.time - a.time, 1e-6f));
+				}
+			return keys[keys.Length - 1].value;
+		}
+		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
+	}
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	public sealed class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		public string current;
+		public bool isPlaying { get { return current != null; } }
+		public AnimationClip GetClip(string name)
+		{
+			if (!clips.TryGetValue(name, out var c)) clips[name] = c = new AnimationClip { name = name };
+			return c;
+		}
+		public bool Play() { return true; }
+		public bool Play(string name) { current = name; return true; }
+		public void CrossFade(string name) { current = name; }
+		public void PlayQueued(string name) { current = name; }
+		public void Stop() { current = null; }
+		public bool IsPlaying(string name) { return current == name; }
+	}
+
+	public sealed class Animator : Behaviour
+	{
+		/// <summary>The last state played or trigger set, so a run can read it.</summary>
+		public string state;
+		readonly HashSet<string> triggers = new HashSet<string>();
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		public float speed = 1;
+		public void Play(string stateName) { state = stateName; }
+		public void SetTrigger(string name) { triggers.Add(name); state = name; }
+		public void ResetTrigger(string name) { triggers.Remove(name); }
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0; }
+		public void SetBool(string name, bool value) { floats[name] = value ? 1 : 0; }
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		public float emissionRate = 10;
+		public bool enableEmission = true, loop = true;
+		bool playing;
+		public bool isPlaying { get { return playing; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Emit(int count) { }
+	}
+
+	public class ParticleEmitter : Component
+	{
+		public bool emit;
+		public float minEnergy, maxEnergy;
+		public int emitted;
+		public void Emit() { emitted++; }
+		public void Emit(int count) { emitted += count; }
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for Unity's uGUI (UnityEngine.UI): graphics keep their text, colour, image and state; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public class UnityEvent
+	{
+		readonly List<UnityAction> calls = new List<UnityAction>();
+		public void AddListener(UnityAction call) { calls.Add(call); }
+		public void RemoveListener(UnityAction call) { calls.Remove(call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+		public Material material;
+		public bool raycastTarget = true;
+		public void SetAllDirty() { }
+	}
+	public class MaskableGraphic : Graphic { }
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1;
+		public bool preserveAspect;
+	}
+	public class RawImage : MaskableGraphic { public Texture texture; }
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public Font font;
+		public int fontSize = 14;
+	}
+	public class Selectable : MonoBehaviour { public bool interactable = true; }
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : Events.UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		/// <summary>A tap on the button (host side): runs onClick when interactable.</summary>
+		public void Press() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
+	}
+	public class InputField : Selectable { public string text = ""; }
+}
