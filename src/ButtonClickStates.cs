@@ -1,0 +1,1 @@
+public enum ButtonClickStates { Down, Up, Clicked, Drag, Out, Error }

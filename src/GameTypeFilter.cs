@@ -1,0 +1,2 @@
+[System.Flags]
+public enum GameTypeFilter { Cup = 1, Adventure = 2 }

@@ -1,0 +1,4 @@
+public static class SoundEffectInGame
+{
+	public static float Volume = 1f;
+}
