@@ -176,7 +176,7 @@ public class MainMenu : MonoBehaviour {
     void LoadInterface(){
         GA.API.Design.NewEvent("Menu:Aventura");
         // Cups opens customize in Cup state; any other game type opens it in Adventure state.
-        IM.ShowCustomize((GT.Game == GT.TypeGame.Cups)?OptionsController.CustomState.Cup:OptionsController.CustomState.Adventure);
+        IM.ShowCustomize((GT.Game == GT.TypeGame.Cups)?OptionsController.CustomState.Cups:OptionsController.CustomState.Custom);
     }
 
     

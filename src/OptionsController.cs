@@ -93,7 +93,7 @@ public class OptionsController : MonoBehaviour
     /// The state passed in is ignored; the starting tab depends only on GT.Game.
     /// </summary>
     private void InitAnim(CustomState state) {
-        if(GT.Game == Game.TC)
+        if(GT.Game == GT.TypeGame.Adventure)
             ThisState = CustomState.Custom;
         else
             ThisState = CustomState.Cups;
@@ -140,8 +140,8 @@ public class OptionsController : MonoBehaviour
             case CustomState.Charr:
                 GA.API.Design.NewEvent("Torneo:Avanzar");
                 PlaySound.Play("BOTON-verde");
-                CharracterSelection.uCantBuyMeNigga = true;
-                if(GT.Game == Game.TC) {
+                CharracterSelection.buyBlocked = true;
+                if(GT.Game == GT.TypeGame.Adventure) {
                     MouseUpdate.Lock();
                     DeactivateMenu();
                     IM.ShowTournamentList();
@@ -312,7 +312,7 @@ public class OptionsController : MonoBehaviour
         PlaySound.Play("BOTON-pintura");
         CustomPart.noInteractuate           = false;
         uCantUpgradeNigga                   = true;
-        CharracterSelection.uCantBuyMeNigga = true;
+        CharracterSelection.buyBlocked = true;
         ActivateMenuCustom(true);
         GA.API.Design.NewEvent("Torneo:Customizar");
         TutorialManager.ShowBadge(TutorialManager.Flag.Custom);
@@ -330,7 +330,7 @@ public class OptionsController : MonoBehaviour
         PlaySound.Play("BOTON-mecanico");
         CustomPart.noInteractuate           = true;
         uCantUpgradeNigga                   = false;
-        CharracterSelection.uCantBuyMeNigga = true;
+        CharracterSelection.buyBlocked = true;
         ActivateMenuStats(true);
         GA.API.Design.NewEvent("Torneo:Stats");
         TutorialManager.ShowBadge(TutorialManager.Flag.Stats);
@@ -349,7 +349,7 @@ public class OptionsController : MonoBehaviour
         PlaySound.Play("BOTON-personaje");
         CustomPart.noInteractuate           = true;
         uCantUpgradeNigga                   = true;
-        CharracterSelection.uCantBuyMeNigga = false;
+        CharracterSelection.buyBlocked = false;
         ActivateMenuCharacters(true);
         GA.API.Design.NewEvent("Torneo:Personajes");
         TutorialManager.ShowBadge(TutorialManager.Flag.Chars);

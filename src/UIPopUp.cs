@@ -17,7 +17,7 @@ public class UIPopUp : MonoBehaviour {
 	[HideInInspector] public float punchTime = 0.75f;
 	#endregion
 
-	public void Setup(float Delay){
+	public void Setup(float Delay = 0){
 		delay = Delay;
 		// The scale is captured here as the target for the show tween; if Setup has not run, the
 		// target is Vector3.one.
