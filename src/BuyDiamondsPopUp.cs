@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class BuyDiamondsPopUp : MonoBehaviour
+{
+	static BuyDiamondsPopUp instance;
+
+	public void Setup()
+	{
+		instance = this;
+	}
+
+	public static void Show()
+	{
+		// pending: show the not-enough-diamonds pop-up
+	}
+}
