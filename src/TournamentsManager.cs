@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
 using LitJson;
-using Lanrivia.Setup;
 using System.Globalization;
-using CVSnipets;
 
 
 public class TournamentsManager : MonoBehaviour
