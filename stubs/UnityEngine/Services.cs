@@ -270,10 +270,10 @@ namespace UnityEngine
 		public void AddField(string name, int value) { AddField(name, value.ToString(CultureInfo.InvariantCulture)); }
 	}
 
-	/// <summary>Real HTTP (and file://) requests; a coroutine yielding it resumes when it is done.</summary>
+	/// <summary>Real HTTP (and file://) requests, finished before the constructor returns so runs stay repeatable.</summary>
 	public sealed class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 		readonly Task task;
 		byte[] data;
 		public string url { get; private set; }
@@ -290,6 +290,7 @@ namespace UnityEngine
 		{
 			this.url = url;
 			task = Run(body);
+			try { task.Wait(); } catch { }
 		}
 		async Task Run(HttpContent body)
 		{
@@ -302,8 +303,6 @@ namespace UnityEngine
 			}
 			catch (Exception e) { error = e.InnerException != null ? e.InnerException.Message : e.Message; }
 		}
-		/// <summary>Host side: blocks until the request ends (tests and the frame loop use it).</summary>
-		public void Wait() { try { task.Wait(); } catch { } }
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public void Dispose() { }
 	}
