@@ -17,6 +17,7 @@ public class LeanTween : MonoBehaviour
 
 	static void Drive() {
 		if (driver != null) return;
+		frame = -1;
 		var go = new GameObject("LeanTween");
 		DontDestroyOnLoad(go);
 		driver = go.AddComponent<LeanTween>();
@@ -25,10 +26,12 @@ public class LeanTween : MonoBehaviour
 	public static void update() {
 		if (Time.frameCount == frame) return;
 		frame = Time.frameCount;
+		// the frame's game step, also when called from FixedUpdate
+		float dt = Time.unscaledDeltaTime * Time.timeScale;
 		foreach (var d in tweens.ToArray()) {
 			if (d.dead) continue;
 			if (d.go == null) { Drop(d); continue; }
-			if (d.paused || !d.Step(Time.deltaTime)) continue;
+			if (d.paused || !d.Step(dt)) continue;
 			Drop(d);
 			if (d.done != null) d.done();
 		}
@@ -115,7 +118,7 @@ public class LTDescr
 		}
 		Set(back ? 0 : 1);
 		if (--loops == 0) return true;
-		run = 0;
+		run -= time;
 		if (pingPong) back = !back;
 		return false;
 	}

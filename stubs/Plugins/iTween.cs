@@ -1,7 +1,6 @@
 // Stand-in for the iTween animation plug-in: each tween is a component that moves its object in Update.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -10,7 +9,6 @@ public class iTween : MonoBehaviour
 	public enum LoopType { none, loop, pingPong }
 	enum K { Color, Move, Scale, Rotate, PunchPos, PunchRot, PunchScale, Shake }
 
-	static readonly List<iTween> all = new List<iTween>();
 	K kind;
 	Hashtable h;
 	float time, delay, run;
@@ -47,8 +45,8 @@ public class iTween : MonoBehaviour
 	public static void ShakePosition(GameObject go, Hashtable h) { Launch(go, h, K.Shake); }
 
 	public static void Stop(GameObject go) {
-		foreach (var t in all.ToArray())
-			if ((object)t.gameObject == go) t.Kill();
+		if (go != null)
+			foreach (var t in go.GetComponents<iTween>()) t.Kill();
 	}
 
 	static float F(Hashtable h, string k, float d) { return h.Contains(k) ? Convert.ToSingle(h[k]) : d; }
@@ -83,12 +81,11 @@ public class iTween : MonoBehaviour
 		t.loop = h["looptype"] is LoopType lt ? lt : LoopType.none;
 		t.local = h["islocal"] is true;
 		t.unscaled = h["ignoretimescale"] is true;
-		all.Add(t);
 	}
 
 	void Begin() {
-		foreach (var o in all.ToArray())
-			if (o != this && o.started && o.kind == kind && (object)o.gameObject == gameObject) {
+		foreach (var o in GetComponents<iTween>())
+			if (o != this && o.enabled && o.started && o.kind == kind) {
 				if (o.kind >= K.PunchPos) o.Apply(1);
 				o.Kill();
 			}
@@ -139,7 +136,7 @@ public class iTween : MonoBehaviour
 		}
 		Apply(back ? 0 : 1);
 		if (loop != LoopType.none) {
-			run = 0;
+			run -= time;
 			if (loop == LoopType.pingPong) back = !back;
 			return;
 		}
@@ -191,10 +188,7 @@ public class iTween : MonoBehaviour
 	}
 
 	void Kill() {
-		all.Remove(this);
 		enabled = false;
 		Destroy(this);
 	}
-
-	void OnDestroy() { all.Remove(this); }
 }
