@@ -15,7 +15,7 @@ public static class RaceCharracterSelection
 		Transform holder = car.FindChild("pivot_master");
 		if (holder == null)
 			holder = car;
-		GameObject driver = Instantiate(obj, holder.position, holder.rotation) as GameObject;
+		GameObject driver = Object.Instantiate(obj, holder.position, holder.rotation) as GameObject;
 		driver.transform.parent = holder;
 	}
 }
