@@ -43,7 +43,7 @@ public class OptionsController : MonoBehaviour
     static bool OneShoot;
     public BasicButton UpgradeAcc, UpgradeSpeed, UpgradeTurbo;
     public Collider collMoto, collItens;
-    bool uCantUpgradeNigga = false;
+    bool upgradeBlocked = false;
     Swipe tournamentSwipe;
     Vector3 scaleReturn, scaleRun;
 
@@ -311,7 +311,7 @@ public class OptionsController : MonoBehaviour
         ThisState                           = CustomState.Custom;
         PlaySound.Play("BOTON-pintura");
         CustomPart.noInteractuate           = false;
-        uCantUpgradeNigga                   = true;
+        upgradeBlocked                   = true;
         CharracterSelection.buyBlocked = true;
         ActivateMenuCustom(true);
         GA.API.Design.NewEvent("Torneo:Customizar");
@@ -329,7 +329,7 @@ public class OptionsController : MonoBehaviour
         ThisState                           = CustomState.Stats;
         PlaySound.Play("BOTON-mecanico");
         CustomPart.noInteractuate           = true;
-        uCantUpgradeNigga                   = false;
+        upgradeBlocked                   = false;
         CharracterSelection.buyBlocked = true;
         ActivateMenuStats(true);
         GA.API.Design.NewEvent("Torneo:Stats");
@@ -348,7 +348,7 @@ public class OptionsController : MonoBehaviour
         ThisState                           = CustomState.Charr;
         PlaySound.Play("BOTON-personaje");
         CustomPart.noInteractuate           = true;
-        uCantUpgradeNigga                   = true;
+        upgradeBlocked                   = true;
         CharracterSelection.buyBlocked = false;
         ActivateMenuCharacters(true);
         GA.API.Design.NewEvent("Torneo:Personajes");
@@ -451,7 +451,7 @@ public class OptionsController : MonoBehaviour
     /// blocked and the purchase pop-up opens.
     /// </summary>
     void BuyAcc() {
-        if(uCantUpgradeNigga) return;
+        if(upgradeBlocked) return;
         iTween.PunchScale(UpgradeAcc.transform.parent.FindChild("ButtonColor").gameObject, iTween.Hash("x", 0.15f, "y", 0.5f));
         BuyUpgrade.Upgrade = BuyUpgrade.TypeUpgrade.Acc;
         if(fullUpgrade(BuyUpgrade.Upgrade)) return;
@@ -459,7 +459,7 @@ public class OptionsController : MonoBehaviour
         BuyPopUp.SetActive(true);
     }
     void BuySpeed() {
-        if(uCantUpgradeNigga) return;
+        if(upgradeBlocked) return;
         iTween.PunchScale(UpgradeSpeed.transform.parent.FindChild("ButtonColor").gameObject, iTween.Hash("x", 0.15f, "y", 0.5f));
         BuyUpgrade.Upgrade = BuyUpgrade.TypeUpgrade.Speed;
         if(fullUpgrade(BuyUpgrade.Upgrade)) return;
@@ -467,7 +467,7 @@ public class OptionsController : MonoBehaviour
         BuyPopUp.SetActive(true);
     }
     void BuyTurbo() {
-        if(uCantUpgradeNigga) return;
+        if(upgradeBlocked) return;
         iTween.PunchScale(UpgradeTurbo.transform.parent.FindChild("ButtonColor").gameObject, iTween.Hash("x", 0.15f, "y", 0.5f));
         BuyUpgrade.Upgrade = BuyUpgrade.TypeUpgrade.Turbo;
         if(fullUpgrade(BuyUpgrade.Upgrade)) return;

@@ -504,7 +504,7 @@ namespace UnityEngine
 		{
 			if (v == null || depth > 8) return v;
 			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-			if (v is string || v.GetType().IsValueType) return v;
+			if (v is string || v is Delegate || v.GetType().IsValueType) return v;
 			if (v is Array a)
 			{
 				var n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
