@@ -11,10 +11,13 @@ public class EventDelegate {
 	public string methodName;
 	// Arguments for a target method that takes parameters (set by the scene); defaults when null.
 	public object[] parameters;
-	Callback call;
+	Action call;
+
+	EventDelegate() {
+	}
 
 	public EventDelegate(Callback call) {
-		this.call = call;
+		this.call = call.Invoke;
 	}
 
 	public EventDelegate(MonoBehaviour target, string methodName) {
