@@ -14,9 +14,48 @@ public class AITarget : MonoBehaviour
 		return t;
 	}
 
+	[SerializeField]
+	float ahead = 2.5f;
+
+	/// <summary>
+	/// Stays ahead of its owner on the path: at the point the owner is closest to, moved on by
+	/// ahead units (the path is closed, so it wraps to the start).
+	/// </summary>
 	void Update()
 	{
-		// pending: run ahead of owner along path
+		if (owner == null)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		Vector3 pos = owner.position;
+		int seg = 0;
+		float t = 0f, best = float.MaxValue;
+		for (int i = 0; i + 1 < path.Length; i++)
+		{
+			Vector3 d = path[i + 1] - path[i];
+			float u = d.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(pos - path[i], d) / d.sqrMagnitude) : 0f;
+			float dist = (path[i] + d * u - pos).sqrMagnitude;
+			if (dist < best)
+			{
+				best = dist;
+				seg = i;
+				t = u;
+			}
+		}
+		if (car != null)
+			car.pathIndex = seg;
+		float left = ahead + Vector3.Distance(path[seg], path[seg + 1]) * t;
+		for (int n = 0; n < path.Length; n++, seg = (seg + 1) % (path.Length - 1))
+		{
+			float len = Vector3.Distance(path[seg], path[seg + 1]);
+			if (left <= len)
+			{
+				transform.position = Vector3.Lerp(path[seg], path[seg + 1], len > 0f ? left / len : 0f);
+				return;
+			}
+			left -= len;
+		}
 	}
 
 	public static Vector3 FindClosestPoint(Vector3 position)

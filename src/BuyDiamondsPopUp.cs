@@ -7,6 +7,7 @@ public class BuyDiamondsPopUp : MonoBehaviour
 	public void Setup()
 	{
 		instance = this;
+		gameObject.SetActive(false);
 	}
 
 	public static void Show()

@@ -2,6 +2,9 @@
 public class VehicleProperties
 {
 	public string character;
+	public string chasis;
+	public string escape;
+	public string wheels;
 	public float speed;
 	public float acceleration;
 	public float health;

@@ -224,6 +224,7 @@ namespace UnityEngine
 				inFixed = false;
 			}
 			CallAll("Update");
+			foreach (var a in LiveComponents().OfType<Animator>()) a.Tick(Time.deltaTime);
 			RunInvokes();
 			RunCoroutines(false);
 			CallAll("LateUpdate");
@@ -270,7 +271,7 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(i)) continue;
 				if (i.mb.destroyed) { invokes.Remove(i); continue; }
-				if (Time.time < i.due || !i.mb.go.activeInHierarchy) continue;
+				if (Time.time < i.due) continue;
 				if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
 				Call(i.mb, i.name);
 			}

@@ -204,9 +204,31 @@ namespace UnityEngine
 		readonly HashSet<string> triggers = new HashSet<string>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public float speed = 1;
-		public void Play(string stateName) { state = stateName; }
+		public void Play(string stateName) { state = stateName; Enter(stateName); }
 		public void SetTrigger(string name) { triggers.Add(name); state = name; }
 		public void ResetTrigger(string name) { triggers.Remove(name); }
+
+		// The controller's clips, as the scene's animator asset holds them (host side): transitions from a state on a
+		// trigger (or, with trigger null, when the clip has played exit seconds) and the clips' animation events.
+		readonly List<(string from, string trigger, string to, float exit)> transitions = new List<(string, string, string, float)>();
+		readonly List<(string state, float time, string method, object arg)> events = new List<(string, float, string, object)>();
+		string playing;
+		float clipTime;
+		public void AddTransition(string from, string trigger, string to, float exit = 0) { transitions.Add((from, trigger, to, exit)); }
+		public void AddEvent(string stateName, float time, string method, object arg = null) { events.Add((stateName, time, method, arg)); }
+		void Enter(string s) { playing = s; clipTime = -1e-4f; }
+
+		/// <summary>Plays the current clip for a frame: takes a transition, then sends the events the clip passes.</summary>
+		internal void Tick(float dt)
+		{
+			if (!enabled || !gameObject.activeInHierarchy || transitions.Count + events.Count == 0) return;
+			foreach (var t in transitions)
+				if ((t.from == playing || t.from == "Any") && (t.trigger == null ? clipTime >= t.exit : triggers.Remove(t.trigger))) { Enter(t.to); break; }
+			float from = clipTime;
+			clipTime += dt * speed;
+			foreach (var e in events.ToArray())
+				if (e.state == playing && e.time > from && e.time <= clipTime) gameObject.SendMessage(e.method, e.arg);
+		}
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0; }
 		public void SetBool(string name, bool value) { floats[name] = value ? 1 : 0; }

@@ -1,0 +1,567 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using static Play.Scenes;
+
+namespace Play
+{
+	/// <summary>
+	/// The circuit scenes: every circuit name gets the same generic track (a closed loop with four checkpoints, the
+	/// first one the start and finish line), six bikes on the grid behind it, the HUD and the result screens.
+	/// </summary>
+	static class RaceScenes
+	{
+		[Scene("Forest")] static void Forest() { Circuit(); }
+		[Scene("Beach")] static void Beach() { Circuit(); }
+		[Scene("Desert")] static void Desert() { Circuit(); }
+		[Scene("Snow")] static void Snow() { Circuit(); }
+		[Scene("City")] static void City() { Circuit(); }
+		[Scene("Volcano")] static void Volcano() { Circuit(); }
+
+		public const float HalfWidth = 1.5f;
+
+		/// <summary>The centre line: a stadium loop, two 12-unit straights joined by half circles of radius 5.</summary>
+		static List<Vector3> Line()
+		{
+			var l = new List<Vector3>();
+			for (int x = -6; x < 6; x += 2) l.Add(new Vector3(x, 0, -5));
+			for (int a = -90; a < 90; a += 30) l.Add(new Vector3(6 + 5 * Mathf.Cos(a * Mathf.Deg2Rad), 0, 5 * Mathf.Sin(a * Mathf.Deg2Rad)));
+			for (int x = 6; x > -6; x -= 2) l.Add(new Vector3(x, 0, 5));
+			for (int a = 90; a < 270; a += 30) l.Add(new Vector3(-6 + 5 * Mathf.Cos(a * Mathf.Deg2Rad), 0, 5 * Mathf.Sin(a * Mathf.Deg2Rad)));
+			return l;
+		}
+
+		static Text UText(string name, Transform parent, string text = "")
+		{
+			var t = Add<Text>(name, parent);
+			t.text = text;
+			return t;
+		}
+
+		/// <summary>A uGUI button (with its caption) whose onClick runs the call wired in the inspector.</summary>
+		static Button UButton(string name, Transform parent, string caption, Action click)
+		{
+			var b = Add<Button>(name, parent);
+			b.gameObject.AddComponent<Text>().text = caption;
+			b.onClick.AddListener(() => click());
+			return b;
+		}
+
+		static GameObject Effect(string name) { return Prefab(name, g => g.AddComponent<ParticleSystem>()); }
+
+		static Car MakeCar(string name, Transform parent, Vector3 pos, GameObject slip)
+		{
+			var go = Obj(name, parent);
+			var t = go.transform;
+			t.position = pos;
+			t.rotation = Quaternion.LookRotation(Vector3.right);
+			go.AddComponent<Rigidbody>();
+			var box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, 0.5f, 0);
+			box.size = new Vector3(0.6f, 0.8f, 1.2f);
+			Obj("pivot_master", t).transform.localPosition = new Vector3(0, 0.3f, 0);
+			Obj("manubrio", t);
+			var wheels = new List<WheelSincronizeUnited.Wheel>();
+			foreach (var w in new[] { "DI", "DR", "TI", "TD" })
+			{
+				var p = Obj("pivot_rueda_" + w, t).transform;
+				p.localPosition = new Vector3(w[1] == 'I' ? -0.25f : 0.25f, 0.3f, w[0] == 'D' ? 0.4f : -0.4f);
+				var wc = Add<WheelCollider>("Collider_" + w, t);
+				wc.transform.localPosition = p.localPosition;
+				wc.radius = 0.3f;
+				wc.suspensionDistance = 0.2f;
+				wheels.Add(new WheelSincronizeUnited.Wheel { collider = wc, gameObject = p });
+			}
+			var ws = go.AddComponent<WheelSincronizeUnited>();
+			Set(ws, "wheels", wheels.ToArray());
+			Set(ws, "slipObject", slip);
+			var car = go.AddComponent<Car>();
+			car.properties = new VehicleProperties();
+			Set(car, "_wheels", ws);
+			Set(car, "turboEffect", Obj("TurboEffect", t).transform);
+			Add<ParticleSystem>("Flames", car.transform.Find("TurboEffect"));
+			go.AddComponent<TorqueLook>();
+			go.AddComponent<VehicleStartAnimation>();
+			go.AddComponent<PlayerAnimation>();
+			return car;
+		}
+
+		/// <summary>The bike parts and drivers the garage data names, as prefabs (CustomizeVehicle needs a chassis with a handlebar).</summary>
+		static void Parts()
+		{
+			var list = Resources.Load<TextAsset>("VehicleResources").text.Split('\n').Where(l => !l.StartsWith("#")).Select(l => l.Trim().Split('\t')).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1].Split(' '));
+			var saved = new[] { UserInfo.MotoChasis, UserInfo.MotoEscape, UserInfo.MotoWheels };
+			foreach (var id in list["chasis"].Concat(saved.Where(s => s.StartsWith("CHS"))))
+				Resources.Register("Moto/Parts/Chasis/" + id, Prefab(id, g => { g.tag = id; Obj("manubrio", g.transform); }));
+			foreach (var id in list["escape"].Concat(saved.Where(s => s.StartsWith("ESC"))))
+				Resources.Register("Moto/Parts/Escape/" + id, Prefab(id, g => g.tag = id));
+			foreach (var id in list["wheels"].Concat(saved.Where(s => s.StartsWith("WHL"))))
+				foreach (var end in new[] { "_FR", "_BK" })
+					Resources.Register("Moto/Parts/Wheels/" + id + end, Prefab(id + end, g => g.tag = "WHL"));
+		}
+
+		static Animator Clips(GameObject go)
+		{
+			var a = go.AddComponent<Animator>();
+			a.AddTransition("Any", "Show", "Shown");
+			a.AddTransition("Any", "Hide", "Hidden");
+			return a;
+		}
+
+		static void Circuit()
+		{
+			Parts();
+			var gameCam = Add<Camera>("GameCamera");
+			var cam = gameCam.gameObject.AddComponent<Cam>();
+			gameCam.transform.position = new Vector3(0, 12, -14);
+			var hudCam = Add<Camera>("HudCamera");
+			hudCam.tag = "MainCamera";
+			hudCam.transform.position = new Vector3(0, 0, -50);
+
+			// The track: centre line, checkpoints, the ground and, below it, the zone that puts fallen bikes back.
+			var track = Add<RaceRanking>("Track");
+			var path = Obj("Path", track.transform).transform;
+			var line = Line();
+			for (int i = 0; i < line.Count; i++) Obj("P" + i.ToString("00"), path).transform.position = line[i];
+			var cps = Obj("Checkpoints", track.transform).transform;
+			var cpAt = new[] { new Vector3(0, 0, -5), new Vector3(11, 0, 0), new Vector3(0, 0, 5), new Vector3(-11, 0, 0) };
+			var cpDir = new[] { Vector3.right, Vector3.forward, Vector3.left, Vector3.back };
+			for (int i = 0; i < 4; i++)
+			{
+				var cp = Add<BoxCollider>("CP" + i, cps);
+				cp.transform.position = cpAt[i];
+				cp.transform.rotation = Quaternion.LookRotation(cpDir[i]);
+				cp.size = new Vector3(3, 2, 3);
+				cp.isTrigger = true;
+				cp.tag = "CP";
+			}
+			Set(track, "path", path);
+			Set(track, "checkpoints", cps);
+			var ground = Add<BoxCollider>("Ground", track.transform);
+			ground.tag = TAG.ROAD_ASPHALT;
+			ground.transform.position = new Vector3(0, -0.5f, 0);
+			ground.size = new Vector3(100, 1, 100);
+			var outZone = Add<BoxCollider>("Out", track.transform);
+			outZone.tag = "OUT";
+			outZone.isTrigger = true;
+			outZone.transform.position = new Vector3(0, -2, 0);
+			outZone.size = new Vector3(100, 1, 100);
+
+			var gm = Add<GM>("GM");
+			Set(gm, "raceRanking", track);
+			Set(gm, "_gameCamera", cam);
+
+			var cars = Obj("Cars").transform;
+			var slip = Prefab("Skidmark", g => g.AddComponent<Skidmark>());
+			for (int i = 0; i < 6; i++)
+				MakeCar("Car" + i, cars, new Vector3(-3 - 1.5f * (i / 2), 0, -5 + (i % 2 == 0 ? -0.6f : 0.6f)), slip);
+
+			var play = Add<GameplayManager>("GameplayManager");
+			Set(play, "gm", gm);
+			Set(play, "loadCars", play.gameObject.AddComponent<LoadCars>());
+			Set(play, "resourceList", Resources.Load<TextAsset>("VehicleResources"));
+			play.carsFather = cars;
+			play.positions = Enumerable.Range(1, 6).Select(i => new Texture { name = "Position" + i }).ToArray();
+			play.effectAsphalt = Effect("EffectAsphalt");
+			play.effectDirt = Effect("EffectDirt");
+			play.effectWood = Effect("EffectWood");
+			play.effectWater = Effect("EffectWater");
+			play.effectCoin = Effect("EffectCoin");
+			play.effectDiamond = Effect("EffectDiamond");
+			Set(play, "effectRocks", Effect("EffectRocks"));
+			play.rain = Obj("Rain");
+			Fill(play);
+
+			var intro = Add<IntroAnimation>("Intro");
+			var seqs = new List<IntroAnimation.AnimationSequence>();
+			for (int s = 0; s < 2; s++)
+			{
+				var fly = Obj("Fly" + s, intro.transform).transform;
+				for (int k = 0; k < 3; k++) Obj("F" + k, fly).transform.position = new Vector3(-8 + 8 * k, 4 + s, s == 0 ? -10 : 10);
+				seqs.Add(new IntroAnimation.AnimationSequence { time = 2, track = fly });
+			}
+			Set(intro, "sequences", seqs.ToArray());
+			Set(intro, "camLookDistance", 5f);
+			Fill(intro);
+			Fill(Add<FinishAnimation>("FinishCams"));
+
+			Hud(hudCam);
+
+			// The engine's part: the road carries the bikes; the host's finger on the wheel.
+			Add<Road>("Road");
+			Add<Hand>("Hand");
+		}
+
+		static void Hud(Camera hudCam)
+		{
+			var hud = Obj("Hud").transform;
+			var gui = hud.gameObject.AddComponent<GUIManager>();
+			var anim = hud.gameObject.AddComponent<Animator>();
+			anim.Play("Intro");
+			anim.AddTransition("Intro", "Skip", "Countdown");
+			anim.AddTransition("Countdown", null, "Race", 3.5f);
+			anim.AddTransition("Any", "End", "End");
+			anim.AddEvent("Countdown", 0, "OnStartCountdown");
+			for (int c = 3; c > 0; c--) anim.AddEvent("Countdown", 3 - c, "OnCountDown", c);
+			anim.AddEvent("Countdown", 3, "OnEndCountdown");
+			anim.AddEvent("End", 0, "OnRaceEnd");
+			var clips = hud.gameObject.AddComponent<HudClips>();
+			Set(gui, "anim", anim);
+			UButton("BtnSkip", hud, "Skip", gui.OnPressSkip);
+			clips.count = UText("TxCountDown", hud);
+
+			var race = Obj("RaceHud", hud).transform;
+			clips.hud = race.gameObject;
+			clips.skip = hud.Find("BtnSkip").gameObject;
+			Set(Add<LapCounter>("LapCounter", race), "text", UText("TxLap", race, "1"));
+			Set(Add<LapsCounter>("LapsCounter", race), "text", UText("TxLaps", race));
+			Set(Add<Chronometer>("Chronometer", race), "text", UText("TxTime", race));
+			Obj("TxPosition", race).AddComponent<TextMesh>().gameObject.AddComponent<PositionCounter>();
+			Set(Add<PositionCounterImg>("PositionImg", race), "image", Add<RawImage>("Image", race.Find("PositionImg")));
+			var line = Add<TrackLine>("TrackLine", race);
+			Set(line, "left", Obj("Left", line.transform).transform);
+			Set(line, "right", Obj("Right", line.transform).transform);
+			line.transform.Find("Right").localPosition = new Vector3(4, 0, 0);
+			Set(line, "main", Obj("Me", line.transform).transform);
+			Set(line, "chars", Prefab("Rival"));
+			Fill(Add<LastLap>("LastLap", race));
+			var anchor = Obj("WheelAnchor", race).transform;
+			anchor.position = new Vector3(0, 0, -40);
+			var wheel = Add<WheelRound>("Wheel", anchor);
+			wheel.transform.localPosition = new Vector3(-4, -2, 0);
+			Set(wheel, "cam", hudCam);
+			Set(wheel, "wheelAnchor", anchor);
+			Set(wheel, "invertObjs", new Transform[0]);
+			Fill(wheel);
+			var respawn = Add<ButtonRespaw>("Respawn", race);
+			UButton("BtnRespawn", respawn.transform, "Respawn", respawn.OnButtonRespawClick);
+
+			var pause = Add<PauseMenu>("PauseMenu", hud);
+			var btnPause = UButton("BtnPause", race, "Pause", pause.OnButtonPause);
+			btnPause.gameObject.AddComponent<BoxCollider>();
+			foreach (var group in new[] { "buttonsTournament", "buttonsSimple" })
+			{
+				var g = Obj(group, pause.transform).transform;
+				UButton("BtnContinue", g, "Continue", pause.Continue);
+				UButton("BtnAgain", g, "Again", pause.Again);
+				if (group == "buttonsTournament") UButton("BtnTournament", g, "Tournaments", pause.Tournament);
+				UButton("BtnMenu", g, "Menu", pause.Menu);
+				Set(pause, group, g.gameObject);
+			}
+			Set(pause, "pauseText", UText("TxPause", pause.transform, "PAUSE").gameObject);
+			Set(gui, "pauseMenu", pause);
+
+			var popup = Add<PopupInGame>("PopupInGame", hud);
+			Set(popup, "textMessage", UText("TxPopup", popup.transform));
+			Set(gui, "popup", popup);
+
+			Set(gui, "score", EndGame(hud));
+			Set(gui, "ranking", Ranking(hud));
+			Set(gui, "league", EndLeague(hud));
+
+			var parental = Add<ParentaslControlPopUpIngame>("ParentalPopUp", hud);
+			var pa = Clips(parental.gameObject);
+			pa.AddEvent("Hidden", 0.3f, "DisableMe");
+			Set(parental, "anim", pa);
+			Set(parental, "incorrect", UText("TxIncorrect", parental.transform, "Incorrect!").gameObject);
+			Set(parental, "question", UText("TxQuestion", parental.transform));
+			Set(parental, "field", Add<InputField>("Answer", parental.transform));
+			UButton("BtnParentalOk", parental.transform, "OK", parental.OnButton);
+			UButton("BtnParentalClose", parental.transform, "Close", () => parental.SendMessage("OnClose"));
+			Set(gui, "popUpParentalControl", parental);
+
+			var simple = Add<SimplePopUpInGame>("SimplePopUp", hud);
+			var sa = Clips(simple.gameObject);
+			sa.AddEvent("Hidden", 0.3f, "Disable");
+			Set(simple, "anim", sa);
+			Set(simple, "message", UText("TxMessage", simple.transform));
+			Fill(simple);
+			Set(gui, "simplepopup", simple);
+
+			Set(gui, "buyDiamondsPopUp", Add<BuyDiamondsPopUp>("BuyDiamondsPopUp", hud));
+			Fill(gui);
+		}
+
+		static EndGameGUI EndGame(Transform hud)
+		{
+			var end = Add<EndGameGUI>("EndGame", hud);
+			var t = end.transform;
+			end.gameObject.AddComponent<GameTypeActivate>().gameType = GameTypeFilter.Adventure;
+			var a = end.gameObject.AddComponent<Animator>();
+			a.AddEvent("Result", 0.5f, "StartTimerCount");
+			a.AddEvent("Result", 1.5f, "StartCoinCount");
+			a.AddEvent("Result", 2.5f, "StartDiamondCount");
+			a.AddEvent("Result", 3.5f, "ShowStars");
+			Set(end, "anim", a);
+			Set(end, "finalTime", UText("TxFinalTime", t));
+			Set(end, "coins", UText("TxCoins", t, "0000"));
+			Set(end, "diamonds", UText("TxDiamonds", t, "0000"));
+			Set(end, "coinsParticles", Add<ParticleSystem>("CoinsParticles", Obj("CoinsBox", t).transform));
+			Set(end, "diamondsParticles", Add<ParticleSystem>("DiamondsParticles", Obj("DiamondsBox", t).transform));
+			for (int i = 1; i <= 3; i++)
+			{
+				var star = Add<RawImage>("Star0" + i, t);
+				star.texture = new Texture { name = "Star" };
+				star.gameObject.SetActive(false);
+				Set(end, "star0" + i, star.gameObject);
+			}
+			Set(end, "position", Add<RawImage>("Position", t));
+			Set(end, "buyCoin", UButton("BtnDoubleCoins", t, "Double coins", end.OnBuyDoubleCoins).gameObject);
+			Set(end, "hasDoubleCoins", UText("TxHasDoubleCoins", t, "x2").gameObject);
+			Set(end, "buyDiamonds", UButton("BtnDoubleDiamonds", t, "Double diamonds", end.OnBuyDoubleDiamonds).gameObject);
+			Set(end, "hasDoubleDiamonds", UText("TxHasDoubleDiamonds", t, "x2").gameObject);
+			Set(end, "priceDoubleCoins", UText("TxPriceDoubleCoins", t));
+			Set(end, "priceDoubleDiamonds", UText("TxPriceDoubleDiamonds", t));
+			Set(end, "loading", UText("TxLoading", t, "...").gameObject);
+			UButton("BtnRetry", t, "Retry", end.OnButtonRetry);
+			UButton("BtnConfigure", t, "Garage", end.OnButtonConfigure);
+			UButton("BtnNext", t, "Next", end.OnButtonNext);
+			return Fill(end);
+		}
+
+		static EndLeagueGUI EndLeague(Transform hud)
+		{
+			var end = Add<EndLeagueGUI>("EndLeague", hud);
+			var t = end.transform;
+			end.gameObject.AddComponent<GameTypeActivate>().gameType = GameTypeFilter.Cup;
+			var a = end.gameObject.AddComponent<Animator>();
+			a.AddEvent("Result", 0.5f, "StartPointsCount");
+			a.AddEvent("Result", 1.5f, "StartCoinCount");
+			a.AddEvent("Result", 2.5f, "StartDiamondCount");
+			Set(end, "anim", a);
+			Set(end, "points", UText("TxFinalTime", t));
+			Set(end, "coins", UText("TxCoins", t, "0000"));
+			Set(end, "diamonds", UText("TxDiamonds", t, "0000"));
+			Set(end, "coinsParticles", Add<ParticleSystem>("CoinsParticles", Obj("CoinsBox", t).transform));
+			Set(end, "diamondsParticles", Add<ParticleSystem>("DiamondsParticles", Obj("DiamondsBox", t).transform));
+			Set(end, "position", Add<RawImage>("Position", t));
+			Set(end, "buyCoin", UButton("BtnDoubleCoins", t, "Double coins", end.OnBuyDoubleCoins).gameObject);
+			Set(end, "hasDoubleCoins", UText("TxHasDoubleCoins", t, "x2").gameObject);
+			Set(end, "buyDiamonds", UButton("BtnDoubleDiamonds", t, "Double diamonds", end.OnBuyDoubleDiamonds).gameObject);
+			Set(end, "hasDoubleDiamonds", UText("TxHasDoubleDiamonds", t, "x2").gameObject);
+			Set(end, "priceDoubleCoins", UText("TxPriceDoubleCoins", t));
+			Set(end, "priceDoubleDiamonds", UText("TxPriceDoubleDiamonds", t));
+			Set(end, "loading", UText("TxLoading", t, "...").gameObject);
+			UButton("BtnNext", t, "Next", end.OnButtonNext);
+			return Fill(end);
+		}
+
+		static RankingGUI Ranking(Transform hud)
+		{
+			var r = Add<RankingGUI>("Ranking", hud);
+			var rows = new RankingUser[6];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				rows[i] = Add<RankingUser>("Row" + (i + 1), r.transform);
+				Set(rows[i], "characterName", UText("Name" + (i + 1), rows[i].transform));
+				Set(rows[i], "pointsText", UText("Time" + (i + 1), rows[i].transform));
+				Set(rows[i], "character", Add<RawImage>("Face" + (i + 1), rows[i].transform));
+				Fill(rows[i]);
+			}
+			Set(r, "positions", rows);
+			var badge = Obj("Badge", r.transform);
+			Set(r, "badge", badge);
+			Set(r, "badgePoints", UText("TxBadge", badge.transform));
+			Set(r, "points", new[] { 10, 8, 6, 4, 2, 1 });
+			Set(r, "playerColor", Color.yellow);
+			Set(r, "aiColor", Color.white);
+			Set(r, "anim", r.gameObject.AddComponent<Animator>());
+			UButton("BtnRankingNext", r.transform, "Next", r.OnComplete);
+			return r;
+		}
+
+		// ---- commands ----
+
+		static Car Player(Session s)
+		{
+			if (GM.mainCar == null) Console.Out.WriteLine("no race on screen");
+			return GM.mainCar;
+		}
+
+		/// <summary>drive N: the finger holds the wheel and steers along the road until the player's bike has passed N more checkpoints.</summary>
+		[Command("drive")]
+		static void Drive(Session s, string arg)
+		{
+			var car = Player(s);
+			if (car == null) return;
+			int n = int.TryParse(arg, out var v) ? v : 1, passed = 0;
+			var node = car.currentNode;
+			float start = Time.time;
+			Hand.Hold(Hand.Mode.Track);
+			while (passed < n && !s.Ended && GM.mainCar == car && !car.finishedRace && Time.time - start < 300)
+			{
+				s.Frame();
+				if (car.currentNode != node) { passed++; node = car.currentNode; }
+			}
+			if (!s.Ended && GM.mainCar == car && !car.finishedRace) { Input.HostRelease(); s.Frame(); }
+			Hand.mode = Hand.Mode.None;
+			Console.Out.WriteLine("drove " + passed + " checkpoint(s) in " + (Time.time - start).ToString("0.0", CultureInfo.InvariantCulture) + "s"
+				+ (car ? ", lap " + car.lap + ", place " + (GM.GetPosition(car) + 1) : ""));
+		}
+
+		/// <summary>steer left|right|none: holds the wheel with the finger to that side of the bike's heading (none: in the middle).</summary>
+		[Command("steer")]
+		static void Steer(Session s, string arg)
+		{
+			if (Player(s) == null) return;
+			Hand.Hold(arg == "left" ? Hand.Mode.Left : arg == "right" ? Hand.Mode.Right : Hand.Mode.Middle);
+			s.Frame();
+		}
+
+		/// <summary>cars: the roster in running order with each racer's stats, parts, lap and speed.</summary>
+		[Command("cars")]
+		static void Cars(Session s, string arg)
+		{
+			if (Player(s) == null) return;
+			var c = GM.currentCircuit;
+			var wheel = UnityEngine.Object.FindObjectOfType<WheelRound>();
+			Console.Out.WriteLine("circuit " + Application.loadedLevelName + " of " + GM.tournamentProperties.name + ": " + GM.laps + " laps, rain "
+				+ (c != null && c.rain ? "on" : "off") + (wheel && ((Vector3)Get(wheel, "screenPos")).x > UnityEngine.Screen.width / 2 ? ", wheel on the right" : ", wheel on the left"));
+			foreach (var car in GM.positions ?? GM.cars)
+			{
+				var p = car.properties;
+				var parts = string.Join(" ", car.GetComponentsInChildren<Transform>().Select(t => t.name).Where(x => x.EndsWith("(Clone)") && !x.StartsWith("Effect")).Select(x => x.Replace("(Clone)", "")).Distinct());
+				Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}. {1} {2}{3}: speed {4:0.00} accel {5:0.00} turbo {6:0.0}s | lap {7} (last {8}), {9:0.0} u/s{10} | {11}",
+					GM.GetPosition(car) + 1, car.name, p.character, car == GM.mainCar ? " (you)" : "", p.speed, p.acceleration, p.turboTime,
+					car.lap, car.currentNode != null ? car.currentNode.node.name : "-", car.velMag,
+					car.transform.position.y < -0.01f ? ", off the road" : car.finishedRace ? ", finished " + Chronometer.GetTimeString(p.time) : "", parts));
+			}
+		}
+
+		/// <summary>
+		/// pick quick|adventure TOURNAMENT|cup CIRCUIT: what the menus set before they load a circuit (the game mode, the
+		/// adventure tournament picked, the cup's track and rivals), then the circuit loads through the loading scene.
+		/// </summary>
+		[Command("pick")]
+		static void Pick(Session s, string arg)
+		{
+			var w = arg.Split(' ');
+			string kind = w[0], circuit = w[w.Length - 1], name = string.Join(" ", w.Skip(1).Take(w.Length - 2));
+			GT.Game = kind == "cup" ? GT.TypeGame.Cups : GT.TypeGame.Adventure;
+			GM.inTournament = kind != "quick";
+			if (kind == "adventure") TournamentControl.lastTournament = Data.Tournaments().First(t => t.name == name);
+			if (kind == "cup")
+				CupsManager.InfoTrack = new CupsManager.Track { id = "T1", tournamentName = "Weekly Cup", circuit = circuit, laps = 3, order = 1,
+					playerNames = new[] { "Me", "Finn", "Gumball", "Mordecai", "Ben" }, difficultyMin = 0.99f, difficultyMax = 1.1f };
+			LoadCircuit.Show(circuit);
+			for (int i = 0; i < 5 && Application.loadedLevelName != circuit; i++) s.Frame();
+			s.Frame();
+		}
+
+		/// <summary>suspend: the app goes to the background (and comes back).</summary>
+		[Command("suspend")]
+		static void Suspend(Session s, string arg)
+		{
+			Engine.Broadcast("OnApplicationPause", true, true);
+			s.Frame();
+			Engine.Broadcast("OnApplicationPause", false, true);
+		}
+
+		/// <summary>type NAME TEXT: types into the named input field.</summary>
+		[Command("type")]
+		static void Type(Session s, string arg)
+		{
+			int sp = arg.IndexOf(' ');
+			var go = Session.Find(sp < 0 ? arg : arg.Substring(0, sp));
+			if (go == null) return;
+			var f = go.GetComponent<InputField>();
+			if (f != null) f.text = sp < 0 ? "" : arg.Substring(sp + 1);
+		}
+	}
+
+	/// <summary>Stands in for the HUD clips' keyframes (art): the countdown numbers, the skip button and the race HUD.</summary>
+	class HudClips : MonoBehaviour
+	{
+		public Text count;
+		public GameObject skip, hud;
+		void OnStartCountdown() { skip.SetActive(false); }
+		void OnCountDown(int c) { count.text = c.ToString(); }
+		void OnEndCountdown() { count.text = "GO!"; Invoke("Clear", 1f); }
+		void Clear() { count.text = ""; }
+		void OnRaceEnd() { hud.SetActive(false); }
+	}
+
+	/// <summary>
+	/// Stands in for the physics of the road: bikes move at the speed their own forces give them, along the centre
+	/// line (the road turns them); the steering angle moves them across it. A bike that leaves the road falls into
+	/// the zone below; wheel brakes slow bikes down.
+	/// </summary>
+	class Road : MonoBehaviour
+	{
+		internal static Vector3 Tangent(Vector3 pos, out Vector3 closest)
+		{
+			var p = GM.mainPath;
+			float best = float.MaxValue;
+			Vector3 t = Vector3.forward;
+			closest = pos;
+			for (int i = 0; i + 1 < p.Length; i++)
+			{
+				var d = p[i + 1] - p[i];
+				float u = Mathf.Clamp01(Vector3.Dot(pos - p[i], d) / d.sqrMagnitude);
+				var q = p[i] + d * u;
+				if ((q - pos).sqrMagnitude < best) { best = (q - pos).sqrMagnitude; closest = q; t = d.normalized; }
+			}
+			return t;
+		}
+
+		void FixedUpdate()
+		{
+			if (GM.cars == null || GM.mainPath == null) return;
+			float dt = Time.fixedDeltaTime;
+			foreach (var car in GM.cars)
+			{
+				if (!car) continue;
+				var rb = car.rigidbody;
+				var pos = car.transform.position;
+				Vector3 q;
+				var t = Tangent(pos, out q);
+				var right = Vector3.Cross(Vector3.up, t);
+				float lateral = Vector3.Dot(pos - q, right);
+				float speed = new Vector3(rb.velocity.x, 0, rb.velocity.z).magnitude;
+				if (car.wheels.Brake > 0) speed = Mathf.Max(0, speed - 6 * dt);
+				if (pos.y < -0.01f || Mathf.Abs(lateral) > RaceScenes.HalfWidth)
+				{
+					rb.velocity = t * speed + Vector3.down * 4;
+					continue;
+				}
+				lateral += speed * Mathf.Sin(car.GetComponent<TorqueLook>().angle * Mathf.Deg2Rad) * dt;
+				if (car.AI) lateral = Mathf.Clamp(lateral, -RaceScenes.HalfWidth * 0.8f, RaceScenes.HalfWidth * 0.8f);
+				car.transform.position = q + right * lateral;
+				car.transform.rotation = Quaternion.LookRotation(t);
+				rb.velocity = t * speed;
+				rb.angularVelocity = Vector3.zero;
+			}
+		}
+	}
+
+	/// <summary>The host's finger on the steering wheel: where drive and steer hold it, each frame.</summary>
+	class Hand : MonoBehaviour
+	{
+		public enum Mode { None, Middle, Left, Right, Track }
+		public static Mode mode;
+
+		public static void Hold(Mode m)
+		{
+			mode = m;
+			Aim();
+			if (!Input.GetMouseButton(0)) Input.HostPress();
+		}
+
+		void Update() { Aim(); }
+
+		static void Aim()
+		{
+			var wheel = FindObjectOfType<WheelRound>();
+			if (mode == Mode.None || wheel == null || GM.mainCar == null) return;
+			var centre = (Vector3)Get(wheel, "screenPos");
+			Vector3 q;
+			var t = Road.Tangent(GM.mainCar.transform.position + GM.mainCar.transform.forward, out q);
+			// The wheel maps a finger's direction on screen to that direction on the ground (x to x, up to z).
+			var dir = mode == Mode.Middle ? Vector3.zero : mode == Mode.Track ? t : Vector3.Cross(t, Vector3.up) * (mode == Mode.Left ? 1 : -1);
+			Input.HostPointer(centre + new Vector3(dir.x, dir.z, 0) * 80, null);
+		}
+	}
+}

@@ -1,0 +1,155 @@
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RaceTests
+	{
+		/// <summary>A circuit with the intro skipped and the countdown over.</summary>
+		static Game Started(string pick = null)
+		{
+			var g = new Game("Forest");
+			if (pick != null) g.Do("pick " + pick);
+			g.Do("click BtnSkip", "wait 3.5");
+			return g;
+		}
+
+		static string Me(Game g) { return g.Do("cars").Split('\n').First(l => l.Contains("(you)")); }
+
+		static float Speed(string car) { return float.Parse(Regex.Match(car, @"([\d.]+) u/s").Groups[1].Value, CultureInfo.InvariantCulture); }
+
+		[Fact]
+		public void J5_RosterFromTheTournamentThenIntroCountdownAndStart()
+		{
+			using var g = new Game("Forest");
+			g.Do("pick adventure Storm Cup Beach");
+			var cars = g.Do("cars");
+			Assert.Contains("circuit Beach of Storm Cup: 3 laps, rain on", cars);
+			Assert.Matches(@"6\. Car5 Jake \(you\): speed 1\.00 accel 1\.00 turbo 2\.0s \| lap 0 .*CHS-001 ESC-001", cars);
+			var rivals = Regex.Matches(cars, @"\d\. Car[0-4] \w+: speed ([\d.]+) accel ([\d.]+)");
+			Assert.Equal(5, rivals.Count);
+			Assert.All(rivals, m => Assert.InRange(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), 0.9f, 1.1f));
+			g.Do("wait 8");
+			Assert.Contains("BtnSkip", g.Screen());
+			g.Do("wait 0.6");
+			Assert.Contains("TxCountDown: 3", g.Screen());
+			g.Do("wait 3");
+			var go = g.Screen();
+			Assert.Contains("TxCountDown: GO!", go);
+			Assert.DoesNotContain("TxTime: 00:00:00", go);
+			g.Do("wait 1");
+			Assert.Contains("4.", Regex.Match(g.Do("cars"), @"1\. Car.*").Value);
+		}
+
+		[Fact]
+		public void J6_HoldAcceleratesReleaseBrakesAndOffTheRoadIsPutBack()
+		{
+			using var g = Started();
+			g.Do("hold Wheel", "wait 2");
+			Assert.InRange(Speed(Me(g)), 4.5f, 5.5f);
+			g.Do("release", "wait 2");
+			Assert.Equal(0f, Speed(Me(g)));
+			g.Do("drive 1", "steer left");
+			var fell = Enumerable.Range(0, 20).Select(i => g.Do("frames 2", "cars")).Any(c => c.Contains("(you)") && Regex.IsMatch(c, @"\(you\).*off the road"));
+			Assert.True(fell);
+			g.Do("release", "wait 1");
+			Assert.Matches(@"lap 1 \(last CP1\), 0\.\d u/s \|", Me(g));
+		}
+
+		[Fact]
+		public void J6_RespawnButtonPutsTheBikeOnItsLastCheckpoint()
+		{
+			using var g = Started();
+			g.Do("drive 2", "wait 3", "click BtnRespawn");
+			Assert.Matches(@"\(last CP1\), 0\.0 u/s", Me(g));
+		}
+
+		[Fact]
+		public void J7_CheckpointsInOrderCountLapsAndTheHudFollows()
+		{
+			using var g = Started();
+			Assert.Contains("drove 4 checkpoint(s)", g.Do("drive 4"));
+			var s1 = g.Screen();
+			Assert.Contains("TxLap: 1", s1);
+			Assert.Contains("TxLaps: /3", s1);
+			g.Do("drive 1");
+			var s2 = g.Screen();
+			Assert.Contains("TxLap: 2", s2);
+			Assert.Matches(@"TxPosition: [1-6]/6", s2);
+			Assert.NotEqual(Regex.Match(s1, "TxTime: .*").Value, Regex.Match(s2, "TxTime: .*").Value);
+			// The running order is the order of progress: places are 1..6 once each.
+			var places = Regex.Matches(g.Do("cars"), @"(\d)\. Car").Select(m => m.Groups[1].Value);
+			Assert.Equal("123456", string.Concat(places));
+		}
+
+		[Fact]
+		public void J11_PauseFreezesTheRaceContinueResumesSuspendPausesAgainRestarts()
+		{
+			using var g = Started();
+			g.Do("drive 1", "click BtnPause");
+			var paused = g.Screen();
+			Assert.Contains("TxPause: PAUSE", paused);
+			Assert.Contains("BtnContinue", paused);
+			g.Do("wait 2");
+			Assert.Equal(Regex.Match(paused, "TxTime: .*").Value, Regex.Match(g.Screen(), "TxTime: .*").Value);
+			g.Do("click BtnContinue", "wait 1");
+			Assert.DoesNotContain("PAUSE", g.Screen());
+			g.Do("suspend");
+			Assert.Contains("TxPause: PAUSE", g.Screen());
+			g.Do("click BtnAgain", "wait 0.2");
+			var again = g.Screen();
+			Assert.Contains("== Forest", again);
+			Assert.Contains("BtnSkip", again);
+			Assert.Contains("InteractiveInterface", g.Do("click BtnPause", "click BtnMenu", "wait 0.5"));
+		}
+
+		[Fact]
+		public void J12_AdventureFinishSavesBestPlaceStarsAndDiamondsAndKeepsTheBest()
+		{
+			using var g = Started("adventure Sunny Cup Forest");
+			var place = int.Parse(Regex.Match(g.Do("drive 13"), @"place (\d)").Groups[1].Value);
+			g.Do("wait 15");
+			var end = g.Screen();
+			Assert.Contains("Position: [Position" + place + "]", end);
+			Assert.Equal(System.Math.Max(0, 4 - place), Regex.Matches(end, @"Star0\d: \[Star\]").Count);
+			Assert.Contains("TxDiamonds: 000" + System.Math.Max(0, 4 - place), end);
+			Assert.Matches(@"TxFinalTime: 00:3\d:\d\d", end);
+			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));
+			Assert.Equal((50 + System.Math.Max(0, 4 - place)).ToString(), g.Pref("Diamonds"));
+			// A worse place later does not replace the best one.
+			g.Do("click BtnRetry", "wait 0.2", "click BtnSkip", "wait 8", "drive 13", "wait 8");
+			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));
+			Assert.Contains("InteractiveInterface", g.Do("click BtnNext", "wait 0.5"));
+		}
+
+		[Fact]
+		public void J12_CupFinishRanksEveryRacerByTimeAndSavesCupPoints()
+		{
+			using var g = Started("cup Snow");
+			var place = int.Parse(Regex.Match(g.Do("drive 13"), @"place (\d)").Groups[1].Value);
+			g.Do("wait 7.1");
+			var ranking = g.Screen();
+			var times = Regex.Matches(ranking, @"Time\d: (.*)").Select(m => m.Groups[1].Value.Trim()).ToList();
+			Assert.Equal(5, times.Count);
+			Assert.Equal(times.OrderBy(t => t, System.StringComparer.Ordinal), times);
+			Assert.Contains("Name" + place + ": Jake", ranking);
+			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[place - 1].ToString(), g.Pref("T1-Score-Me"));
+			g.Do("click BtnRankingNext", "wait 4");
+			var end = g.Screen();
+			Assert.Contains("Position: [Position" + place + "]", end);
+			Assert.DoesNotContain("BtnRetry", end);
+			Assert.Contains("MainUI", g.Do("click BtnNext", "wait 0.5"));
+		}
+
+		[Fact]
+		public void J12_QuickRaceFinishKeepsItsBestPlaceApartFromAdventures()
+		{
+			using var g = Started();
+			g.Do("drive 13", "wait 12");
+			Assert.NotNull(g.Pref("QuickForestP"));
+			Assert.Contains("BtnRetry", g.Screen());
+		}
+	}
+}
