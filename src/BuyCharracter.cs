@@ -101,7 +101,7 @@ public class BuyCharracter : MonoBehaviour {
 			}
 			ParentalControl.OnHiding += blackApear;
 			purchasesBg.SetActive(true);
-			ParentalControl.Show("com.elrador.zallevel.diamondspack1");
+			ParentalControl.Show("com.elrador.cnrace.diamondspack1");
 		};
 
 		BuyMedButton.onClick += () => {
@@ -110,7 +110,7 @@ public class BuyCharracter : MonoBehaviour {
 			}
 			ParentalControl.OnHiding += blackApear;
 			purchasesBg.SetActive(true);
-			ParentalControl.Show("com.elrador.zallevel.diamondspack2");
+			ParentalControl.Show("com.elrador.cnrace.diamondspack2");
 		};
 
 		BuyMaxButton.onClick += () => {
@@ -119,7 +119,7 @@ public class BuyCharracter : MonoBehaviour {
 			}
 			ParentalControl.OnHiding += blackApear;
 			purchasesBg.SetActive(true);
-			ParentalControl.Show("com.elrador.zallevel.diamondspack3");
+			ParentalControl.Show("com.elrador.cnrace.diamondspack3");
 		};
 
 		btnBuyPack.onClick += () => {
@@ -189,16 +189,16 @@ public class BuyCharracter : MonoBehaviour {
 
 			switch(currentPackage){
 				case 0:
-					PackID = "com.elrador.zallevel.adventuretimepack";
+					PackID = "com.elrador.cnrace.adventuretimepack";
 					break;
 				case 1:
-					PackID = "com.elrador.zallevel.ben10pack";
+					PackID = "com.elrador.cnrace.ben10pack";
 					break;
 				case 2:
-					PackID = "com.elrador.zallevel.gumballpack";
+					PackID = "com.elrador.cnrace.gumballpack";
 					break;
 				case 3:
-					PackID = "com.elrador.zallevel.regularshowpack";
+					PackID = "com.elrador.cnrace.regularshowpack";
 					break;
 			}
 
@@ -291,32 +291,32 @@ public class BuyCharracter : MonoBehaviour {
 		string Currency = string.Empty;
 
 		switch(Transaction.productId){
-		case "com.elrador.zallevel.coinspack1":
+		case "com.elrador.cnrace.coinspack1":
 			Currency = "Coins";
 			Coins = 5000;
 			IM.ShowPopUp(PopUpBasic.PredefMessage.BuySuccefull);
 			break;
-		case "com.elrador.zallevel.coinspack2":
+		case "com.elrador.cnrace.coinspack2":
 			Currency = "Coins";
 			Coins = 12000;
 			IM.ShowPopUp(PopUpBasic.PredefMessage.BuySuccefull);
 			break;
-		case "com.elrador.zallevel.coinspack3":
+		case "com.elrador.cnrace.coinspack3":
 			Currency = "Coins";
 			Coins = 25000;
 			IM.ShowPopUp(PopUpBasic.PredefMessage.BuySuccefull);
 			break;
-		case "com.elrador.zallevel.diamondspack1":
+		case "com.elrador.cnrace.diamondspack1":
 			Currency = "Diamonds";
 			Coins = 1000;
 			IM.ShowPopUp(PopUpBasic.PredefMessage.BuySuccefull);
 			break;
-		case "com.elrador.zallevel.diamondspack2":
+		case "com.elrador.cnrace.diamondspack2":
 			Currency = "Diamonds";
 			Coins = 2000;
 			IM.ShowPopUp(PopUpBasic.PredefMessage.BuySuccefull);
 			break;
-		case "com.elrador.zallevel.diamondspack3":
+		case "com.elrador.cnrace.diamondspack3":
 			Currency = "Diamonds";
 			Coins = 3000;
 			IM.ShowPopUp(PopUpBasic.PredefMessage.BuySuccefull);

@@ -152,13 +152,13 @@ public class BuyElement : MonoBehaviour {
 		}
 		if(Input.GetMouseButtonUp(0) && CanInteractuate){
 			if(RayImpact(BuyMinButton)){
-				ParentalControl.Show("com.elrador.zallevel.coinspack1");
+				ParentalControl.Show("com.elrador.cnrace.coinspack1");
 			}
 			else if(RayImpact(BuyMedButton)){
-				ParentalControl.Show("com.elrador.zallevel.coinspack2");
+				ParentalControl.Show("com.elrador.cnrace.coinspack2");
 			}
 			else if(RayImpact(BuyMaxButton)){
-				ParentalControl.Show("com.elrador.zallevel.coinspack3");
+				ParentalControl.Show("com.elrador.cnrace.coinspack3");
 			}
 			else if(RayImpact(CloseButton)){
 				CanInteractuate = false;
@@ -279,27 +279,27 @@ public class BuyElement : MonoBehaviour {
 		string Currency = string.Empty;
 
 		switch(Transaction.productId){
-			case "com.elrador.zallevel.coinspack1":
+			case "com.elrador.cnrace.coinspack1":
 				Currency = "Coins";
 				Coins = 5000;
 				break;
-			case "com.elrador.zallevel.coinspack2":
+			case "com.elrador.cnrace.coinspack2":
 				Currency = "Coins";
 				Coins = 12000;
 				break;
-			case "com.elrador.zallevel.coinspack3":
+			case "com.elrador.cnrace.coinspack3":
 				Currency = "Coins";
 				Coins = 25000;
 				break;
-			case "com.elrador.zallevel.diamondspack1":
+			case "com.elrador.cnrace.diamondspack1":
 				Currency = "Diamonds";
 				Coins = 1000;
 				break;
-			case "com.elrador.zallevel.diamondspack2":
+			case "com.elrador.cnrace.diamondspack2":
 				Currency = "Diamonds";
 				Coins = 2000;
 				break;
-			case "com.elrador.zallevel.diamondspack3":
+			case "com.elrador.cnrace.diamondspack3":
 				Currency = "Diamonds";
 				Coins = 3000;
 				break;

@@ -72,7 +72,7 @@ public class BuyPopUpManager : MonoBehaviour {
 			if(!PuttedEvents)
 				PutEvents ();
 
-			ParentalControl.Show("com.elrador.zallevel.gumballpack");
+			ParentalControl.Show("com.elrador.cnrace.gumballpack");
 
 
 		};
@@ -84,7 +84,7 @@ public class BuyPopUpManager : MonoBehaviour {
 			if(!PuttedEvents)
 				PutEvents ();
 
-			ParentalControl.Show("com.elrador.zallevel.adventuretimepack");
+			ParentalControl.Show("com.elrador.cnrace.adventuretimepack");
 
 		};
 		
@@ -95,7 +95,7 @@ public class BuyPopUpManager : MonoBehaviour {
 			if(!PuttedEvents)
 				PutEvents ();
 
-			ParentalControl.Show ("com.elrador.zallevel.regularshowpack");
+			ParentalControl.Show ("com.elrador.cnrace.regularshowpack");
 			
 			
 		};
@@ -107,7 +107,7 @@ public class BuyPopUpManager : MonoBehaviour {
 			if(!PuttedEvents)
 				PutEvents ();
 
-			ParentalControl.Show("com.elrador.zallevel.ben10pack");
+			ParentalControl.Show("com.elrador.cnrace.ben10pack");
 
 		};
 
@@ -120,32 +120,32 @@ public class BuyPopUpManager : MonoBehaviour {
 				{
 					switch (purchase.Key) 
 					{
-					case "com.elrador.zallevel.doublecoinspack":
+					case "com.elrador.cnrace.doublecoinspack":
 						GhostPrefs.SetInt("DoubleCoins",1);
 						Money.DoubleCoins = true;
 						
 						break;
-					case "com.elrador.zallevel.doublediamondspack":
+					case "com.elrador.cnrace.doublediamondspack":
 						GhostPrefs.SetInt("DoubleDiamonds", 1);
 						Money.DoubleDiamonds = true;
 						
 						break;
-					case "com.elrador.zallevel.adventuretimepack":
+					case "com.elrador.cnrace.adventuretimepack":
 						if(Money.AdventureTimePackStore())
 							Debug.Log("Adventure Time Pack Restored");
 						
 						break;
-					case "com.elrador.zallevel.ben10pack":
+					case "com.elrador.cnrace.ben10pack":
 						if(Money.Ben10PackStore())
 							Debug.Log("Ben 10 Pack Restored");
 						
 						break;
-					case "com.elrador.zallevel.gumballpack":
+					case "com.elrador.cnrace.gumballpack":
 						if(Money.GumballPackStore())
 							Debug.Log("Gumball Pack Restored");
 						
 						break;
-					case "com.elrador.zallevel.regularshowpack":
+					case "com.elrador.cnrace.regularshowpack":
 						if(Money.RegularShowPackStore())
 							Debug.Log("Regular Show Pack Restored");
 						
@@ -195,47 +195,47 @@ public class BuyPopUpManager : MonoBehaviour {
 			{
 				switch (price.Key) 
 				{
-				case "com.elrador.zallevel.coinspack1":
+				case "com.elrador.cnrace.coinspack1":
 					Coins01.transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;
 					
 					break;
-				case "com.elrador.zallevel.coinspack2":
+				case "com.elrador.cnrace.coinspack2":
 					Coins02.transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;
 					
 					break;
-				case "com.elrador.zallevel.coinspack3":
+				case "com.elrador.cnrace.coinspack3":
 					Coins03.transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;
 					
 					break;
-				case "com.elrador.zallevel.diamondspack1":
+				case "com.elrador.cnrace.diamondspack1":
 					Diamonds01.transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;
 					
 					break;
-				case "com.elrador.zallevel.diamondspack2":
+				case "com.elrador.cnrace.diamondspack2":
 					Diamonds02.transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;
 					
 					break;
-				case "com.elrador.zallevel.diamondspack3":
+				case "com.elrador.cnrace.diamondspack3":
 					Diamonds03.transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;
 					
 					break;
 					//Packs
-				case "com.elrador.zallevel.gumballpack":
+				case "com.elrador.cnrace.gumballpack":
 					CameraButtons[0].transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;					
 					
 					break;
 
-				case "com.elrador.zallevel.adventuretimepack":
+				case "com.elrador.cnrace.adventuretimepack":
 					CameraButtons[1].transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;					
 					
 					break;
 
-				case "com.elrador.zallevel.regularshowpack":
+				case "com.elrador.cnrace.regularshowpack":
 					CameraButtons[2].transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;					
 					
 					break;
 
-				case "com.elrador.zallevel.ben10pack":
+				case "com.elrador.cnrace.ben10pack":
 					CameraButtons[3].transform.FindChild("txPrice").GetComponent<TextMesh>().text = price.Value;					
 					
 					break;
@@ -436,7 +436,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		if(!PuttedEvents)
 			PutEvents ();
 		
-		ParentalControl.Show("com.elrador.zallevel.coinspack1");
+		ParentalControl.Show("com.elrador.cnrace.coinspack1");
 	}
 	
 	void OnClickPK02()
@@ -446,7 +446,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		if(!PuttedEvents)
 			PutEvents ();
 		
-		ParentalControl.Show("com.elrador.zallevel.coinspack2");
+		ParentalControl.Show("com.elrador.cnrace.coinspack2");
 	}
 	
 	void OnClickPK03()
@@ -456,7 +456,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		if(!PuttedEvents)
 			PutEvents ();
 		
-		ParentalControl.Show("com.elrador.zallevel.coinspack3");
+		ParentalControl.Show("com.elrador.cnrace.coinspack3");
 	}
 	
 	//Diamonds Packs
@@ -468,7 +468,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		if(!PuttedEvents)
 			PutEvents ();
 		
-		ParentalControl.Show("com.elrador.zallevel.diamondspack1");
+		ParentalControl.Show("com.elrador.cnrace.diamondspack1");
 	}
 	
 	void OnClickDM02()
@@ -478,7 +478,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		if(!PuttedEvents)
 			PutEvents ();
 		
-		ParentalControl.Show("com.elrador.zallevel.diamondspack2");
+		ParentalControl.Show("com.elrador.cnrace.diamondspack2");
 	}
 	
 	void OnClickDM03()
@@ -488,7 +488,7 @@ public class BuyPopUpManager : MonoBehaviour {
 		if(!PuttedEvents)
 			PutEvents ();
 		
-		ParentalControl.Show("com.elrador.zallevel.diamondspack3");
+		ParentalControl.Show("com.elrador.cnrace.diamondspack3");
 	}
 	
 	#endregion

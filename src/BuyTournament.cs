@@ -118,17 +118,17 @@ public class BuyTournament : MonoBehaviour {
 	#region BUY
 	void BuyDiamonds1()
 	{
-		ParentalControl.Show("com.elrador.zallevel.diamondspack1");
+		ParentalControl.Show("com.elrador.cnrace.diamondspack1");
 	}
 	
 	void BuyDiamonds2()
 	{
-		ParentalControl.Show("com.elrador.zallevel.diamondspack2");
+		ParentalControl.Show("com.elrador.cnrace.diamondspack2");
 	}
 	
 	void BuyDiamonds3()
 	{
-		ParentalControl.Show("com.elrador.zallevel.diamondspack3");
+		ParentalControl.Show("com.elrador.cnrace.diamondspack3");
 	}
 	#endregion
 	
@@ -165,27 +165,27 @@ public class BuyTournament : MonoBehaviour {
 		
 		switch (Transaction.productId) 
 		{
-		case "com.elrador.zallevel.coinspack1":
+		case "com.elrador.cnrace.coinspack1":
 			currency = "Coins";
 			value = 5000;
 			break;
-		case "com.elrador.zallevel.coinspack2":
+		case "com.elrador.cnrace.coinspack2":
 			currency = "Coins";
 			value = 12000;
 			break;
-		case "com.elrador.zallevel.coinspack3":
+		case "com.elrador.cnrace.coinspack3":
 			currency = "Coins";
 			value = 25000;
 			break;
-		case "com.elrador.zallevel.diamondspack1":
+		case "com.elrador.cnrace.diamondspack1":
 			currency = "Diamonds";
 			value = 1000;
 			break;
-		case "com.elrador.zallevel.diamondspack2":
+		case "com.elrador.cnrace.diamondspack2":
 			currency = "Diamonds";
 			value = 2000;
 			break;
-		case "com.elrador.zallevel.diamondspack3":
+		case "com.elrador.cnrace.diamondspack3":
 			currency = "Diamonds";
 			value = 3000;
 			break;

@@ -155,15 +155,15 @@ public class BuyUpgrade : MonoBehaviour
 		{
 			if(RayImpact(BuyMinButton))
 			{
-				ParentalControl.Show("com.elrador.zallevel.coinspack1");
+				ParentalControl.Show("com.elrador.cnrace.coinspack1");
 			}
 			else if(RayImpact(BuyMedButton))
 			{
-				ParentalControl.Show("com.elrador.zallevel.coinspack2");
+				ParentalControl.Show("com.elrador.cnrace.coinspack2");
 			}
 			else if(RayImpact(BuyMaxButton))
 			{
-				ParentalControl.Show("com.elrador.zallevel.coinspack3");
+				ParentalControl.Show("com.elrador.cnrace.coinspack3");
 			}
 			else if(RayImpact(CloseButton))
 			{
@@ -190,12 +190,12 @@ public class BuyUpgrade : MonoBehaviour
 		string currency = string.Empty;
 		switch(Transaction.productId)
 		{
-		case "com.elrador.zallevel.coinspack1":currency = "Coins";price = 5000;break;
-		case "com.elrador.zallevel.coinspack2":currency = "Coins";price = 12000;break;
-		case "com.elrador.zallevel.coinspack3":currency = "Coins";price = 25000;break;
-		case "com.elrador.zallevel.diamondspack1":currency = "Diamonds";price = 1000;break;
-		case "com.elrador.zallevel.diamondspack2":currency = "Diamonds";price = 2000;break;
-		case "com.elrador.zallevel.diamondspack3":currency = "Diamonds";price = 3000;break;	
+		case "com.elrador.cnrace.coinspack1":currency = "Coins";price = 5000;break;
+		case "com.elrador.cnrace.coinspack2":currency = "Coins";price = 12000;break;
+		case "com.elrador.cnrace.coinspack3":currency = "Coins";price = 25000;break;
+		case "com.elrador.cnrace.diamondspack1":currency = "Diamonds";price = 1000;break;
+		case "com.elrador.cnrace.diamondspack2":currency = "Diamonds";price = 2000;break;
+		case "com.elrador.cnrace.diamondspack3":currency = "Diamonds";price = 3000;break;	
 		}
 		Money.AddQuantity(Transaction.productId);
 		CanInteractuate = false;

@@ -65,26 +65,26 @@ public class PurchaseCharacter : MonoBehaviour
 			basicCharImage.sprite2D = charImage;
 			basicCharImage.SetDimensions(charImage.texture.width, charImage.texture.height);
 			basicCharPrice.text = character.price.ToString();
-			Store.SetInAppPrice(txPack1, "com.elrador.zallevel.diamondspack1");
-			Store.SetInAppPrice(txPack2, "com.elrador.zallevel.diamondspack2");
-			Store.SetInAppPrice(txPack3, "com.elrador.zallevel.diamondspack3");
+			Store.SetInAppPrice(txPack1, "com.elrador.cnrace.diamondspack1");
+			Store.SetInAppPrice(txPack2, "com.elrador.cnrace.diamondspack2");
+			Store.SetInAppPrice(txPack3, "com.elrador.cnrace.diamondspack3");
 			popUpBasic.Show();
 		}
 	}
 	private Sprite[] GetMyPack(int pck)
 	{
 		switch(pck){
-		case 0: PackageToPurchase = "com.elrador.zallevel.adventuretimepack";
+		case 0: PackageToPurchase = "com.elrador.cnrace.adventuretimepack";
 				return adventureContent;
-		case 1: PackageToPurchase = "com.elrador.zallevel.ben10pack";
+		case 1: PackageToPurchase = "com.elrador.cnrace.ben10pack";
 				return benContent;
-		case 2: PackageToPurchase = "com.elrador.zallevel.gumballpack";
+		case 2: PackageToPurchase = "com.elrador.cnrace.gumballpack";
 				return gumballContent;
-		case 3: PackageToPurchase = "com.elrador.zallevel.regularshowpack";
+		case 3: PackageToPurchase = "com.elrador.cnrace.regularshowpack";
 				return regularContent;
-		case 4: PackageToPurchase = "com.elrador.zallevel.clarencepack";
+		case 4: PackageToPurchase = "com.elrador.cnrace.clarencepack";
 				return clarenceContent;
-		case 5: PackageToPurchase = "com.elrador.zallevel.stevenuniversepack";
+		case 5: PackageToPurchase = "com.elrador.cnrace.stevenuniversepack";
 				return stevenUniverseContent;
 		default: PackageToPurchase = string.Empty;
 				return null;
@@ -138,15 +138,15 @@ public class PurchaseCharacter : MonoBehaviour
 	
 	public void OnClickPack1()
 	{
-		UIParentalControl.Show("com.elrador.zallevel.coinspack1");
+		UIParentalControl.Show("com.elrador.cnrace.coinspack1");
 	}
 	public void OnClickPack2()
 	{
-		UIParentalControl.Show("com.elrador.zallevel.coinspack2");
+		UIParentalControl.Show("com.elrador.cnrace.coinspack2");
 	}
 	public void OnClickPack3()
 	{
-		UIParentalControl.Show("com.elrador.zallevel.coinspack3");
+		UIParentalControl.Show("com.elrador.cnrace.coinspack3");
 	}
 	public void OnClickPack()
 	{

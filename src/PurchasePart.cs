@@ -17,9 +17,9 @@ public class PurchasePart : MonoBehaviour
 		item = currentItem;
 		part = currentPart;
 		presentItem = pItem;
-		Store.SetInAppPrice(txPack1, "com.elrador.zallevel.coinspack1");
-		Store.SetInAppPrice(txPack2, "com.elrador.zallevel.coinspack2");
-		Store.SetInAppPrice(txPack3, "com.elrador.zallevel.coinspack3");
+		Store.SetInAppPrice(txPack1, "com.elrador.cnrace.coinspack1");
+		Store.SetInAppPrice(txPack2, "com.elrador.cnrace.coinspack2");
+		Store.SetInAppPrice(txPack3, "com.elrador.cnrace.coinspack3");
 		Sprite sprtIcon = Resources.Load("Items/"+item.id, typeof(Sprite)) as Sprite; 
 		iconItem.sprite2D = sprtIcon;
 		int w = (int)(sprtIcon.texture.width *0.5f);
@@ -72,15 +72,15 @@ public class PurchasePart : MonoBehaviour
 	}
 	public void OnClickPack1()
 	{
-		UIParentalControl.Show("com.elrador.zallevel.coinspack1");
+		UIParentalControl.Show("com.elrador.cnrace.coinspack1");
 	}
 	public void OnClickPack2()
 	{
-		UIParentalControl.Show("com.elrador.zallevel.coinspack2");
+		UIParentalControl.Show("com.elrador.cnrace.coinspack2");
 	}
 	public void OnClickPack3()
 	{
-		UIParentalControl.Show("com.elrador.zallevel.coinspack3");
+		UIParentalControl.Show("com.elrador.cnrace.coinspack3");
 	}
 	void OnEnable()
 	{
@@ -103,27 +103,27 @@ public class PurchasePart : MonoBehaviour
 		string curr = string.Empty;
 		switch(id)
 		{
-				case "com.elrador.zallevel.coinspack1":
+				case "com.elrador.cnrace.coinspack1":
 			curr = "Coins";
 					p =  5000;
 					break;
-				case "com.elrador.zallevel.coinspack2":
+				case "com.elrador.cnrace.coinspack2":
 			curr = "Coins";
 					p =  12000;
 					break;
-				case "com.elrador.zallevel.coinspack3":
+				case "com.elrador.cnrace.coinspack3":
 			curr = "Coins";
 					p =  25000;
 					break;
-				case "com.elrador.zallevel.diamondspack1":
+				case "com.elrador.cnrace.diamondspack1":
 			curr = "Diamonds";
 					p =  1000;
 					break;
-				case "com.elrador.zallevel.diamondspack2":
+				case "com.elrador.cnrace.diamondspack2":
 			curr = "Diamonds";
 					p =  2000;
 					break;
-				case "com.elrador.zallevel.diamondspack3":
+				case "com.elrador.cnrace.diamondspack3":
 			curr = "Diamonds";
 					p =  3000;
 					break;

@@ -59,9 +59,9 @@ public class PurchaseUpgrade : MonoBehaviour
 		iconUpgrade.sprite2D = icon;
 		
 		iconUpgrade.SetDimensions((int)(icon.texture.width *1.25f), (int)(icon.texture.height *1.25f));
-		Store.SetInAppPrice(txPack1,  InDiamonds?"com.elrador.zallevel.diamondspack1":"com.elrador.zallevel.coinspack1");
-		Store.SetInAppPrice(txPack2,  InDiamonds?"com.elrador.zallevel.diamondspack2":"com.elrador.zallevel.coinspack2");
-		Store.SetInAppPrice(txPack3,  InDiamonds?"com.elrador.zallevel.diamondspack3":"com.elrador.zallevel.coinspack3");
+		Store.SetInAppPrice(txPack1,  InDiamonds?"com.elrador.cnrace.diamondspack1":"com.elrador.cnrace.coinspack1");
+		Store.SetInAppPrice(txPack2,  InDiamonds?"com.elrador.cnrace.diamondspack2":"com.elrador.cnrace.coinspack2");
+		Store.SetInAppPrice(txPack3,  InDiamonds?"com.elrador.cnrace.diamondspack3":"com.elrador.cnrace.coinspack3");
 		popUp.Show();
 	}
 	
@@ -101,15 +101,15 @@ public class PurchaseUpgrade : MonoBehaviour
 	}
 	public void OnClickPack1()
 	{
-		UIParentalControl.Show(InDiamonds? "com.elrador.zallevel.diamondspack1": "com.elrador.zallevel.coinspack1");
+		UIParentalControl.Show(InDiamonds? "com.elrador.cnrace.diamondspack1": "com.elrador.cnrace.coinspack1");
 	}
 	public void OnClickPack2()
 	{
-		UIParentalControl.Show(InDiamonds? "com.elrador.zallevel.diamondspack2" : "com.elrador.zallevel.coinspack2");
+		UIParentalControl.Show(InDiamonds? "com.elrador.cnrace.diamondspack2" : "com.elrador.cnrace.coinspack2");
 	}
 	public void OnClickPack3()
 	{
-		UIParentalControl.Show(InDiamonds? "com.elrador.zallevel.diamondspack3" : "com.elrador.zallevel.coinspack3");
+		UIParentalControl.Show(InDiamonds? "com.elrador.cnrace.diamondspack3" : "com.elrador.cnrace.coinspack3");
 	}
 	void OnEnable()
 	{

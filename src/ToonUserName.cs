@@ -120,7 +120,7 @@ public class ToonUserName : MonoBehaviour {
     UserInfo.userName = name1.text + " " + name2.text + " " + name3.text;
     CryptoPlayerPrefs.SetInt("ToonUserName", 1);
     Names.Clear();
-    doc = null;
+    doc = new XmlDocument();
     nodeList = null;
     popUp.Hide();
     Callback();

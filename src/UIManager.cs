@@ -19,6 +19,125 @@ public class UIManager : MonoBehaviour {
 	public UICharacters characters;
 	public TournamentsManager tournamentManager;
 	public Transform MaskGarage;
+	[SerializeField] AnimationsManager animations;
+	[SerializeField] GameSettings settings;
+	[SerializeField] Store store;
+	[SerializeField] UIMessagePopUp messages;
+	[SerializeField] UIParentalControl parentalControl;
+	[SerializeField] UpgradeStats upgradeStats;
+	[SerializeField] TutorialManager tutorial;
+	[SerializeField] ToonUserName toonUserName;
+	[SerializeField] UILabel txMoney;
+	[SerializeField] UILabel txDiamonds;
+
+	/// <summary>
+	/// Sets up the screens nothing else sets up, message and parental pop-ups first (the others show them).
+	/// </summary>
+	void Awake() {
+		uiManager = this;
+		BlockBackButton = false;
+		messages.Setup();
+		parentalControl.Setup();
+		store.Setup();
+		popUpAge.Setup();
+		animations.Setup();
+		settings.Setup();
+		characters.Setup();
+		uiCustomize.Setup();
+		upgradeStats.Setup();
+		tournamentManager.Setup();
+		tutorial.Setup();
+		Money.PurchaseData();
+		ShowEconomy();
+	}
+
+	/// <summary>
+	/// Opens the zone the menu was left in (set by the result and pause screens before returning).
+	/// </summary>
+	void Start() {
+		Open(UIZone);
+	}
+
+	void OnDestroy() {
+		uiManager = null;
+	}
+
+	void Update() {
+		// Settings handle their own back key; a pop-up blocks it.
+		if (Input.GetKeyDown(KeyCode.Escape) && !BlockBackButton && UIZone != Zone.Settings) OnClickBack();
+	}
+
+	/// <summary>
+	/// Steps out of the current zone; back on the main zone quits.
+	/// </summary>
+	public void OnClickBack() {
+		switch (UIZone) {
+		case Zone.Main: Application.Quit(); break;
+		case Zone.SelectMode: Open(Zone.Main); break;
+		case Zone.Tournament: Open(Zone.SelectMode); break;
+		case Zone.Vehicle: case Zone.Stats: case Zone.Character:
+			NGUITools.SetActive(uiCustomize.gameObject, false);
+			Open(GT.Game == GT.TypeGame.Cups ? Zone.Tournament : Zone.SelectMode);
+			break;
+		}
+	}
+
+	void Open(Zone z) {
+		UIZone = z;
+		NGUITools.SetActive(tournamentManager.gameObject, z == Zone.Tournament);
+		if (z == Zone.Vehicle || z == Zone.Stats || z == Zone.Character) {
+			// The garage picks its tab from UIZone when it starts.
+			if (NGUITools.GetActive(uiCustomize.gameObject)) uiCustomize.ChangeCustomVehicle();
+			else NGUITools.SetActive(uiCustomize.gameObject, true);
+			return;
+		}
+		AnimationsManager.Change(z);
+	}
+
+	public void OnClickPlay() {
+		Open(Zone.SelectMode);
+	}
+
+	public void OnClickAdventure() {
+		GT.Game = GT.TypeGame.Adventure;
+		GM.inTournament = true;
+		Open(Zone.Vehicle);
+	}
+
+	/// <summary>
+	/// The weekly cups need a cartoon user name first.
+	/// </summary>
+	public void OnClickCups() {
+		if (CryptoPlayerPrefs.GetInt("ToonUserName", 0) == 0) {
+			toonUserName.SelectUserName(OnClickCups);
+			return;
+		}
+		GT.Game = GT.TypeGame.Cups;
+		GM.inTournament = true;
+		Open(Zone.Tournament);
+		TutorialManager.ShowBadge(TutorialManager.Flag.TournamentBuy);
+	}
+
+	/// <summary>
+	/// Race: a cup's circuit, or the adventure tournaments of the 3D menu.
+	/// </summary>
+	public void OnClickGo() {
+		if (GT.Game == GT.TypeGame.Adventure) {
+			IM.startsIn = IM.StartPoint.Tournament;
+			LoadCircuit.Show("InteractiveInterface");
+		} else {
+			LoadCircuit.Show(CupsManager.InfoTrack.circuit);
+		}
+	}
+
+	public void OnClickSettings() {
+		GameSettings.Show();
+	}
+
+	public void OnClickStore() {
+		Store.ShowStore();
+		TutorialManager.ShowBadge(TutorialManager.Flag.Store);
+	}
 
 	public static void Loader(bool show) {
 		if (uiManager != null && uiManager.loader != null)
@@ -47,10 +166,11 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void ShowEconomy() {
-		// pending: refresh the coin and diamond header from Money (MainUI issue)
+		Money.HeaderMoney(txMoney);
+		Money.HeaderDiamonds(txDiamonds);
 	}
 
 	public void GarageTournament() {
-		// pending: go from a tournament card to the garage (MainUI issue)
+		Open(Zone.Vehicle);
 	}
 }

@@ -26,7 +26,8 @@ public static class Web
 
 	public static void GetToonNames()
 	{
-		// pending: request the name parts and answer through GetNames*
+		// pending: request the name parts from the server; until then the local list answers
+		Invoker.InvokeDelayed(() => { if (GetNamesFail != null) GetNamesFail("no server"); }, 0);
 	}
 
 	public static void GetMyTrophies()
