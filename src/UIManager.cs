@@ -29,6 +29,7 @@ public class UIManager : MonoBehaviour {
 	[SerializeField] ToonUserName toonUserName;
 	[SerializeField] UILabel txMoney;
 	[SerializeField] UILabel txDiamonds;
+	bool garageVisited;
 
 	/// <summary>
 	/// Sets up the screens nothing else sets up, message and parental pop-ups first (the others show them).
@@ -86,9 +87,11 @@ public class UIManager : MonoBehaviour {
 		UIZone = z;
 		NGUITools.SetActive(tournamentManager.gameObject, z == Zone.Tournament);
 		if (z == Zone.Vehicle || z == Zone.Stats || z == Zone.Character) {
-			// The garage picks its tab from UIZone when it starts.
-			if (NGUITools.GetActive(uiCustomize.gameObject)) uiCustomize.ChangeCustomVehicle();
-			else NGUITools.SetActive(uiCustomize.gameObject, true);
+			// The garage picks its tab from UIZone when it first starts; later visits open the bike tab.
+			bool visited = garageVisited;
+			garageVisited = true;
+			NGUITools.SetActive(uiCustomize.gameObject, true);
+			if (visited) uiCustomize.ChangeCustomVehicle();
 			return;
 		}
 		AnimationsManager.Change(z);
