@@ -459,17 +459,6 @@ namespace Play
 			s.Frame();
 			Engine.Broadcast("OnApplicationPause", false, true);
 		}
-
-		/// <summary>type NAME TEXT: types into the named input field.</summary>
-		[Command("type")]
-		static void Type(Session s, string arg)
-		{
-			int sp = arg.IndexOf(' ');
-			var go = Session.Find(sp < 0 ? arg : arg.Substring(0, sp));
-			if (go == null) return;
-			var f = go.GetComponent<InputField>();
-			if (f != null) f.text = sp < 0 ? "" : arg.Substring(sp + 1);
-		}
 	}
 
 	/// <summary>Stands in for the HUD clips' keyframes (art): the countdown numbers, the skip button and the race HUD.</summary>

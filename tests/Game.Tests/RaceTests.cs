@@ -140,7 +140,8 @@ namespace Game.Tests
 			var end = g.Screen();
 			Assert.Contains("Position: [Position" + place + "]", end);
 			Assert.DoesNotContain("BtnRetry", end);
-			Assert.Contains("MainUI", g.Do("click BtnNext", "wait 0.5"));
+			g.Do("click BtnNext", "wait 0.5");
+			Assert.Contains("== MainUI", g.Screen());
 		}
 
 		[Fact]
