@@ -55,6 +55,7 @@ namespace Play
 		static Car MakeCar(string name, Transform parent, Vector3 pos, GameObject slip)
 		{
 			var go = Obj(name, parent);
+			go.layer = 8;
 			var t = go.transform;
 			t.position = pos;
 			t.rotation = Quaternion.LookRotation(Vector3.right);
@@ -103,15 +104,226 @@ namespace Play
 					Resources.Register("Moto/Parts/Wheels/" + id + end, Prefab(id + end, g => g.tag = "WHL"));
 		}
 
+		/// <summary>
+		/// The tutorial: the generic circuit with the tutorial's panels (control choice, free lap, power-ups, coin lap,
+		/// end), the first-race hints, the hand over the wheel and the coins of the coin lap.
+		/// </summary>
+		[Scene("Tutorial")]
+		static void Tutorial()
+		{
+			var hud = Circuit(true);
+			var race = hud.Find("RaceHud");
+			var ti = Add<TutorialInterface>("TutorialInterface", hud);
+			var t = ti.transform;
+			var a = ti.gameObject.AddComponent<Animator>();
+			var states = new[] { "Controls", "Drive", "PowerUps", "Ready", "CoinLap", "End" };
+			a.Play(states[0]);
+			for (int i = 0; i + 1 < states.Length; i++) a.AddTransition(states[i], "Next", states[i + 1]);
+			foreach (var st in states) a.AddEvent(st, 0, "OnState", st);
+			var art = ti.gameObject.AddComponent<Panels>();
+			var texts = new[] { "Choose the hand you steer with.", "Hold the wheel to go, turn it to steer. Drive a lap!",
+				"Pick up the coins on this lap!", "Well done! You are ready to race." }.Select((x, i) => UText("TxTutorial" + i, t, x)).ToArray();
+			var next = UButton("BtnNext", t, "Next", ti.OnClickNext).gameObject;
+			art.states = states;
+			art.panels = new[] { new[] { texts[0].gameObject, UButton("BtnLeft", t, "Left", () => ti.SelectedLeft(true)).gameObject, UButton("BtnRight", t, "Right", () => ti.SelectedRight(true)).gameObject },
+				new[] { texts[1].gameObject }, new GameObject[0], new[] { next }, new[] { texts[2].gameObject }, new[] { texts[3].gameObject, next } };
+			UButton("BtnSkipTutorial", t, "Skip", ti.OnClickSkip);
+			var powerUps = Obj("PowerUpsLesson", t);
+			UText("TxPowerUps", powerUps.transform, "Drive through a box to get a power-up, then tap its button to use it.");
+			UButton("BtnPowerUps", powerUps.transform, "OK", ti.OnClickPowerUps);
+			var coins = Obj("LessonCoins");
+			var line = Line();
+			for (int i = 0; i < line.Count; i += 2) Coin(coins.transform).transform.position = line[i];
+			coins.SetActive(false);
+			Set(ti, "pause", hud.GetComponentsInChildren<PauseMenu>(true)[0]);
+			Set(ti, "anim", a);
+			Set(ti, "powerUps", powerUps);
+			Set(ti, "coins", coins);
+			Set(ti, "texts", texts);
+			Set(ti, "textIds", new[] { "TutControls", "TutDrive", "TutCoins", "TutEnd" });
+
+			var hints = Add<TutorialGame>("Hints", hud);
+			foreach (var h in new[] { "Box", "Coins", "Control", "PowerUps", "Touch" })
+			{
+				var o = UText("TxHint" + h, hints.transform, new Dictionary<string, string> { ["Box"] = "Boxes on the track hold power-ups.", ["Coins"] = "Coins buy parts for your bike.",
+					["Control"] = "Turn the wheel to steer.", ["PowerUps"] = "You got a power-up! Tap its button to use it.", ["Touch"] = "Hold the wheel to accelerate." }[h]).gameObject;
+				hints.GetType().GetField("tutorial" + h).SetValue(hints, o);
+			}
+			hints.pauseCollider = race.Find("BtnPause").GetComponent<Collider>();
+			var close = Add<BasicButton>("BtnCloseHint", hints.transform);
+			close.gameObject.AddComponent<BoxCollider>();
+			close.gameObject.AddComponent<Text>().text = "Close";
+			hints.closeButton = close;
+			hints.back = Obj("HintBack", hints.transform);
+
+			var hand = Add<RawImage>("Hand", race.Find("WheelAnchor/Wheel"));
+			hand.texture = new Texture { name = "Hand" };
+			hand.gameObject.AddComponent<TutorialHand>();
+		}
+
+		static readonly string[] Power = { "Turbo", "Tomato", "Cloud", "Anchor", "Ice", "Bubble", "Water", "Double", "Magnet", "Shield" };
+
+		/// <summary>A hazard left on the track (or fired along it) and the effect it puts on the bike that hits it.</summary>
+		static GameObject Hazard(string name, Type ground, Type active, bool fired)
+		{
+			var effect = Prefab(name + "Effect", g => { g.AddComponent(active); if (active == typeof(AnchorActive)) g.AddComponent<HingeJoint>(); });
+			return Prefab(name, g =>
+			{
+				g.tag = "PUA";
+				var box = g.AddComponent<BoxCollider>();
+				box.isTrigger = true;
+				box.size = new Vector3(1.2f, 5, 1.2f);
+				g.AddComponent<Rigidbody>().isKinematic = true;
+				g.AddComponent<MeshRenderer>();
+				g.AddComponent<AudioSource>();
+				Set(g.AddComponent(ground), "activate", effect);
+				if (fired) g.AddComponent<ObjectFollowPath>().speed = 8;
+			});
+		}
+
+		static void PowerUps(GameplayManager play)
+		{
+			var grounds = new[] { null, typeof(TomatoGround), typeof(CloudGround), typeof(AnchorGround), typeof(IceGround), typeof(BubbleGround), typeof(WaterGround) };
+			var actives = new[] { null, typeof(TomatoActive), typeof(CloudActive), typeof(AnchorActive), typeof(IceActive), typeof(BubbleActive), typeof(WaterActive), typeof(DoubleActive), typeof(MagnetActive), typeof(ShieldActive) };
+			var users = new[] { typeof(TurboPUUser), typeof(TomatoPUUser), typeof(CloudPUUser), typeof(AnchorPUUser), typeof(IcePUUser), typeof(BubblePUUser), typeof(WaterPUUser), typeof(DoublePUUser), typeof(MagnetPUUser), typeof(ShieldPUUser) };
+			play.powerUps = new GameObject[Power.Length];
+			for (int i = 0; i < Power.Length; i++)
+			{
+				int k = i;
+				play.powerUps[i] = Prefab(Power[i] + "PowerUp", g =>
+				{
+					g.AddComponent<MeshRenderer>();
+					if (k == 0) g.AddComponent<PowerUpActive>();
+					var u = g.AddComponent(users[k]);
+					if (k > 0 && k < grounds.Length) Set(u, "release", Hazard(Power[k] + "Hazard", grounds[k], actives[k], k >= 4));
+					else if (k > 0) Set(u, "release", Prefab(Power[k] + "Effect", e =>
+					{
+						e.AddComponent(actives[k]);
+						if (k == 8) { e.AddComponent<SphereCollider>().isTrigger = true; e.AddComponent<Rigidbody>().isKinematic = true; }
+					}));
+				});
+			}
+			play.powerUpsImages = Power.Select(n => new Texture { name = n }).ToArray();
+			// Chances by place (0 leads, 1 is last): leaders get what they drop behind, the others what they fire ahead or keep.
+			play.powerUpChances = Power.Select((n, i) => i == 0 ? AnimationCurve.Linear(0, 0, 1, 0) : i <= 3 ? AnimationCurve.Linear(0, 1, 1, 0.2f) : AnimationCurve.Linear(0, 0.2f, 1, 1)).ToArray();
+			play.diamond = Prefab("diamond_FC", g => { g.tag = "D"; g.AddComponent<SphereCollider>().isTrigger = true; });
+		}
+
+		static GameObject Coin(Transform parent)
+		{
+			var c = Add<SphereCollider>("Coin", parent);
+			c.tag = "C";
+			c.radius = 0.4f;
+			c.isTrigger = true;
+			return c.gameObject;
+		}
+
+		/// <summary>The items on the track: coin and power-up segments, coins and diamonds placed each lap, the falling turbo; and their HUD.</summary>
+		static void Items(List<Vector3> line, Transform hud, Camera hudCam)
+		{
+			var items = Obj("Items").transform;
+			var coins = Prefab("CoinsSegment", g =>
+			{
+				g.AddComponent<ItenSegmentDefinition>();
+				for (int z = 0; z < 16; z += 2)
+					foreach (var x in new[] { -0.5f, 0.5f })
+						Coin(g.transform).transform.localPosition = new Vector3(x, 0, z - 7.5f);
+			});
+			var boxes = Prefab("PowerUpSegment", g =>
+			{
+				g.AddComponent<ItenSegmentDefinition>();
+				for (int x = 0; x < 4; x++)
+				{
+					var b = Add<BoxCollider>("PowerUpBox", g.transform);
+					b.size = Vector3.one * 0.5f;
+					b.isTrigger = true;
+					b.tag = "PU";
+					b.transform.localPosition = new Vector3(x - 1.5f, 0, 0.5f);
+					b.gameObject.AddComponent<PowerUpIten>();
+				}
+			});
+			var segments = Add<SegmentManager>("SegmentManager", items);
+			Set(segments, "segmentCoins", new[] { coins });
+			Set(segments, "segmentPower", new[] { boxes });
+			foreach (var at in new[] { new Vector3(-3, 0, -5), new Vector3(3, 0, -5), new Vector3(3, 0, 5), new Vector3(-3, 0, 5) })
+			{
+				var seg = Add<ItenSegment>("Segment", items);
+				seg.transform.position = at;
+				seg.transform.rotation = Quaternion.LookRotation(at.z < 0 ? Vector3.right : Vector3.left);
+				seg.distX = 2.4f;
+				seg.distZ = 6;
+			}
+			var placer = Add<RandomObjectPlacer>("CoinPlacer", items);
+			Set(placer, "item", Prefab("Coin", g => { g.tag = "C"; var c = g.AddComponent<SphereCollider>(); c.radius = 0.4f; c.isTrigger = true; }));
+			var diamonds = Add<SecondaryCoinPlacement>("DiamondPlacer", items);
+			for (int i = 2; i < line.Count; i += 3)
+				Obj("Point" + i, (i % 2 == 0 ? placer : (Component)diamonds).transform).transform.position = line[i];
+			Add<ItenPlacement>("TurboPlacement", items);
+			var turbo = Add<TurboIten>("TurboItem", items);
+			turbo.tag = "PUA";
+			turbo.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			Set(turbo.gameObject.AddComponent<BoostPath>(), "powerUp", Prefab("Boost", g => g.AddComponent<BoostActive>()));
+			Fill(turbo.GetComponent<BoostPath>());
+
+			// HUD: wallet counters, the power-up button on either side, the turbo panel and the effects on screen.
+			var race = hud.Find("RaceHud");
+			Set(Add<MoneyCounter>("MoneyCounter", race), "text", UText("TxMoney", race));
+			Set(Add<DiamondCounter>("DiamondCounter", race), "text", UText("TxDiamondsHud", race));
+			var fly = Add<DiamondAnimation>("DiamondAnimation", race);
+			Set(fly, "diamond", Prefab("FlyingDiamond"));
+			Set(fly, "interfaceCam", hudCam);
+			Fill(fly);
+			foreach (var left in new[] { false, true })
+			{
+				var icon = Add<PowerUpIcon>(left ? "BtnPowerUpLeft" : "BtnPowerUpRight", race);
+				icon.left = left;
+				icon.transform.localPosition = new Vector3(left ? -5 : 5, -2, 10);
+				icon.gameObject.AddComponent<BoxCollider>();
+				icon.gameObject.AddComponent<MeshRenderer>();
+				icon.gameObject.AddComponent<AudioSource>();
+				Set(icon, "button", icon.gameObject.AddComponent<BasicButton>());
+				Fill(icon);
+			}
+			var tm = Add<TurboManager>("Turbo", race);
+			var btnTurbo = UButton("BtnTurbo", tm.transform, "Turbo", tm.OnClickTurbo);
+			var power = btnTurbo.gameObject.AddComponent<PowerUpTurbo>();
+			var img = btnTurbo.gameObject.AddComponent<Image>();
+			img.material = new Material { name = "TurboLevel" };
+			Set(power, "image", img);
+			Set(power, "button", btnTurbo);
+			var charge = btnTurbo.gameObject.AddComponent<Animator>();
+			charge.AddTransition("Any", "Disabled", "Disabled");
+			charge.AddTransition("Any", "Normal", "Normal");
+			charge.AddEvent("Disabled", 2, "Reactivate");
+			Set(tm, "turboButton", btnTurbo);
+			var btnBuy = UButton("BtnBuyTurbo", tm.transform, "Buy a turbo", tm.OnClickBuy);
+			Set(tm, "buyButton", btnBuy);
+			Set(tm, "priceText", UText("TxTurboPrice", btnBuy.transform));
+			Set(tm, "counter", UText("TxTurbos", tm.transform));
+			Set(tm, "price", 10);
+			Set(tm, "deactiveButton", UText("TxNoTurbo", tm.transform, "No turbos").gameObject);
+			Fill(tm);
+			var fx = Obj("Effects", race).transform;
+			for (int i = 1; i <= 8; i++)
+			{
+				var o = Obj(new[] { "", "Cloud", "Ice", "Tomato", "Oil", "Shield", "Double", "Water", "Bubble" }[i] + "Effect", fx);
+				o.AddComponent<ParticleSystem>();
+				o.AddComponent<AudioSource>();
+				if (i == 2) { var ice = o.AddComponent<PowerUpEffecIce>(); ice.effectIndex = 2; ice.iceBack = Obj("IceBack", o.transform); ice.iceBack.AddComponent<MeshRenderer>(); }
+				else Set(o.AddComponent<PowerUpEffectGUI>(), "effectIndex", i);
+			}
+		}
+
 		static Animator Clips(GameObject go)
 		{
 			var a = go.AddComponent<Animator>();
+			a.updateMode = AnimatorUpdateMode.UnscaledTime;
 			a.AddTransition("Any", "Show", "Shown");
 			a.AddTransition("Any", "Hide", "Hidden");
 			return a;
 		}
 
-		static void Circuit()
+		static Transform Circuit(bool tutorial = false)
 		{
 			Parts();
 			var gameCam = Add<Camera>("GameCamera");
@@ -137,6 +349,7 @@ namespace Play
 				cp.size = new Vector3(3, 2, 3);
 				cp.isTrigger = true;
 				cp.tag = "CP";
+				cp.gameObject.layer = 2;
 			}
 			Set(track, "path", path);
 			Set(track, "checkpoints", cps);
@@ -147,6 +360,7 @@ namespace Play
 			var outZone = Add<BoxCollider>("Out", track.transform);
 			outZone.tag = "OUT";
 			outZone.isTrigger = true;
+			outZone.gameObject.layer = 2;
 			outZone.transform.position = new Vector3(0, -2, 0);
 			outZone.size = new Vector3(100, 1, 100);
 
@@ -173,41 +387,49 @@ namespace Play
 			play.effectDiamond = Effect("EffectDiamond");
 			Set(play, "effectRocks", Effect("EffectRocks"));
 			play.rain = Obj("Rain");
+			PowerUps(play);
 			Fill(play);
 
-			var intro = Add<IntroAnimation>("Intro");
-			var seqs = new List<IntroAnimation.AnimationSequence>();
-			for (int s = 0; s < 2; s++)
+			if (!tutorial)
 			{
-				var fly = Obj("Fly" + s, intro.transform).transform;
-				for (int k = 0; k < 3; k++) Obj("F" + k, fly).transform.position = new Vector3(-8 + 8 * k, 4 + s, s == 0 ? -10 : 10);
-				seqs.Add(new IntroAnimation.AnimationSequence { time = 2, track = fly });
+				var intro = Add<IntroAnimation>("Intro");
+				var seqs = new List<IntroAnimation.AnimationSequence>();
+				for (int s = 0; s < 2; s++)
+				{
+					var fly = Obj("Fly" + s, intro.transform).transform;
+					for (int k = 0; k < 3; k++) Obj("F" + k, fly).transform.position = new Vector3(-8 + 8 * k, 4 + s, s == 0 ? -10 : 10);
+					seqs.Add(new IntroAnimation.AnimationSequence { time = 2, track = fly });
+				}
+				Set(intro, "sequences", seqs.ToArray());
+				Set(intro, "camLookDistance", 5f);
+				Fill(intro);
 			}
-			Set(intro, "sequences", seqs.ToArray());
-			Set(intro, "camLookDistance", 5f);
-			Fill(intro);
 			Fill(Add<FinishAnimation>("FinishCams"));
 
-			Hud(hudCam);
+			var hud = Hud(hudCam, tutorial);
+			Items(line, hud, hudCam);
 
 			// The engine's part: the road carries the bikes; the host's finger on the wheel.
 			Add<Road>("Road");
 			Add<Hand>("Hand");
+			return hud;
 		}
 
-		static void Hud(Camera hudCam)
+		static Transform Hud(Camera hudCam, bool tutorial)
 		{
 			var hud = Obj("Hud").transform;
 			var gui = hud.gameObject.AddComponent<GUIManager>();
 			var anim = hud.gameObject.AddComponent<Animator>();
 			anim.Play("Intro");
-			anim.AddTransition("Intro", "Skip", "Countdown");
+			// The tutorial starts its race itself, with no countdown.
+			anim.AddTransition("Intro", "Skip", tutorial ? "Race" : "Countdown");
 			anim.AddTransition("Countdown", null, "Race", 3.5f);
 			anim.AddTransition("Any", "End", "End");
 			anim.AddEvent("Countdown", 0, "OnStartCountdown");
 			for (int c = 3; c > 0; c--) anim.AddEvent("Countdown", 3 - c, "OnCountDown", c);
 			anim.AddEvent("Countdown", 3, "OnEndCountdown");
 			anim.AddEvent("End", 0, "OnRaceEnd");
+			anim.AddEvent("Race", 0, "OnRace");
 			var clips = hud.gameObject.AddComponent<HudClips>();
 			Set(gui, "anim", anim);
 			UButton("BtnSkip", hud, "Skip", gui.OnPressSkip);
@@ -281,8 +503,17 @@ namespace Play
 			Fill(simple);
 			Set(gui, "simplepopup", simple);
 
-			Set(gui, "buyDiamondsPopUp", Add<BuyDiamondsPopUp>("BuyDiamondsPopUp", hud));
+			var buy = Add<BuyDiamondsPopUp>("BuyDiamondsPopUp", hud);
+			var ba = Clips(buy.gameObject);
+			ba.AddEvent("Hidden", 0.3f, "Disable");
+			Set(buy, "anim", ba);
+			Set(buy, "prices", new[] { 1, 2, 3 }.Select(i => UText("TxPricePack" + i, UButton("BtnPack" + i, buy.transform, "Diamonds pack " + i,
+				i == 1 ? (Action)buy.OnBuyPack1 : i == 2 ? buy.OnBuyPack2 : buy.OnBuyPack3).transform)).ToArray());
+			Set(buy, "loading", UText("TxLoading", buy.transform, "...").gameObject);
+			UButton("BtnClose", buy.transform, "Close", buy.Hide);
+			Set(gui, "buyDiamondsPopUp", buy);
 			Fill(gui);
+			return hud;
 		}
 
 		static EndGameGUI EndGame(Transform hud)
@@ -391,15 +622,17 @@ namespace Play
 			var node = car.currentNode;
 			float start = Time.time;
 			Hand.Hold(Hand.Mode.Track);
-			while (passed < n && !s.Ended && GM.mainCar == car && !car.finishedRace && Time.time - start < 300)
+			for (int f = 0; passed < n && !s.Ended && GM.mainCar == car && !car.finishedRace && f < 9000; f++)
 			{
 				s.Frame();
 				if (car.currentNode != node) { passed++; node = car.currentNode; }
+				// A paused or slowed game (a pop-up, a hint) or held controls wait for the player.
+				if (Time.timeScale < 1 || !GM.controlEnabled) break;
 			}
 			if (!s.Ended && GM.mainCar == car && !car.finishedRace) { Input.HostRelease(); s.Frame(); }
 			Hand.mode = Hand.Mode.None;
 			Console.Out.WriteLine("drove " + passed + " checkpoint(s) in " + (Time.time - start).ToString("0.0", CultureInfo.InvariantCulture) + "s"
-				+ (car ? ", lap " + car.lap + ", place " + (GM.GetPosition(car) + 1) : ""));
+				+ (car ? ", lap " + car.lap + ", place " + (GM.GetPosition(car) + 1) : "") + (Time.timeScale < 1 || !GM.controlEnabled ? " (the game waits)" : ""));
 		}
 
 		/// <summary>steer left|right|none: holds the wheel with the finger to that side of the bike's heading (none: in the middle).</summary>
@@ -423,11 +656,13 @@ namespace Play
 			foreach (var car in GM.positions ?? GM.cars)
 			{
 				var p = car.properties;
-				var parts = string.Join(" ", car.GetComponentsInChildren<Transform>().Select(t => t.name).Where(x => x.EndsWith("(Clone)") && !x.StartsWith("Effect")).Select(x => x.Replace("(Clone)", "")).Distinct());
+				var parts = string.Join(" ", car.GetComponentsInChildren<Transform>().Select(t => t.name).Where(x => x.EndsWith("(Clone)") && !x.StartsWith("Effect") && !x.Contains("PowerUp")).Select(x => x.Replace("(Clone)", "")).Distinct());
 				Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}. {1} {2}{3}: speed {4:0.00} accel {5:0.00} turbo {6:0.0}s | lap {7} (last {8}), {9:0.0} u/s{10} | {11}",
 					GM.GetPosition(car) + 1, car.name, p.character, car == GM.mainCar ? " (you)" : "", p.speed, p.acceleration, p.turboTime,
 					car.lap, car.currentNode != null ? car.currentNode.node.name : "-", car.velMag,
-					car.transform.position.y < -0.01f ? ", off the road" : car.finishedRace ? ", finished " + Chronometer.GetTimeString(p.time) : "", parts));
+					car.transform.position.y < -0.01f ? ", off the road" : car.finishedRace ? ", finished " + Chronometer.GetTimeString(p.time) : "", parts)
+					+ (Get(car, "powerUp") is PowerUpUser u && u ? " | holds " + u.GetType().Name.Replace("PUUser", "") : "")
+					+ (car.powerUpEffect ? " | hit by " + car.powerUpEffect.GetType().Name.Replace("Active", "") : "") + (car.inTurbo ? " | turbo" : ""));
 			}
 		}
 
@@ -447,7 +682,16 @@ namespace Play
 				CupsManager.InfoTrack = new CupsManager.Track { id = "T1", tournamentName = "Weekly Cup", circuit = circuit, laps = 3, order = 1,
 					playerNames = new[] { "Me", "Finn", "Gumball", "Mordecai", "Ben" }, difficultyMin = 0.99f, difficultyMax = 1.1f };
 			LoadCircuit.Show(circuit);
-			for (int i = 0; i < 5 && Application.loadedLevelName != circuit; i++) s.Frame();
+			foreach (var scene in new[] { "LoadCircuit", circuit })
+				for (int i = 0; i < 5 && Application.loadedLevelName != scene; i++) s.Frame();
+			s.Frame();
+		}
+
+		/// <summary>code CODE: the audio-code decoder hears a promotion code.</summary>
+		[Command("code")]
+		static void Code(Session s, string arg)
+		{
+			IntrasonicsManager.Hear(arg);
 			s.Frame();
 		}
 
@@ -461,12 +705,25 @@ namespace Play
 		}
 	}
 
+	/// <summary>Stands in for the tutorial clips' keyframes (art): each state shows its own panel.</summary>
+	class Panels : MonoBehaviour
+	{
+		public string[] states;
+		public GameObject[][] panels;
+		void OnState(string state)
+		{
+			foreach (var p in panels) foreach (var g in p) g.SetActive(false);
+			foreach (var g in panels[Array.IndexOf(states, state)]) g.SetActive(true);
+		}
+	}
+
 	/// <summary>Stands in for the HUD clips' keyframes (art): the countdown numbers, the skip button and the race HUD.</summary>
 	class HudClips : MonoBehaviour
 	{
 		public Text count;
 		public GameObject skip, hud;
 		void OnStartCountdown() { skip.SetActive(false); }
+		void OnRace() { skip.SetActive(false); }
 		void OnCountDown(int c) { count.text = c.ToString(); }
 		void OnEndCountdown() { count.text = "GO!"; Invoke("Clear", 1f); }
 		void Clear() { count.text = ""; }

@@ -141,7 +141,8 @@ namespace Play
 					if (c is UILabel l && l.enabled) text = l.text;
 					else if (c is TextMesh tm && (go.GetComponent<Renderer>() == null || go.GetComponent<Renderer>().enabled)) text = tm.text;
 					else if (c is UnityEngine.UI.Text ut && ut.enabled) text = ut.text;
-					else if (c is UnityEngine.UI.RawImage ri && ri.enabled && ri.texture != null) text = "[" + ri.texture.name + "]";
+					else if (c is UnityEngine.UI.RawImage ri && ri.enabled && ri.texture != null && ri.color.a > 0) text = "[" + ri.texture.name + "]";
+					else if (c is Renderer r && r.enabled && r.material.mainTexture != null) text = "[" + r.material.mainTexture.name + "]";
 					else if (c is MonoBehaviour && c.GetType().Name.IndexOf("popup", StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine("[open] " + go.name);
 					if (!string.IsNullOrEmpty(text)) sb.AppendLine("  " + go.name + ": " + text.Replace("\n", " / "));
 				}

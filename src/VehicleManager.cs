@@ -43,7 +43,7 @@ public static class VehicleManager
 			GM.tournamentProperties = TournamentControl.lastTournament;
 		else
 			GM.tournamentProperties = new TournamentMode.TournamentDesc {
-				name = "Quick", id = "Quick", circuits = new[] { new TournamentMode.CircuitDesc { name = level, music = level } } };
+				name = "Quick", id = "Quick", circuits = new[] { new TournamentMode.CircuitDesc { name = level, music = level, tutorial = level == "Tutorial" } } };
 		// The finish saves the best place under this tournament's name.
 		TournamentControl.lastTournament = GM.tournamentProperties;
 

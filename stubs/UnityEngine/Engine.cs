@@ -224,7 +224,7 @@ namespace UnityEngine
 				inFixed = false;
 			}
 			CallAll("Update");
-			foreach (var a in LiveComponents().OfType<Animator>()) a.Tick(Time.deltaTime);
+			foreach (var a in LiveComponents().OfType<Animator>()) a.Tick();
 			RunInvokes();
 			RunCoroutines(false);
 			CallAll("LateUpdate");

@@ -197,6 +197,8 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { return current == name; }
 	}
 
+	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
 	public sealed class Animator : Behaviour
 	{
 		/// <summary>The last state played or trigger set, so a run can read it.</summary>
@@ -204,6 +206,7 @@ namespace UnityEngine
 		readonly HashSet<string> triggers = new HashSet<string>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public float speed = 1;
+		public AnimatorUpdateMode updateMode;
 		public void Play(string stateName) { state = stateName; Enter(stateName); }
 		public void SetTrigger(string name) { triggers.Add(name); state = name; }
 		public void ResetTrigger(string name) { triggers.Remove(name); }
@@ -219,8 +222,9 @@ namespace UnityEngine
 		void Enter(string s) { playing = s; clipTime = -1e-4f; }
 
 		/// <summary>Plays the current clip for a frame: takes a transition, then sends the events the clip passes.</summary>
-		internal void Tick(float dt)
+		internal void Tick()
 		{
+			float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
 			if (!enabled || !gameObject.activeInHierarchy || transitions.Count + events.Count == 0) return;
 			foreach (var t in transitions)
 				if ((t.from == playing || t.from == "Any") && (t.trigger == null ? clipTime >= t.exit : triggers.Remove(t.trigger))) { Enter(t.to); break; }

@@ -37,7 +37,16 @@ namespace UnityEngine.UI
 		public Font font;
 		public int fontSize = 14;
 	}
-	public class Selectable : MonoBehaviour { public bool interactable = true; }
+	public class Selectable : MonoBehaviour
+	{
+		bool _interactable = true;
+		/// <summary>An animated transition: the Animator beside it gets the state's trigger (Normal or Disabled).</summary>
+		public bool interactable
+		{
+			get { return _interactable; }
+			set { _interactable = value; var a = GetComponent<Animator>(); if (a != null) a.SetTrigger(value ? "Normal" : "Disabled"); }
+		}
+	}
 	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : Events.UnityEvent { }

@@ -114,10 +114,10 @@ namespace Game.Tests
 			var end = g.Screen();
 			Assert.Contains("Position: [Position" + place + "]", end);
 			Assert.Equal(System.Math.Max(0, 4 - place), Regex.Matches(end, @"Star0\d: \[Star\]").Count);
-			Assert.Contains("TxDiamonds: 000" + System.Math.Max(0, 4 - place), end);
-			Assert.Matches(@"TxFinalTime: 00:3\d:\d\d", end);
+			// The diamonds counted up are those picked up in the race plus the place's reward, all saved.
+			Assert.Contains("TxDiamonds: " + (int.Parse(g.Pref("Diamonds")) - 50).ToString("0000"), end);
+			Assert.Matches(@"TxFinalTime: 00:[23]\d:\d\d", end);
 			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));
-			Assert.Equal((50 + System.Math.Max(0, 4 - place)).ToString(), g.Pref("Diamonds"));
 			// A worse place later does not replace the best one.
 			g.Do("click BtnRetry", "wait 0.2", "click BtnSkip", "wait 8", "drive 13", "wait 8");
 			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));

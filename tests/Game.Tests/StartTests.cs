@@ -23,9 +23,9 @@ namespace Game.Tests
 			Assert.Contains("[web view] file:///android_asset/PrivacyPolicy.html", g.Do("click BtnPrivacy"));
 			g.Do("wait 3");
 			Assert.Contains("== Logos", g.Screen());
-			var after = g.Do("click BtnAccept", "wait 3.5");
+			g.Do("click BtnAccept", "wait 3.5");
 			Assert.Equal("1", g.Pref("AcceptedTerms"));
-			Assert.Contains("scene \"Tutorial\" is not built yet", after);
+			Assert.Contains("== Tutorial", g.Screen());
 		}
 
 		[Fact]
@@ -42,7 +42,8 @@ namespace Game.Tests
 			using var second = new Game(prefs: prefs);
 			second.Do("wait 1.5");
 			Assert.DoesNotContain("[open] PopUpLegal", second.Screen());
-			Assert.Contains("is not built yet", second.Do("tap", "wait 0.2"));
+			second.Do("tap", "wait 0.2");
+			Assert.Contains("== Tutorial", second.Screen());
 		}
 	}
 }
