@@ -119,10 +119,9 @@ public class UITournament : MonoBehaviour {
 		Data.currentTrack = weekTrack;
 		NGUITools.SetActive(grdCurrentRanking.gameObject, true);
 		for( ; N["series"][0][x] != null; x++){
-			// i is not reset inside the outer loop, so only the first series fills rows 0 to 49,
-			// and later series add nothing. Rank 1 becomes BestUser, and each row's data goes into
+			// i restarts for each series. Rank 1 becomes BestUser, and each row's data goes into
 			// the grid child at the same index.
-			for( ; i < 50 ; i++){
+			for(i = 0; i < 50 ; i++){
 				TournamentsManager.UserRanking ur = new TournamentsManager.UserRanking{ 
 					id = N["series"][0][x]["users"][i]["userId"], 
 					name = N["series"][0][x]["users"][i]["userName"], 
@@ -164,7 +163,7 @@ public class UITournament : MonoBehaviour {
 		int i = 0;
 		NGUITools.SetActive(grdLastRanking.gameObject, true);
 		for( ; N["series"][0][x] != null; x++){
-			for( ; i < 50 ; i++){
+			for(i = 0; i < 50 ; i++){
 				TournamentsManager.UserRanking ur = new TournamentsManager.UserRanking{ 
 					id = N["series"][0][x]["users"][i]["userId"], 
 					name = N["series"][0][x]["users"][i]["userName"], 

@@ -1,9 +1,21 @@
 using UnityEngine;
 using System;
 
+/// <summary>
+/// "No connection" pop-up: Show opens it with the action its retry button runs. It sits on an object
+/// that stays active and opens its pop-up; it registers itself when the scene starts (the 3D cups
+/// page also calls Setup).
+/// </summary>
 public class WebConnection : MonoBehaviour
 {
 	static WebConnection instance;
+	[SerializeField] UIPopUp popUp;
+	Action retry;
+
+	void Awake()
+	{
+		Setup();
+	}
 
 	public void Setup()
 	{
@@ -12,6 +24,18 @@ public class WebConnection : MonoBehaviour
 
 	public static void Show(Action retry)
 	{
-		// pending: show the no-connection pop-up; its retry button runs retry
+		if (instance == null)
+			return;
+		instance.retry = retry;
+		instance.popUp.Show();
+	}
+
+	public void OnClickRetry()
+	{
+		popUp.Hide();
+		Action r = retry;
+		retry = null;
+		if (r != null)
+			r();
 	}
 }
