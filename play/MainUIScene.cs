@@ -258,9 +258,25 @@ namespace Play
 			Set(ui, "tutorial", Fill(tm));
 		}
 
+		/// <summary>A grid of ranking rows (position, name, time), empty until a ranking fills them.</summary>
+		static UIGrid Rows(string name, Transform parent, int count, bool shown = true)
+		{
+			var grid = Add<UIGrid>(name, parent);
+			for (int i = 0; i < count; i++)
+			{
+				var row = Add<UIRankingItem>("Row" + (i + 1), grid.transform);
+				Set(row, "txUserPosition", Label("TxUserPosition", row.transform));
+				Set(row, "txUserName", Label("TxUserName", row.transform));
+				Set(row, "txUserTime", Label("TxUserTime", row.transform));
+			}
+			grid.gameObject.SetActive(shown);
+			return grid;
+		}
+
 		/// <summary>
-		/// The weekly cups (zone Tournament): TournamentsManager and one UITournament card a cup. The cups are a
-		/// placeholder set on the circuits of ListLevels; the rankings, rewards and trophies come with the web work.
+		/// The weekly cups (zone Tournament): TournamentsManager and one UITournament card a cup (T0 to T6, the
+		/// server's series 1 to 7), each on four circuits of ListLevels; the trophies, rewards, end-of-week notice
+		/// and no-connection pop-ups of the ranking server.
 		/// </summary>
 		static ShowAndHide CupsScreen(Transform root, UILabel timer)
 		{
@@ -268,9 +284,10 @@ namespace Play
 			var tm = Add<TournamentsManager>("Cups", panel.transform);
 			var list = Add<UICenterOnChild>("CupList", tm.transform);
 			var circuits = Data.Circuits();
-			var cups = Enumerable.Range(0, 3).Select(i => new CupsManager.CupData {
-				id = "T" + i, name = circuits[i] + " Cup", circuit = Enumerable.Range(0, 4).Select(j => circuits[(i + j) % circuits.Length]).ToArray(),
-				charracters = new[] { "Me", "Finn", "Ben", "Gumball", "Mordecai" } }).ToArray();
+			var names = new[] { "Forest", "Beach", "Desert", "Snow", "City", "Volcano", "Rainbow" };
+			var cups = Enumerable.Range(0, 7).Select(i => new CupsManager.CupData {
+				id = "T" + i, name = names[i] + " Cup", circuit = Enumerable.Range(0, 4).Select(j => circuits[(i + j) % circuits.Length]).ToArray(),
+				charracters = new[] { "Finn", "Ben", "Gumball", "Mordecai", "Me" } }).ToArray();
 			tm.Cup = cups;
 			tm.Frames = cups.Select(cup => {
 				var f = Add<UITournament>(cup.id, list.transform);
@@ -278,8 +295,8 @@ namespace Play
 				Set(f, "btnCuttentWeek", Btn("BtnCurrentWeek", f.transform, f, "OnClickCurrentTournament", "mnThisWeek"));
 				Set(f, "btnLastWeek", Btn("BtnLastWeek", f.transform, f, "OnClickLastTournament", "mnLastWeek"));
 				foreach (var b in new[] { "BtnCurrentWeek", "BtnLastWeek" }) f.transform.FindChild(b).gameObject.AddComponent<Collider2D>();
-				Set(f, "grdCurrentRanking", Add<UIGrid>("GrdCurrentRanking", f.transform));
-				Set(f, "grdLastRanking", Add<UIGrid>("GrdLastRanking", f.transform));
+				Set(f, "grdCurrentRanking", Rows("GrdCurrentRanking", f.transform, 5));
+				Set(f, "grdLastRanking", Rows("GrdLastRanking", f.transform, 5, false));
 				Set(f, "txTrackTime", Label("TxTrackTime", f.transform));
 				Set(f, "txPriceToPlay", Label("TxPriceToPlay", f.transform));
 				Btn("BtnPlayCup", f.transform, f, "OnClickPlayTournament", "mnPlay");
@@ -289,7 +306,52 @@ namespace Play
 			Set(tm, "btnSwipeLeft", Btn("BtnCupLeft", tm.transform, tm, "MoveLeft").gameObject.AddComponent<UI2DSprite>());
 			Set(tm, "btnSwipeRight", Btn("BtnCupRight", tm.transform, tm, "MoreRight").gameObject.AddComponent<UI2DSprite>());
 			Set(tm, "txTournamentTimer", timer);
-			Set(tm, "finisTournament", Add<UIFinishTournament>("FinishTournament", tm.transform));
+
+			Transform c;
+			var rewards = PopUp("PopUpRewards", root, out c);
+			Label("TxRewardsTitle", c, "", "txRewards");
+			Set(rewards.gameObject.AddComponent<UIFinishTournament>(), "grdRewards", Rows("GrdRewards", c, cups.Length));
+			Btn("BtnRewardsClose", c, rewards, "Hide", "mnClose");
+			rewards.gameObject.SetActive(false);
+			Set(tm, "finisTournament", rewards.GetComponent<UIFinishTournament>());
+
+			var trophies = PopUp("PopUpTrophies", root, out c);
+			var ut = trophies.gameObject.AddComponent<UITrophies>();
+			Set(ut, "popUp", trophies);
+			Set(ut, "trophiesTitle", Label("TxTrophiesTitle", c));
+			foreach (var tab in new[] { "MyTrophies", "RankingTrophies" })
+			{
+				var b = Btn("Btn" + tab, c, ut, "OnClick" + tab, tab == "MyTrophies" ? tab : "TrophiesRanking");
+				b.gameObject.AddComponent<Collider2D>();
+				Set(ut, "bg" + tab, b.gameObject.AddComponent<UI2DSprite>());
+			}
+			var mine = Obj("GrdMyTrophies", c).transform;
+			Set(ut, "grdMyTrophies", mine.gameObject.AddComponent<UIGrid>());
+			var fields = new[] { "numberGumball", "numberBen10", "numberRegular", "numberAdventure", "numberRetro", "numberSteven", "numberClarence" };
+			for (int i = 0; i < cups.Length; i++)
+			{
+				var row = Obj("Trophies" + cups[i].id, mine).transform;
+				Label("TxTrophyCup", row, cups[i].name);
+				Set(ut, fields[i], Label("TxTrophyCount", row));
+			}
+			Set(ut, "grdRankingTrophies", Rows("GrdRankingTrophies", c, 5, false));
+			Btn("BtnTrophiesClose", c, trophies, "Hide", "mnClose");
+			trophies.gameObject.SetActive(false);
+			Btn("BtnTrophies", tm.transform, ut, "Show", "mnTrophies");
+
+			var notice = Add<UIHiding>("Notice", root);
+			var pop = PopUp("PopUpNotice", notice.transform, out c);
+			Set(notice, "popUp", pop);
+			Set(notice, "tx", Label("TxNotice", c));
+			pop.gameObject.SetActive(false);
+
+			var web = Add<WebConnection>("WebConnection", root);
+			pop = PopUp("PopUpNoConnection", web.transform, out c);
+			Set(web, "popUp", pop);
+			Label("TxNoConnection", c, "", "txLostConnection");
+			Btn("BtnRetry", c, web, "OnClickRetry", "mnRetry");
+			pop.gameObject.SetActive(false);
+
 			tm.gameObject.SetActive(false);
 			ui.tournamentManager = tm;
 			return panel;

@@ -129,6 +129,10 @@ public class UIManager : MonoBehaviour {
 			IM.startsIn = IM.StartPoint.Tournament;
 			LoadCircuit.Show("InteractiveInterface");
 		} else {
+			// As the 3D garage does: a cup race makes the next one cost a fee, one more each race up to 10.
+			int price = CryptoPlayerPrefs.GetInt(CupsManager.InfoTrack.id + "-PlayPriceDiamond", 0) + 1;
+			CryptoPlayerPrefs.SetInt(CupsManager.InfoTrack.id + "-PlayPriceDiamond", Mathf.Min(price, 10));
+			CryptoPlayerPrefs.SetInt(CupsManager.InfoTrack.id + "-Unlocked", 0);
 			LoadCircuit.Show(CupsManager.InfoTrack.circuit);
 		}
 	}

@@ -30,9 +30,17 @@ public class WebConnection : MonoBehaviour
 		instance.popUp.Show();
 	}
 
+	/// <summary>
+	/// The pop-up closes first and the retry runs once it is shut, so a quick new failure can open it again.
+	/// </summary>
 	public void OnClickRetry()
 	{
 		popUp.Hide();
+		Invoke("Retry", popUp.time);
+	}
+
+	void Retry()
+	{
 		Action r = retry;
 		retry = null;
 		if (r != null)
