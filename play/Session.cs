@@ -25,6 +25,8 @@ namespace Play
 		/// <summary>Loads the named scene, or scene 0 as the player does.</summary>
 		public void Start(string scene = null)
 		{
+			// A run started at a named scene skips the boot, where the language is loaded.
+			if (scene != null) LocalizationManager.Init();
 			Engine.LoadNow(scene ?? Engine.BuildScenes[0]);
 			Frame();
 		}

@@ -325,6 +325,7 @@ public class BuyCharracter : MonoBehaviour {
 			if(IsInPackage()){
 				CharSelect.UnlockCharacterSeed();
 			}
+			closedButton = true;
 			Invoke("ExitBuy", 0.25f);
 			break;
 		}
@@ -361,6 +362,7 @@ public class BuyCharracter : MonoBehaviour {
 
 			CharSelect.UnlockCharacterSeed();
 
+			closedButton = true;
 			Invoke("ExitBuy", 0.25f);
 
 			GA.API.Design.NewEvent("Torneo:Personajes:"+GhostPrefs.GetString("SelectedChar", "Jake")+":Compro");

@@ -234,6 +234,7 @@ public class BuyElement : MonoBehaviour {
 			CustomPart.PresentItem.collider.enabled = true;
 			CustomPart.PresentItem.FindChild("PriceBoxItems").gameObject.SetActive(false);
 			
+			closedButton = true;
 			Invoke("BuyAction", 1f);
 
 			if(IM.BuyIten!=null){

@@ -246,6 +246,7 @@ public class BuyUpgrade : MonoBehaviour
 				Aux.text = prices[Mathf.Clamp(LevelTurbo,0,prices.Length-1)].ToString();	
 				GA.API.Design.NewEvent("Torneo:Stats:Turbo:Compro",LevelTurbo);
 			}
+			closedButton = true;
 			Invoke("ExitBuy",.25f);
 		}
 		else

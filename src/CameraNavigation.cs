@@ -1,13 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// The 3D menu camera's module: SlideVehicle takes swipes only at the customize point.
+/// </summary>
 public class CameraNavigation : MonoBehaviour
 {
 	public enum Module { Custom }
 
 	public Module CameraPoint;
-
-	void Update()
-	{
-		// pending: move the menu camera between module points
-	}
 }

@@ -94,6 +94,8 @@ public class EnergyPopUp : MonoBehaviour {
     #region Show And Hide
     public static void Show()
     {
+        // OnEnable plays the pop-in.
+        energy.gameObject.SetActive(true);
     }
 
     void OnEnable()

@@ -1,6 +1,11 @@
 using UnityEngine;
 using System;
 
+/// <summary>
+/// Interface Manager of the 3D menu: holds its parts, sets up the controllers nothing else sets
+/// up, opens the screen startsIn names, and carries the navigation events, the loader and the
+/// message pop-up.
+/// </summary>
 public class IM : MonoBehaviour
 {
 	public enum StartPoint { Cups, Tournament }
@@ -20,23 +25,78 @@ public class IM : MonoBehaviour
 	public CharracterSelection charsManager;
 	public CupsManager cupsManager;
 	public MainMenu mainMenu;
-	public TournamentMode tm;
+	public TutorialManager tm;
 	public CustomPart[] partsManager;
 	public TextMesh money;
 	public TextMesh diamonds;
+
+	public InterfaceMenu interfaceMenu;
+	public TournamentControl tournamentControl;
+	public BuyPopUpManager store;
+	public BuyCharracter buyCharracter;
+	public BuyTournament buyTournament;
+	public BuyUpgrade buyUpgrade;
+	public UnlockPack unlockPack;
+	public HidePopUp hidePopUp;
+	public ParentalControl parentalControl;
+	public UIMessagePopUp messagePopUp;
+	public UIParentalControl parentalQuiz;
+	public AnimationsManager animations;
+	public GameSettings settings;
+	public PopUpBasic popUp;
+	public GameObject loader;
 
 	void Awake()
 	{
 		Manager = this;
 	}
 
+	/// <summary>
+	/// Pop-ups and the purchase gate first, then the controllers that subscribe to the navigation
+	/// events, then the screen startsIn names: the adventure list after a race, else the main menu.
+	/// </summary>
+	void Start()
+	{
+		ParentalControl.restriction = parentalControl;
+		messagePopUp.Setup();
+		parentalQuiz.Setup();
+		hidePopUp.Setup();
+		tm.Setup();
+		store.SetUp();
+		buyCharracter.Setup();
+		buyTournament.Setup();
+		buyUpgrade.SetUp();
+		unlockPack.Setup();
+		camMove.SetUp();
+		mainMenu.SetUp();
+		interfaceMenu.SetUp();
+		tournamentControl.SetUp();
+		cupsManager.Setup();
+		animations.Setup();
+		settings.Setup();
+		ShowConfiguration += GameSettings.Show;
+		Money.HeaderMoney(money);
+		Money.HeaderDiamonds(diamonds);
+		ShowMainMenu();
+		if (startsIn == StartPoint.Tournament)
+		{
+			mainMenu.Adventure();
+			ShowTournamentList();
+		}
+	}
+
+	void OnDestroy()
+	{
+		ShowConfiguration -= GameSettings.Show;
+	}
+
 	public static void Loader(bool show)
 	{
-		// pending: show or hide the loading indicator
+		Manager.loader.SetActive(show);
 	}
 
 	public static void ShowPopUp(PopUpBasic.PredefMessage message)
 	{
-		// pending: show the predefined message pop-up
+		Manager.popUp.Show(message);
 	}
 }

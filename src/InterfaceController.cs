@@ -2,8 +2,13 @@ using UnityEngine;
 
 public class InterfaceController : MonoBehaviour
 {
+	public GameObject stats;
+
+	/// <summary>
+	/// The stats panel gives way while a part is customized.
+	/// </summary>
 	public void CustomizeStats(bool show)
 	{
-		// pending: show or hide the stats panel while customizing
+		stats.SetActive(show);
 	}
 }

@@ -39,6 +39,7 @@ public class OptionsController : MonoBehaviour
     public Texture buttonChasisTextN, buttonChasisText;
     public BasicButton CustomEscape;
     public Texture buttonEscapeTextN, buttonEscapeText;
+    public BasicButton buttonRun;
     public static bool canInteractuate = true;
     static bool OneShoot;
     public BasicButton UpgradeAcc, UpgradeSpeed, UpgradeTurbo;
@@ -61,6 +62,16 @@ public class OptionsController : MonoBehaviour
         IM.ShowMainMenu += EndAnim;
         IM.ShowTournamentList += EndAnim;
         IM.ShowTournament += EndAnimT;
+        CustomWheels.onClick        += GotoWheelsMenu;
+        CustomChasis.onClick        += GotoChasisMenu;
+        CustomEscape.onClick        += GotoEscapeMenu;
+        UpgradeAcc.onClick          += BuyAcc;
+        UpgradeSpeed.onClick        += BuySpeed;
+        UpgradeTurbo.onClick        += BuyTurbo;
+        buttonCharacter.onClick += GotoCharacter;
+        buttonStats.onClick += GotoStats;
+        buttonCustomize.onClick += GotoCustomize;
+        buttonRun.onClick += ToRunClick;
         // Throws if the tournament control has no "TournamentContainer" child carrying a Swipe.
         tournamentSwipe = ControlTorneo.transform.FindChild("TournamentContainer").GetComponent<Swipe>();
     }
@@ -87,6 +98,7 @@ public class OptionsController : MonoBehaviour
         buttonCharacter.onClick -= GotoCharacter;
         buttonStats.onClick -= GotoStats;
         buttonCustomize.onClick -= GotoCustomize;
+        buttonRun.onClick -= ToRunClick;
     }
 
     /// <summary>

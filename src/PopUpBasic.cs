@@ -18,5 +18,13 @@ public class PopUpBasic : MonoBehaviour
 		LocationText lt = LocalizationManager.GetText(key);
 		text.text = lt == null ? def : StringHelper.StringBreaker(lt.text, 0, LocalizationManager.UseLanguage == SystemLanguage.Arabic);
 		gameObject.SetActive(true);
+		// Like its NGUI twin, the message hides itself 1.5 s after the latest Show.
+		CancelInvoke("Hide");
+		Invoke("Hide", 1.5f);
+	}
+
+	void Hide()
+	{
+		gameObject.SetActive(false);
 	}
 }

@@ -1,9 +1,16 @@
 using UnityEngine;
 
+/// <summary>
+/// Orbits the garage camera around the vehicle while the pointer drags; CameraBehaviour enables it.
+/// </summary>
 public class RotateCameraVehicle : MonoBehaviour
 {
+	public Transform target;
+	public float speed = 0.5f;
+
 	void Update()
 	{
-		// pending: orbit the camera around the garage vehicle while dragging
+		if (Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0))
+			transform.RotateAround(target.position, Vector3.up, Input.GetTouch(0).deltaPosition.x * speed);
 	}
 }

@@ -114,6 +114,17 @@ public class TournamentControl : MonoBehaviour
         gameObject.SetActive(true);
     }
 
+    /// <summary>
+    /// The tournament centred by the list's swipe is the current one.
+    /// </summary>
+    void Update()
+    {
+        int value = transform.FindChild("TournamentContainer").GetComponent<Swipe>().swipeCtrl.currentValue;
+        if (tournamentSelected == tournamentMode.orderTournaments[value] && CurrentTournamentValue == value) return;
+        CurrentTournamentValue = value;
+        newTournament(tournamentMode.orderTournaments[value]);
+    }
+
     void SetupPricesTournament()
     {
         tournamentPrices = new int[SwipeTournaments.transform.childCount];

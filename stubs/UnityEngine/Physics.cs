@@ -18,7 +18,12 @@ namespace UnityEngine
 		{
 			get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r) return r; } return null; }
 		}
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Physics.Hit(this, ray, distance, out hitInfo); }
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			// A pointer ray hits this collider when it is the one the host points at.
+			if (ray.fromPointer) { hitInfo = new RaycastHit(); return Input.pointerCollider == this && Physics.Cast(ray, distance, ~0, out hitInfo); }
+			return Physics.Hit(this, ray, distance, out hitInfo);
+		}
 	}
 
 	public class BoxCollider : Collider
