@@ -213,9 +213,9 @@ namespace Play
 			slide.MyCamera = cb;
 			slide.MyControl = cb.NavCam;
 
-			// Stats panel: upgrade bars and buttons, hidden while a part is customized.
-			cb.InterfaceControl = Add<InterfaceController>("InterfaceController");
-			var stats = cb.InterfaceControl.stats = Obj("Stats", tabs);
+			// Upgrade bars and buttons.
+			cb.InterfaceControl = Fill(Add<InterfaceController>("InterfaceController"));
+			var stats = Obj("Stats", tabs);
 			var up = Add<BuyUpgrade>("BuyUpgrade");
 			Text("Price", up.transform);
 			Text("Money", Obj("MyMoney", up.transform).transform);

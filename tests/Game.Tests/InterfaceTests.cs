@@ -47,6 +47,67 @@ namespace Game.Tests
 			Assert.DoesNotContain("BtnRun", list);
 		}
 
+		/// <summary>Main menu, adventure garage, its tabs up to the drivers; then Go opens the adventure list.</summary>
+		static void ToAdventureList(Game g, params string[] inDrivers)
+		{
+			g.Do("click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1",
+				"click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1");
+			g.Do(inDrivers);
+			g.Do("click BtnRun", "wait 1.5");
+		}
+
+		[Fact]
+		public void J25_AdventureListUnlocksTheNextTournamentWithDiamondsAndLoadsItsCircuit()
+		{
+			using var g = Menu();
+			ToAdventureList(g);
+			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
+			Assert.Equal("1", g.Pref("Storm Cup"));
+			Assert.Contains("TxDiamonds: 0000040", g.Screen());
+			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("click SwipeCol", "wait 1", "screen"));
+			Assert.Matches("scene:? \"?Snow", g.Do("click Circuit2", "wait 1", "scene"));
+		}
+
+		[Fact]
+		public void UnlockIsRefusedWhenNotNextAndWhenDiamondsAreShort()
+		{
+			using var g = Menu();
+			ToAdventureList(g, "click BtnArrowRight", "click BtnArrowRight", "click BtnChar", "wait 1", "click BtnBuyChar", "wait 1");
+			Assert.Contains("TxDiamonds: 0000020", g.Screen());
+			var night = g.Do("swipe SwipeCol left", "wait 1", "swipe SwipeCol left", "wait 1", "screen", "click BtnUnlock");
+			Assert.Contains("TxTournament: Night Cup", night);
+			Assert.Contains("no such object on screen: BtnUnlock", night);
+			g.Do("swipe SwipeCol right", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
+			var shortOf = g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "screen");
+			Assert.Contains("TxMessage: Not enough diamonds", shortOf);
+			Assert.Contains("TxDiamonds: 0000010", shortOf);
+			Assert.Null(g.Pref("Night Cup"));
+		}
+
+		[Fact]
+		public void J27_StoreGateHeldReachesUnpaidBillingAndPurchasesStayOwnedAfterRestart()
+		{
+			string prefs;
+			using (var g = Menu())
+			{
+				g.Do("click BtnStore", "wait 1", "click BtnCoins1", "wait 1", "hold BtnHold", "wait 1", "release");
+				Assert.Contains("TxGateTitle", g.Screen());
+				Assert.Contains("TxMessage: Sorry, your purchase failed!", g.Do("hold BtnHold", "wait 3.5", "release", "screen"));
+				g.Do("click BtnCloseStore", "wait 1", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1",
+					"click customWheels", "wait 1", "click 1_WHL-002_Pro2/PriceBoxItems", "wait 1", "click BtnBuyItem", "wait 1.5",
+					"click BtnStats", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnUpgradeTurbo", "wait 1", "click BtnBuyUpgrade", "wait 1",
+					"click BtnCharacters", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnArrowRight", "click BtnArrowRight", "click BtnChar",
+					"wait 1", "click BtnBuyChar", "wait 1");
+				Assert.Contains("TxMoney: 0000600", g.Screen());
+				prefs = g.Prefs;
+			}
+			using var again = Menu(prefs);
+			Assert.Equal("1", again.Pref("WHL-002"));
+			Assert.Equal("2", again.Pref("Turbo"));
+			Assert.Equal("Princess", again.Pref("SelectedChar"));
+			Assert.Contains("TxDiamonds: 0000020", again.Screen());
+		}
+
 		[Fact]
 		public void J29_LevelSelectSwipesToTheNextCircuitAndLoadsIt()
 		{
