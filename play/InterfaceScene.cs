@@ -57,34 +57,13 @@ namespace Play
 			new CharracterSelection.CharacterInfo { name = "Princess", price = "30" }, new CharracterSelection.CharacterInfo { name = "Gumball", price = "30" },
 			new CharracterSelection.CharacterInfo { name = "Darwin", price = "40" } };
 
-		// Garage parts: id, price in coins.
-		static readonly string[][] parts = { new[] { "WHL-001:0", "WHL-002:300", "WHL-011:600" }, new[] { "CHS-001:0", "CHS-002:300", "CHS-013:600" }, new[] { "ESC-001:0", "ESC-002:300", "ESC-009:600" } };
-
-		/// <summary>The part prefabs CustomizeVehicle loads (Moto/Parts/...), each tagged with its id.</summary>
-		static void MotoParts()
-		{
-			foreach (var p in parts.SelectMany(x => x).Select(x => x.Split(':')[0]))
-			{
-				if (p.StartsWith("CHS")) Resources.Register("Moto/Parts/Chasis/" + p, Prefab(p, g => { g.tag = p; Obj("manubrio", g.transform); }));
-				if (p.StartsWith("ESC")) Resources.Register("Moto/Parts/Escape/" + p, Prefab(p, g => g.tag = p));
-				if (p.StartsWith("WHL"))
-					foreach (var end in new[] { "_FR", "_BK" }) Resources.Register("Moto/Parts/Wheels/" + p + end, Prefab(p + end, g => g.tag = p));
-			}
-		}
-
-		/// <summary>A bike as the garage shows it: the pivots and pieces CustomizeVehicle works on.</summary>
-		static Transform Moto(Transform parent)
-		{
-			var m = Obj("MotoModel", parent).transform;
-			foreach (var n in new[] { "pivot_master", "manubrio", "Armason", "amortiguadores", "motor" }) Obj(n, m);
-			foreach (var n in new[] { "pivot_rueda_DI", "pivot_rueda_DR", "pivot_rueda_TI", "pivot_rueda_TD" }) Obj("axle", Obj(n, m).transform);
-			return m;
-		}
+		// Garage parts as the MainUI garage lists them: id, price in coins.
+		static readonly string[] parts = { "WHL", "CHS", "ESC" };
+		static readonly int[] partPrices = { 0, 400, 900 };
 
 		[Scene("InteractiveInterface")]
 		static void Interface()
 		{
-			MotoParts();
 			var cam = Obj("Camera");
 			cam.transform.position = new Vector3(0, 0, -10);
 			var camera = cam.AddComponent<Camera>();
@@ -201,7 +180,7 @@ namespace Play
 			cb.NavCam = camera.gameObject.AddComponent<CameraNavigation>();
 			cb.InterfaceCamera = camera;
 			cb.Target = Obj("Motos").transform;
-			var moto = Moto(Obj("Moto", cb.Target).transform);
+			var moto = Bike.Build("MotoModel", Obj("Moto", cb.Target).transform);
 			rot.target = moto;
 			oc.collMoto = moto.gameObject.AddComponent<BoxCollider>();
 			cb.ArrowLeft = R("ArrowLeft", camera.transform);
@@ -269,16 +248,15 @@ namespace Play
 				cp.backColor = Texs("color", 3);
 				cp.YLimit = 5;
 				cp.PartSound = holder.gameObject.AddComponent<AudioSource>();
-				int n = 0;
-				foreach (var p in parts[carousels.Count].Select(x => x.Split(':')))
+				for (int n = 1; n <= partPrices.Length; n++)
 				{
-					var item = R(++n + "_" + p[0] + "_" + (n == 1 ? "Basic" : "Pro" + n), cp.transform);
+					var item = R(n + "_" + parts[carousels.Count] + "-00" + n + "_" + (n == 1 ? "Basic" : "Pro" + n), cp.transform);
 					item.GetComponent<Renderer>().material.mainTexture = Tex("bw" + n);
 					item.AddComponent<BoxCollider>();
 					R("Quad", item.transform);
 					var box = R("PriceBoxItems", item.transform);
 					box.AddComponent<BoxCollider>();
-					Text("PriceTextChar", box.transform, p[1]);
+					Text("PriceTextChar", box.transform, partPrices[n - 1].ToString());
 				}
 				carousels.Add(Fill(cp));
 			}

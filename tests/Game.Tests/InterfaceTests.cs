@@ -57,10 +57,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J25_AdventureListUnlocksTheNextTournamentWithDiamondsAndLoadsItsCircuit()
+		public void J25_AdventureFromMainUIOpensTheListThatUnlocksTheNextTournamentAndLoadsItsCircuit()
 		{
-			using var g = Menu();
-			ToAdventureList(g);
+			using var g = new Game("MainUI");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			Assert.Contains("TxTournament: Sunny Cup", g.Screen());
 			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
 			Assert.Equal("1", g.Pref("Storm Cup"));
 			Assert.Contains("TxDiamonds: 0000040", g.Screen());
@@ -87,8 +88,14 @@ namespace Game.Tests
 		[Fact]
 		public void J27_StoreGateHeldReachesUnpaidBillingAndPurchasesStayOwnedAfterRestart()
 		{
+			// The MainUI garage, met first on the way here, has marked the free parts owned.
 			string prefs;
-			using (var g = Menu())
+			using (var ui = new Game("MainUI"))
+			{
+				ui.Do("click BtnPlay", "click BtnAdventure", "wait 1");
+				prefs = ui.Prefs;
+			}
+			using (var g = Menu(prefs))
 			{
 				g.Do("click BtnStore", "wait 1", "click BtnCoins1", "wait 1", "hold BtnHold", "wait 1", "release");
 				Assert.Contains("TxGateTitle", g.Screen());
@@ -98,11 +105,11 @@ namespace Game.Tests
 					"click BtnStats", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnUpgradeTurbo", "wait 1", "click BtnBuyUpgrade", "wait 1",
 					"click BtnCharacters", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnArrowRight", "click BtnArrowRight", "click BtnChar",
 					"wait 1", "click BtnBuyChar", "wait 1");
-				Assert.Contains("TxMoney: 0000600", g.Screen());
-				prefs = g.Prefs;
+				Assert.Contains("TxMoney: 0000500", g.Screen());
 			}
 			using var again = Menu(prefs);
 			Assert.Equal("1", again.Pref("WHL-002"));
+			Assert.Equal("WHL-002", again.Pref("MyWheels"));
 			Assert.Equal("2", again.Pref("Turbo"));
 			Assert.Equal("Princess", again.Pref("SelectedChar"));
 			Assert.Contains("TxDiamonds: 0000020", again.Screen());
