@@ -379,6 +379,18 @@ namespace Play
 			Fill(tc);
 		}
 
+		/// <summary>Three ranking rows: position, name, time.</summary>
+		static Transform Rows(string name, Transform parent)
+		{
+			var rows = Obj(name, parent).transform;
+			for (int r = 1; r <= 3; r++)
+			{
+				var row = Add<UIRankingItem>(name + r, rows);
+				foreach (var l in new[] { "txUserPosition", "txUserName", "txUserTime" }) Set(row, l, Label(l, row.transform));
+			}
+			return rows;
+		}
+
 		/// <summary>The weekly cups page: one card per cup (a page each), arrows, timer, about and trophy pop-ups.</summary>
 		static void Cups(IM im)
 		{
@@ -409,16 +421,9 @@ namespace Play
 				f.btnCurrentWeek = Btn("BtnThisWeek" + c[0], f.transform, "This week");
 				f.btnLastWeek = Btn("BtnLastWeek" + c[0], f.transform, "Last week");
 				f.buyTournament = bt;
-				foreach (var week in new[] { "Ranking", "LastRanking" })
-				{
-					var rows = Obj(week, f.transform).transform;
-					for (int r = 1; r <= 3; r++)
-					{
-						var row = Add<UIRankingItem>(week + r, rows);
-						foreach (var l in new[] { "txUserPosition", "txUserName", "txUserTime" }) Set(row, l, Label(l, row.transform));
-					}
-					if (week == "Ranking") f.currentRanking = rows; else { f.lastRanking = rows; rows.gameObject.SetActive(false); }
-				}
+				f.currentRanking = Rows("Ranking", f.transform);
+				f.lastRanking = Rows("LastRanking", f.transform);
+				f.lastRanking.gameObject.SetActive(false);
 			}
 			var sldr = Add<SliderIndex>("Pages");
 			for (int i = 0; i < cups.Length; i++) Add<SpriteRenderer>("Page" + i, sldr.transform);
@@ -434,9 +439,15 @@ namespace Play
 			Set(about, "bg", R("Bg", about.transform));
 			cm.aboutPopUp = Off(about);
 			Set(cm, "wbc", Fill(Add<WebConnection>("WebConnection")));
-			Set(cm, "rankingTrophies", Fill(Add<RankingTrophies>("RankingTrophies")));
+			var rt = Add<RankingTrophies>("RankingTrophies");
+			rt.seriesTrophies = Enumerable.Range(1, 7).Select(i => Text("TxSeries" + i, rt.transform)).ToArray();
+			rt.ranking = Rows("TrophyRanking", rt.transform);
+			rt.btnClose = Btn("BtnCloseTrophies", rt.transform, "X");
+			Set(cm, "rankingTrophies", Off(rt));
 			cm.gameObject.AddComponent<SwipeCupControl>();
-			Fill(Add<CupFinish>("CupFinish"));
+			var finish = Add<CupFinish>("CupFinish");
+			finish.txRewards = Text("TxRewards", finish.transform);
+			finish.btnClose = Btn("BtnCloseRewards", finish.transform, "OK");
 			Fill(cm);
 		}
 
