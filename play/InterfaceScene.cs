@@ -11,12 +11,19 @@ namespace Play
 	/// </summary>
 	static class InterfaceScene
 	{
-		static GameObject R(string name, Transform parent, bool active = true)
+		static GameObject R(string name, Transform parent)
 		{
 			var g = Obj(name, parent);
 			g.AddComponent<MeshRenderer>();
-			g.SetActive(active);
 			return g;
+		}
+
+		static Camera Cam()
+		{
+			var cam = Obj("Camera");
+			cam.transform.position = new Vector3(0, 0, -10);
+			cam.tag = "MainCamera";
+			return cam.AddComponent<Camera>();
 		}
 
 		/// <summary>A collider button of the 3D menu; label is the text of its art.</summary>
@@ -53,9 +60,9 @@ namespace Play
 		}
 
 		static readonly CharracterSelection.CharacterInfo[] drivers = {
-			new CharracterSelection.CharacterInfo { name = "Jake", price = "0" }, new CharracterSelection.CharacterInfo { name = "Finn", price = "0" },
-			new CharracterSelection.CharacterInfo { name = "Princess", price = "30" }, new CharracterSelection.CharacterInfo { name = "Gumball", price = "30" },
-			new CharracterSelection.CharacterInfo { name = "Darwin", price = "40" } };
+			new CharracterSelection.CharacterInfo { name = "Jake", price = "0" }, new CharracterSelection.CharacterInfo { name = "Gumball", price = "0" },
+			new CharracterSelection.CharacterInfo { name = "Princess", price = "30" }, new CharracterSelection.CharacterInfo { name = "Darwin", price = "40" },
+			new CharracterSelection.CharacterInfo { name = "Gwen", price = "40" } };
 
 		// Garage parts as the MainUI garage lists them: id, price in coins.
 		static readonly string[] parts = { "WHL", "CHS", "ESC" };
@@ -64,10 +71,7 @@ namespace Play
 		[Scene("InteractiveInterface")]
 		static void Interface()
 		{
-			var cam = Obj("Camera");
-			cam.transform.position = new Vector3(0, 0, -10);
-			var camera = cam.AddComponent<Camera>();
-			cam.tag = "MainCamera";
+			var camera = Cam();
 			var im = Add<IM>("IM");
 			var me = im.transform;
 			im.money = Text("TxMoney", me);
@@ -546,16 +550,13 @@ namespace Play
 		[Scene("SelectLevel")]
 		static void SelectLevel()
 		{
-			var cam = Obj("Camera");
-			cam.transform.position = new Vector3(0, 0, -10);
-			var camera = cam.AddComponent<Camera>();
-			cam.tag = "MainCamera";
+			var camera = Cam();
 			var sl = Add<SelectLevelScript>("SelectLevel");
 			sl.gameObject.AddComponent<BoxCollider>();
 			foreach (var c in Data.Circuits())
 				Text("LevelName", R("Level-" + c, sl.transform).transform).gameObject.AddComponent<MeshRenderer>();
 			sl.SlideCam = camera;
-			sl.SlideSound = cam.AddComponent<AudioSource>();
+			sl.SlideSound = camera.gameObject.AddComponent<AudioSource>();
 			sl.DivisorLine = 0.5f;
 			sl.dbgBtnNext = Coll("BtnNext", null, "Next");
 			Fill(sl);
@@ -565,11 +566,8 @@ namespace Play
 		[Scene("Multiplayer")]
 		static void Multiplayer()
 		{
-			var cam = Obj("Camera");
-			cam.transform.position = new Vector3(0, 0, -10);
-			cam.tag = "MainCamera";
 			var mc = Add<MultiplayerConnection>("Multiplayer");
-			mc.IfaceCam = cam.AddComponent<Camera>();
+			mc.IfaceCam = Cam();
 			var type = Obj("TypeConnection", mc.transform).transform;
 			mc.btnWiFi = Coll("BtnWiFi", type, "Wi-Fi");
 			mc.btnBluetooth = Coll("BtnBluetooth", type, "Bluetooth");
