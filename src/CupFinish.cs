@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// End-of-week rewards pop-up of the 3D cups page: the place won in each series last week.
+/// End-of-week rewards pop-up of the 3D cups page (twin of UIFinishTournament): the place won in
+/// each cup last week.
 /// </summary>
 public class CupFinish : MonoBehaviour
 {
@@ -28,8 +29,12 @@ public class CupFinish : MonoBehaviour
 	public static void Show(List<Reward> rewards)
 	{
 		List<string> lines = new List<string>();
-		foreach (Reward r in rewards)
-			lines.Add("Series " + r.serie + ": place " + r.position);
+		foreach (Reward r in rewards) {
+			string cup = r.id;
+			foreach (CupsManager.CupData c in IM.Manager.cupsManager.Cup)
+				if (c.id == r.id) cup = c.name;
+			lines.Add(cup + " #" + r.position);
+		}
 		inst.txRewards.text = string.Join("\n", lines.ToArray());
 		inst.gameObject.SetActive(true);
 	}

@@ -67,11 +67,12 @@ public class CupFrame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills the rows of a ranking from the first series of the reply; the first user is the best.
+	/// Fills the rows of a ranking with this cup's series (the reply lists them in order, series 1
+	/// first); the first user is the best.
 	/// </summary>
 	TournamentsManager.UserRanking Fill(Transform rows, string reply)
 	{
-		JSONNode users = JSON.Parse(reply)["series"][0][0]["users"];
+		JSONNode users = JSON.Parse(reply)["series"][0][serieNumber - 1]["users"];
 		TournamentsManager.UserRanking best = null;
 		for (int i = 0; i < rows.childCount; i++) {
 			TournamentsManager.UserRanking ur = new TournamentsManager.UserRanking {
