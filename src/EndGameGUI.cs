@@ -286,7 +286,7 @@ public class EndGameGUI : MonoBehaviour
 							textAchievement = (achievements == null ? "Tournament unlocked:" : achievements.text) + " " + TournamentMode.NexUnlockNameLoc;
 						}
 						// Breaks the message at 50 characters for the popup.
-						PopupInGame.AddMessage(StringHelper.StringBreaker(textAchievement, 50, LocalizationManager.UseLanguage == SystemLanguage.English));
+						PopupInGame.AddMessage(StringHelper.StringBreaker(textAchievement, 50, LocalizationManager.UseLanguage == SystemLanguage.Arabic));
 						GhostPrefs.SetInt("Tournament unlocked: " + TournamentMode.NexUnlockName, 1);
 					}
                 }

@@ -127,6 +127,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J12_StarsThatReachTheNextTournamentShowItsUnlockMessageReadable()
+		{
+			using var g = new Game("MainUI");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			string end = "";
+			for (int c = 1; c <= 3; c++)
+				end = g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5", "drive 13", "wait 7.5", "screen",
+					"wait 6", "click BtnNext", "wait 2", "click BtnCloseTutorial", "wait 1");
+			Assert.Contains("TxPopup: Storm Cup Tournament unlocked:", end);
+			Assert.Equal("1", g.Pref("Tournament unlocked: Storm Cup"));
+		}
+
+		[Fact]
 		public void J12_CupFinishRanksEveryRacerByTimeAndSavesCupPoints()
 		{
 			using var g = Started("cup Snow");
