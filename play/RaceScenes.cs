@@ -90,7 +90,7 @@ namespace Play
 			return car;
 		}
 
-		/// <summary>The bike parts and drivers the garage data names, as prefabs (CustomizeVehicle needs a chassis with a handlebar).</summary>
+		/// <summary>The bike parts of the roster's list and the player's saved ones, as prefabs (CustomizeVehicle needs a chassis with a handlebar).</summary>
 		static void Parts()
 		{
 			var list = Resources.Load<TextAsset>("VehicleResources").text.Split('\n').Where(l => !l.StartsWith("#")).Select(l => l.Trim().Split('\t')).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1].Split(' '));
@@ -133,7 +133,7 @@ namespace Play
 			UButton("BtnPowerUps", powerUps.transform, "OK", ti.OnClickPowerUps);
 			var coins = Obj("LessonCoins");
 			var line = Line();
-			for (int i = 0; i < line.Count; i += 2) Coin(coins.transform).transform.position = line[i];
+			for (int i = 0; i < line.Count; i += 2) Coin(Obj("Coin", coins.transform)).transform.position = line[i];
 			coins.SetActive(false);
 			Set(ti, "pause", hud.GetComponentsInChildren<PauseMenu>(true)[0]);
 			Set(ti, "anim", a);
@@ -209,13 +209,13 @@ namespace Play
 			play.diamond = Prefab("diamond_FC", g => { g.tag = "D"; g.AddComponent<SphereCollider>().isTrigger = true; });
 		}
 
-		static GameObject Coin(Transform parent)
+		static GameObject Coin(GameObject g)
 		{
-			var c = Add<SphereCollider>("Coin", parent);
-			c.tag = "C";
+			g.tag = "C";
+			var c = g.AddComponent<SphereCollider>();
 			c.radius = 0.4f;
 			c.isTrigger = true;
-			return c.gameObject;
+			return g;
 		}
 
 		/// <summary>The items on the track: coin and power-up segments, coins and diamonds placed each lap, the falling turbo; and their HUD.</summary>
@@ -227,7 +227,7 @@ namespace Play
 				g.AddComponent<ItenSegmentDefinition>();
 				for (int z = 0; z < 16; z += 2)
 					foreach (var x in new[] { -0.5f, 0.5f })
-						Coin(g.transform).transform.localPosition = new Vector3(x, 0, z - 7.5f);
+						Coin(Obj("Coin", g.transform)).transform.localPosition = new Vector3(x, 0, z - 7.5f);
 			});
 			var boxes = Prefab("PowerUpSegment", g =>
 			{
@@ -254,7 +254,7 @@ namespace Play
 				seg.distZ = 6;
 			}
 			var placer = Add<RandomObjectPlacer>("CoinPlacer", items);
-			Set(placer, "item", Prefab("Coin", g => { g.tag = "C"; var c = g.AddComponent<SphereCollider>(); c.radius = 0.4f; c.isTrigger = true; }));
+			Set(placer, "item", Prefab("Coin", g => Coin(g)));
 			var diamonds = Add<SecondaryCoinPlacement>("DiamondPlacer", items);
 			for (int i = 2; i < line.Count; i += 3)
 				Obj("Point" + i, (i % 2 == 0 ? placer : (Component)diamonds).transform).transform.position = line[i];
@@ -449,6 +449,11 @@ namespace Play
 			line.transform.Find("Right").localPosition = new Vector3(4, 0, 0);
 			Set(line, "main", Obj("Me", line.transform).transform);
 			Set(line, "chars", Prefab("Rival"));
+			var map = Add<MiniMap>("MiniMap", race);
+			Set(map, "main", Obj("Me", map.transform).transform);
+			var rival = Obj("Rival", map.transform);
+			rival.SetActive(false);
+			Set(map, "sub", rival);
 			Fill(Add<LastLap>("LastLap", race));
 			var anchor = Obj("WheelAnchor", race).transform;
 			anchor.position = new Vector3(0, 0, -40);
