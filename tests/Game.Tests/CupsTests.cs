@@ -22,13 +22,13 @@ namespace Game.Tests
 			return g;
 		}
 
-		/// <summary>Picks the first cup and sends each time as its race's end would.</summary>
+		/// <summary>Picks the first cup and sends each time as the end of its race does (RankingGUI).</summary>
 		static void Send(Game g, params float[] times)
 		{
 			g.Do("click BtnPlayCup", "wait 1");
 			foreach (var t in times)
 			{
-				g.Call("Game", "TournamentsManager", "SendTime", t);
+				g.Call("Game", "CupsManager", "SendTime", t);
 				g.Do("wait 0.2");
 			}
 		}
