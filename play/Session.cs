@@ -25,6 +25,8 @@ namespace Play
 		/// <summary>Loads the named scene, or scene 0 as the player does.</summary>
 		public void Start(string scene = null)
 		{
+			// A run started at a named scene skips the boot, where the language is loaded.
+			if (scene != null) LocalizationManager.Init();
 			Engine.LoadNow(scene ?? Engine.BuildScenes[0]);
 			Frame();
 		}
@@ -141,6 +143,7 @@ namespace Play
 					if (c is UILabel l && l.enabled) text = l.text;
 					else if (c is TextMesh tm && (go.GetComponent<Renderer>() == null || go.GetComponent<Renderer>().enabled)) text = tm.text;
 					else if (c is UnityEngine.UI.Text ut && ut.enabled) text = ut.text;
+					else if (c is UnityEngine.UI.RawImage ri && ri.enabled && ri.texture != null) text = "[" + ri.texture.name + "]";
 					else if (c is MonoBehaviour && c.GetType().Name.IndexOf("popup", StringComparison.OrdinalIgnoreCase) >= 0) sb.AppendLine("[open] " + go.name);
 					if (!string.IsNullOrEmpty(text)) sb.AppendLine("  " + go.name + ": " + text.Replace("\n", " / "));
 				}

@@ -1,0 +1,133 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The older 3D menu "InteractiveInterface" and the level select and lobby screens.</summary>
+	public class InterfaceTests
+	{
+		static Game Menu(string prefs = null)
+		{
+			var g = new Game("InteractiveInterface", prefs);
+			g.Do("wait 1");
+			return g;
+		}
+
+		[Fact]
+		public void J23_MainMenuOpensStoreAndSettingsAndBackQuits()
+		{
+			using var g = Menu();
+			Assert.Contains("BtnQuickRace: Quick race", g.Screen());
+			Assert.Contains("[open] Store", g.Do("click BtnStore", "wait 1", "screen"));
+			Assert.Contains("[open] wSettings", g.Do("click BtnCloseStore", "wait 1", "click BtnSettings", "wait 1", "screen"));
+			g.Do("click BtnSettingsBack", "wait 1.5", "key Escape");
+			Assert.True(g.Ended);
+		}
+
+		[Fact]
+		public void J23_QuickRaceLoadsAListedCircuitThroughTheLoadingScene()
+		{
+			using var g = Menu();
+			Assert.Matches("scene:? \"?(Forest|Beach|Desert|Snow|City|Volcano)", g.Do("click BtnQuickRace", "wait 1", "scene"));
+		}
+
+		[Fact]
+		public void J24_GarageTabsThenGoRacingOpensTheAdventureList()
+		{
+			using var g = Menu();
+			g.Do("click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnUpgradeSpeed", "wait 1");
+			Assert.DoesNotContain("BtnBuyUpgrade", g.Screen());
+			g.Do("click BtnStats", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnUpgradeSpeed", "wait 1");
+			Assert.Contains("BtnBuyUpgrade: Buy", g.Screen());
+			g.Do("click BtnBuyUpgrade", "wait 1");
+			Assert.Equal("2", g.Pref("Speed"));
+			Assert.Contains("TxMoney: 0000900", g.Screen());
+			g.Do("click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnRun", "wait 1.5");
+			var list = g.Screen();
+			Assert.Contains("TxTournament: Sunny Cup", list);
+			Assert.DoesNotContain("BtnRun", list);
+		}
+
+		/// <summary>Main menu, adventure garage, its tabs up to the drivers; then Go opens the adventure list.</summary>
+		static void ToAdventureList(Game g, params string[] inDrivers)
+		{
+			g.Do("click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1",
+				"click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1");
+			g.Do(inDrivers);
+			g.Do("click BtnRun", "wait 1.5");
+		}
+
+		[Fact]
+		public void J25_AdventureFromMainUIOpensTheListThatUnlocksTheNextTournamentAndLoadsItsCircuit()
+		{
+			using var g = new Game("MainUI");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			Assert.Contains("TxTournament: Sunny Cup", g.Screen());
+			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
+			Assert.Equal("1", g.Pref("Storm Cup"));
+			Assert.Contains("TxDiamonds: 0000040", g.Screen());
+			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("click SwipeCol", "wait 1", "screen"));
+			Assert.Matches("scene:? \"?Snow", g.Do("click Circuit2", "wait 1", "scene"));
+		}
+
+		[Fact]
+		public void UnlockIsRefusedWhenNotNextAndWhenDiamondsAreShort()
+		{
+			using var g = Menu();
+			ToAdventureList(g, "click BtnArrowRight", "click BtnArrowRight", "click BtnChar", "wait 1", "click BtnBuyChar", "wait 1");
+			Assert.Contains("TxDiamonds: 0000020", g.Screen());
+			var night = g.Do("swipe SwipeCol left", "wait 1", "swipe SwipeCol left", "wait 1", "screen", "click BtnUnlock");
+			Assert.Contains("TxTournament: Night Cup", night);
+			Assert.Contains("no such object on screen: BtnUnlock", night);
+			g.Do("swipe SwipeCol right", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
+			var shortOf = g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "screen");
+			Assert.Contains("TxMessage: Not enough diamonds", shortOf);
+			Assert.Contains("TxDiamonds: 0000010", shortOf);
+			Assert.Null(g.Pref("Night Cup"));
+		}
+
+		[Fact]
+		public void J27_StoreGateHeldReachesUnpaidBillingAndPurchasesStayOwnedAfterRestart()
+		{
+			// The MainUI garage, met first on the way here, has marked the free parts owned.
+			string prefs;
+			using (var ui = new Game("MainUI"))
+			{
+				ui.Do("click BtnPlay", "click BtnAdventure", "wait 1");
+				prefs = ui.Prefs;
+			}
+			using (var g = Menu(prefs))
+			{
+				g.Do("click BtnStore", "wait 1", "click BtnCoins1", "wait 1", "hold BtnHold", "wait 1", "release");
+				Assert.Contains("TxGateTitle", g.Screen());
+				Assert.Contains("TxMessage: Sorry, your purchase failed!", g.Do("hold BtnHold", "wait 3.5", "release", "screen"));
+				g.Do("click BtnCloseStore", "wait 1", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1",
+					"click customWheels", "wait 1", "click 1_WHL-002_Pro2/PriceBoxItems", "wait 1", "click BtnBuyItem", "wait 1.5",
+					"click BtnStats", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnUpgradeTurbo", "wait 1", "click BtnBuyUpgrade", "wait 1",
+					"click BtnCharacters", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnArrowRight", "click BtnArrowRight", "click BtnChar",
+					"wait 1", "click BtnBuyChar", "wait 1");
+				Assert.Contains("TxMoney: 0000500", g.Screen());
+			}
+			using var again = Menu(prefs);
+			Assert.Equal("1", again.Pref("WHL-002"));
+			Assert.Equal("WHL-002", again.Pref("MyWheels"));
+			Assert.Equal("2", again.Pref("Turbo"));
+			Assert.Equal("Princess", again.Pref("SelectedChar"));
+			Assert.Contains("TxDiamonds: 0000020", again.Screen());
+		}
+
+		[Fact]
+		public void J29_LevelSelectSwipesToTheNextCircuitAndLoadsIt()
+		{
+			using var g = new Game("SelectLevel");
+			Assert.Matches("scene:? \"?City", g.Do("wait 1", "swipe SelectLevel up", "wait 1", "click BtnNext", "wait 1", "scene"));
+		}
+
+		[Fact]
+		public void J30_LobbyGoesFromConnectionToGameTypeToWaiting()
+		{
+			using var g = new Game("Multiplayer");
+			Assert.Contains("BtnCreateGame: Create a game", g.Do("wait 1", "click BtnWiFi", "wait 1", "screen"));
+			Assert.Contains("Waiting for players...", g.Do("click BtnCreateGame", "wait 1", "screen"));
+		}
+	}
+}
