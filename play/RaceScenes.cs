@@ -238,6 +238,10 @@ namespace Play
 			Fill(wheel);
 			var respawn = Add<ButtonRespaw>("Respawn", race);
 			UButton("BtnRespawn", respawn.transform, "Respawn", respawn.OnButtonRespawClick);
+			var best = Add<BestTimeText>("BestTime", race);
+			best.gameObject.AddComponent<GameTypeActivate>().gameType = GameTypeFilter.Cup;
+			Set(best, "text", UText("TxBestTime", best.transform, "--:--:--"));
+			Set(best, "username", UText("TxBestUser", best.transform));
 
 			var pause = Add<PauseMenu>("PauseMenu", hud);
 			var btnPause = UButton("BtnPause", race, "Pause", pause.OnButtonPause);

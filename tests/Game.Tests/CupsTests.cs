@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -31,6 +32,37 @@ namespace Game.Tests
 				g.Call("Game", "CupsManager", "SendTime", t);
 				g.Do("wait 0.2");
 			}
+		}
+
+		[Fact]
+		public void J20_J21_ACupRaceTimeGoesToTheServerRankingAndTheNextRunPaysItsFee()
+		{
+			using var server = new Server();
+			server.Rs.NameWords.Clear();
+			server.Rs.NameWords.Add("Zorb");
+			string prefs;
+			using (var g = new Game("MainUI"))
+			{
+				g.Do("click BtnPlay", "click BtnCups", "wait 1");
+				Assert.Contains("TxName1: Zorb", g.Screen());
+				g.Do("click BtnNameOk", "wait 1", "click BtnCloseTutorial", "wait 1");
+				Assert.Matches(@"TxTournamentTimer: \d\d:\d\d:\d\d", g.Screen());
+				g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5", "drive 13", "wait 7.1",
+					"click BtnRankingNext", "wait 4", "click BtnNext", "wait 2");
+				var s = g.Screen().Replace("\r", "");
+				var time = Regex.Match(s, @"TxTrackTime: (\d\d:\d\d:\d\d\d)").Groups[1].Value;
+				Assert.Contains("TxUserPosition: 1\n  TxUserName: Zorb Zorb Zorb\n  TxUserTime: " + time, s);
+				Assert.Contains("TxPriceToPlay: 1", s);
+				prefs = g.Prefs;
+			}
+			using var again = new Game("MainUI", prefs);
+			again.Call("Game", "Money", "set_GameMoney", 0);
+			again.Do("click BtnPlay", "click BtnCups", "wait 1", "click BtnPlayCup");
+			Assert.Contains("TxMessage: Not enough coins to buy this!", again.Screen());
+			again.Call("Game", "Money", "set_GameMoney", 5);
+			again.Do("wait 2", "click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5");
+			Assert.Contains("TxBestUser: Zorb Zorb Zorb", again.Screen());
+			Assert.Equal("4", again.Pref("Money"));
 		}
 
 		[Fact]
