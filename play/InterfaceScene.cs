@@ -411,10 +411,11 @@ namespace Play
 			string[][] cups = { new[] { "T0", "Gumball Cup", "Forest", "Beach", "Desert", "City" }, new[] { "T1", "Ben 10 Cup", "Beach", "Snow", "Forest", "Volcano" },
 				new[] { "T2", "Regular Show Cup", "City", "Volcano", "Snow", "Desert" }, new[] { "T3", "Adventure Time Cup", "Desert", "City", "Beach", "Snow" },
 				new[] { "T4", "Retro Cup", "Volcano", "Forest", "City", "Beach" } };
+			// Four racers a cup, the player ("Me") among them: ModeCup has points for four; T4's first is the girl of the week.
 			for (int i = 0; i < cups.Length; i++)
 			{
 				var c = cups[i];
-				cm.Cup[i] = new CupsManager.CupData { id = c[0], name = c[1], circuit = c.Skip(2).ToArray(), charracters = new[] { "Me", "Finn", "Gumball", "Ben", "Mordecai" } };
+				cm.Cup[i] = new CupsManager.CupData { id = c[0], name = c[1], circuit = c.Skip(2).ToArray(), charracters = new[] { "Finn", "Ben", "Gumball", "Me" } };
 				var f = cm.Frames[i] = Add<CupFrame>("Cup" + c[0], cm.transform);
 				f.transform.localPosition = new Vector3(4 * i, 0, 0);
 				f.txName = Text("TxCupName", f.transform);

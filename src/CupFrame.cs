@@ -68,13 +68,15 @@ public class CupFrame : MonoBehaviour
 
 	/// <summary>
 	/// Fills the rows of a ranking with this cup's series (the reply lists them in order, series 1
-	/// first); the first user is the best.
+	/// first), hiding rows left over; the first user is the best.
 	/// </summary>
 	TournamentsManager.UserRanking Fill(Transform rows, string reply)
 	{
 		JSONNode users = JSON.Parse(reply)["series"][0][serieNumber - 1]["users"];
 		TournamentsManager.UserRanking best = null;
 		for (int i = 0; i < rows.childCount; i++) {
+			rows.GetChild(i).gameObject.SetActive(users[i] != null);
+			if (users[i] == null) continue;
 			TournamentsManager.UserRanking ur = new TournamentsManager.UserRanking {
 				id = users[i]["userId"], name = users[i]["userName"], time = users[i]["time"].AsFloat, position = i + 1
 			};
