@@ -45,5 +45,12 @@ namespace UnityEngine.UI
 		/// <summary>A tap on the button (host side): runs onClick when interactable.</summary>
 		public void Press() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
 	}
-	public class InputField : Selectable { public string text = ""; }
+	public class InputField : Selectable
+	{
+		public string text = "";
+		TouchScreenKeyboard keyboard;
+		/// <summary>A tap opens the on-screen keyboard, as on a device; what is typed there goes into the field.</summary>
+		void OnClick() { keyboard = TouchScreenKeyboard.Open(text, TouchScreenKeyboardType.Default); }
+		void Update() { if (keyboard != null) text = keyboard.text; }
+	}
 }
