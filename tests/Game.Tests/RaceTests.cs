@@ -102,7 +102,7 @@ namespace Game.Tests
 			var again = g.Screen();
 			Assert.Contains("== Forest", again);
 			Assert.Contains("BtnSkip", again);
-			Assert.Contains("InteractiveInterface", g.Do("click BtnPause", "click BtnMenu", "wait 0.5"));
+			Assert.Contains("InteractiveInterface", g.Do("click BtnPause", "click BtnMenu", "wait 0.5", "scene"));
 		}
 
 		[Fact]
@@ -121,7 +121,7 @@ namespace Game.Tests
 			// A worse place later does not replace the best one.
 			g.Do("click BtnRetry", "wait 0.2", "click BtnSkip", "wait 8", "drive 13", "wait 8");
 			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));
-			Assert.Contains("InteractiveInterface", g.Do("click BtnNext", "wait 0.5"));
+			Assert.Contains("InteractiveInterface", g.Do("click BtnNext", "wait 0.5", "scene"));
 		}
 
 		[Fact]
