@@ -28,13 +28,15 @@ namespace Game.Tests
 		readonly object session;
 		readonly Type sessionType;
 		public readonly string Prefs;
+		/// <summary>What the run printed while its first scene started.</summary>
+		public readonly string StartOutput;
 
 		/// <summary>Starts at scene 0, or at the named scene; a prefs file given again is a restart.</summary>
 		public Game(string scene = null, string prefs = null)
 		{
 			Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 			sessionType = context.LoadFromAssemblyName(new AssemblyName("play")).GetType("Play.Session");
-			Capture(() => {
+			StartOutput = Capture(() => {
 				var s = Activator.CreateInstance(sessionType, Prefs, 1);
 				sessionType.GetMethod("Start").Invoke(s, new object[] { scene });
 				return s;

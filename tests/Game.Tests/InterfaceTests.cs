@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Game.Tests
@@ -113,6 +114,98 @@ namespace Game.Tests
 			Assert.Equal("2", again.Pref("Turbo"));
 			Assert.Equal("Princess", again.Pref("SelectedChar"));
 			Assert.Contains("TxDiamonds: 0000020", again.Screen());
+		}
+
+		/// <summary>The ranking server stand-in on a free loopback port, named by GAME_SERVER for the run.</summary>
+		sealed class Ranking : IDisposable
+		{
+			public readonly RankingServer.RankingServer Rs = new RankingServer.RankingServer();
+			public Ranking() { Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + Rs.Start(0)); }
+			public void Dispose() { Environment.SetEnvironmentVariable("GAME_SERVER", null); Rs.Stop(); }
+		}
+
+		/// <summary>Cups from the main menu, a cup picked, the garage tabs gone through with Go: the cup's circuit loads.</summary>
+		static string CupRace(Game g, string cup)
+		{
+			return g.Do("click BtnCups", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnPlay" + cup, "wait 1", "click BtnCloseTutorial",
+				"wait 1", "click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnRun", "wait 1", "click BtnCloseTutorial", "wait 1",
+				"click BtnRun", "wait 2", "scene");
+		}
+
+		[Fact]
+		public void J26_CupsShowRankingsPaidAgainUnlockWithDiamondsAndTheWeekEndBringsRewardsAndTrophies()
+		{
+			using var server = new Ranking();
+			using (var rival = Menu())
+			{
+				rival.Do("click BtnCups", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnPlayT1", "wait 1");
+				rival.Call("Game", "CupsManager", "SendTime", 81f);
+				rival.Do("wait 0.5");
+			}
+			string prefs;
+			using (var g = Menu())
+			{
+				Assert.Contains("scene: Beach", CupRace(g, "T1"));
+				g.Call("Game", "CupsManager", "SendTime", 80f);
+				g.Do("wait 0.5");
+				prefs = g.Prefs;
+			}
+			using (var g = Menu(prefs))
+			{
+				var s = g.Screen().Replace("\r", "");
+				Assert.Matches("txUserPosition: 1\n  txUserName: .+\n  txUserTime: 01:20:000\n  txUserPosition: 2\n  txUserName: .+\n  txUserTime: 01:21:000", s);
+				Assert.Contains("TxPlayPrice: 1", s);
+				g.Do("click BtnCups", "wait 1", "click BtnPlayT1", "wait 1", "click BtnBuyCup", "wait 2");
+				Assert.Equal("1", g.Pref("T1-Unlocked"));
+				Assert.Equal("49", g.Pref("Diamonds"));
+			}
+			server.Rs.CloseWeek();
+			using var next = Menu(prefs);
+			var week = next.Screen();
+			Assert.Contains("TxRewards: Ben 10 Cup #1", week);
+			Assert.Contains("TxNotice: This week's cups are over!", week);
+			Assert.DoesNotContain("TxPlayPrice", week);
+			Assert.Contains("TxSeries2: x1", next.Do("click BtnCloseRewards", "click BtnTrophies", "wait 1", "screen"));
+		}
+
+		[Fact]
+		public void J28_ACupRaceSpendsEnergyAndTheRepairCountsDownWithANotificationUntilDiamondsRepairIt()
+		{
+			using var server = new Ranking();
+			string prefs;
+			using (var g = Menu())
+			{
+				CupRace(g, "T1");
+				Assert.Equal("4", g.Pref("Health"));
+				prefs = g.Prefs;
+			}
+			using var again = Menu(prefs);
+			Assert.Contains("[notification] Health at", again.StartOutput);
+			Assert.Matches("TxRepairTime: 39:5\\d", again.Screen());
+			again.Do("click BtnRepair", "wait 1", "click BtnRepairDiamonds", "wait 1");
+			Assert.Equal("5", again.Pref("Health"));
+			Assert.Null(again.Pref("RepairTime"));
+			var s = again.Screen();
+			Assert.Contains("TxDiamonds: 0000030", s);
+			Assert.DoesNotContain("TxRepairTime", s);
+		}
+
+		[Fact]
+		public void RepairIsRefusedWhenDiamondsAreShort()
+		{
+			using var server = new Ranking();
+			string prefs;
+			using (var g = Menu())
+			{
+				CupRace(g, "T0");
+				prefs = g.Prefs;
+			}
+			using var again = Menu(prefs);
+			again.Do("click BtnAdventure", "wait 1", "click BtnCharacters", "wait 1", "click BtnArrowRight", "click BtnArrowRight", "click BtnArrowRight",
+				"click BtnChar", "wait 1", "click BtnBuyChar", "wait 1", "click BtnRepair", "wait 1", "click BtnRepairDiamonds");
+			Assert.Contains("TxMessage: Not enough diamonds", again.Screen());
+			Assert.Equal("10", again.Pref("Diamonds"));
+			Assert.Equal("4", again.Pref("Health"));
 		}
 
 		[Fact]
