@@ -449,6 +449,7 @@ namespace Play
 			rt.ranking = Rows("TrophyRanking", rt.transform);
 			rt.btnClose = Btn("BtnCloseTrophies", rt.transform, "X");
 			Set(cm, "rankingTrophies", Off(rt));
+			cm.gameObject.AddComponent<BoxCollider>();
 			cm.gameObject.AddComponent<SwipeCupControl>();
 			var finish = Add<CupFinish>("CupFinish");
 			finish.txRewards = Text("TxRewards", finish.transform);
@@ -476,15 +477,20 @@ namespace Play
 			s.Diamonds02 = Btn("BtnDiamonds2", s.AreaDiamonds.transform, "900 diamonds");
 			s.Diamonds03 = Btn("BtnDiamonds3", s.AreaDiamonds.transform, "3500 diamonds");
 			s.AreaDiamonds.SetActive(false);
+			// The packs, one a page: a swipe turns the page, Buy buys the one shown.
+			var packs = Obj("Packs", s.AreaPacks.transform);
 			foreach (var pack in new[] { "Gumball pack", "Adventure Time pack", "Regular Show pack", "Ben 10 pack", "Restore purchases" })
-				s.CameraButtons.Add(Btn("Btn" + pack.Replace(" ", ""), s.AreaPacks.transform, pack));
+				s.CameraButtons.Add(Btn("Btn" + pack.Replace(" ", ""), packs.transform, pack));
 			s.btnPressPacks = Btn("BtnBuyPack", s.AreaPacks.transform, "Buy");
-			s.packsSwipe = s.AreaPacks.AddComponent<SwipeCupControl>();
-			var shop = s.AreaPacks.AddComponent<ItemStore>();
-			shop.MySwipe = s.AreaPacks.AddComponent<Swipe>();
+			var area = packs.AddComponent<BoxCollider>();
+			s.packsSwipe = packs.AddComponent<SwipeCupControl>();
+			var shop = packs.AddComponent<ItemStore>();
+			shop.MySwipe = packs.AddComponent<Swipe>();
 			shop.MySwipe.objs = s.CameraButtons.Select(b => b.transform).ToArray();
-			shop.MySwipeControl = s.AreaPacks.AddComponent<SwipeControl>();
+			shop.MySwipe.area = area;
+			shop.MySwipeControl = packs.AddComponent<SwipeControl>();
 			shop.MySwipeControl.swipe = shop.MySwipe;
+			shop.MySwipe.swipeCtrl = shop.MySwipeControl;
 			foreach (var b in s.CameraButtons) { Obj("btnBuy", b.transform).AddComponent<BoxCollider>(); Obj("btnCancel", b.transform).AddComponent<BoxCollider>(); }
 			s.AreaPacks.SetActive(false);
 			s.CamPacks = Obj("CamPacks", s.transform);
