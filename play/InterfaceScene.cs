@@ -411,10 +411,11 @@ namespace Play
 			string[][] cups = { new[] { "T0", "Gumball Cup", "Forest", "Beach", "Desert", "City" }, new[] { "T1", "Ben 10 Cup", "Beach", "Snow", "Forest", "Volcano" },
 				new[] { "T2", "Regular Show Cup", "City", "Volcano", "Snow", "Desert" }, new[] { "T3", "Adventure Time Cup", "Desert", "City", "Beach", "Snow" },
 				new[] { "T4", "Retro Cup", "Volcano", "Forest", "City", "Beach" } };
+			// Four racers a cup, the player ("Me") among them: ModeCup has points for four; T4's first is the girl of the week.
 			for (int i = 0; i < cups.Length; i++)
 			{
 				var c = cups[i];
-				cm.Cup[i] = new CupsManager.CupData { id = c[0], name = c[1], circuit = c.Skip(2).ToArray(), charracters = new[] { "Me", "Finn", "Gumball", "Ben", "Mordecai" } };
+				cm.Cup[i] = new CupsManager.CupData { id = c[0], name = c[1], circuit = c.Skip(2).ToArray(), charracters = new[] { "Finn", "Ben", "Gumball", "Me" } };
 				var f = cm.Frames[i] = Add<CupFrame>("Cup" + c[0], cm.transform);
 				f.transform.localPosition = new Vector3(4 * i, 0, 0);
 				f.txName = Text("TxCupName", f.transform);
@@ -448,6 +449,7 @@ namespace Play
 			rt.ranking = Rows("TrophyRanking", rt.transform);
 			rt.btnClose = Btn("BtnCloseTrophies", rt.transform, "X");
 			Set(cm, "rankingTrophies", Off(rt));
+			cm.gameObject.AddComponent<BoxCollider>();
 			cm.gameObject.AddComponent<SwipeCupControl>();
 			var finish = Add<CupFinish>("CupFinish");
 			finish.txRewards = Text("TxRewards", finish.transform);
@@ -475,15 +477,20 @@ namespace Play
 			s.Diamonds02 = Btn("BtnDiamonds2", s.AreaDiamonds.transform, "900 diamonds");
 			s.Diamonds03 = Btn("BtnDiamonds3", s.AreaDiamonds.transform, "3500 diamonds");
 			s.AreaDiamonds.SetActive(false);
+			// The packs, one a page: a swipe turns the page, Buy buys the one shown.
+			var packs = Obj("Packs", s.AreaPacks.transform);
 			foreach (var pack in new[] { "Gumball pack", "Adventure Time pack", "Regular Show pack", "Ben 10 pack", "Restore purchases" })
-				s.CameraButtons.Add(Btn("Btn" + pack.Replace(" ", ""), s.AreaPacks.transform, pack));
+				s.CameraButtons.Add(Btn("Btn" + pack.Replace(" ", ""), packs.transform, pack));
 			s.btnPressPacks = Btn("BtnBuyPack", s.AreaPacks.transform, "Buy");
-			s.packsSwipe = s.AreaPacks.AddComponent<SwipeCupControl>();
-			var shop = s.AreaPacks.AddComponent<ItemStore>();
-			shop.MySwipe = s.AreaPacks.AddComponent<Swipe>();
+			var area = packs.AddComponent<BoxCollider>();
+			s.packsSwipe = packs.AddComponent<SwipeCupControl>();
+			var shop = packs.AddComponent<ItemStore>();
+			shop.MySwipe = packs.AddComponent<Swipe>();
 			shop.MySwipe.objs = s.CameraButtons.Select(b => b.transform).ToArray();
-			shop.MySwipeControl = s.AreaPacks.AddComponent<SwipeControl>();
+			shop.MySwipe.area = area;
+			shop.MySwipeControl = packs.AddComponent<SwipeControl>();
 			shop.MySwipeControl.swipe = shop.MySwipe;
+			shop.MySwipe.swipeCtrl = shop.MySwipeControl;
 			foreach (var b in s.CameraButtons) { Obj("btnBuy", b.transform).AddComponent<BoxCollider>(); Obj("btnCancel", b.transform).AddComponent<BoxCollider>(); }
 			s.AreaPacks.SetActive(false);
 			s.CamPacks = Obj("CamPacks", s.transform);
