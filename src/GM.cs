@@ -36,13 +36,14 @@ public class GM : MonoBehaviour {
     {
         // Reset before the guard so every call clears the tutorial flag, including repeated ones.
         inTutorial = false;
-        if (setup)
-            return;
-
-        // These handlers only mirror event arguments into static fields, so the getters below read
-        // the last value sent.
-        TouchWheel += SetIsTouching;
-        SetCamera += SetCamIndex;
+        if (!setup)
+        {
+            // These handlers only mirror event arguments into static fields, so the getters below read
+            // the last value sent.
+            TouchWheel += SetIsTouching;
+            SetCamera += SetCamIndex;
+            setup = true;
+        }
 
         inPause = false;
         Pause += () => 

@@ -148,6 +148,11 @@ public class GameplayManager : MonoBehaviour
         GM.effectCoin = effectCoin;
         GM.effectDiamond = effectDiamond;
         GM.effectRocks = effectRocks;
+        GM.groundClipMetal = groundClipMetal;
+        GM.groundClipAsphalt = groundClipAsphalt;
+        GM.groundClipDirt = groundClipDirt;
+        GM.groundClipWood = groundClipWood;
+        GM.groundClipWater = groundClipWater;
 
         GM.diamond = diamond;
 
