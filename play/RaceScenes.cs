@@ -525,6 +525,27 @@ namespace Play
 			return hud;
 		}
 
+		/// <summary>The coin and diamond counts of a result screen (EndGameGUI and EndLeagueGUI share the fields).</summary>
+		static void Counts(MonoBehaviour end, Transform t)
+		{
+			Set(end, "coins", UText("TxCoins", t, "0000"));
+			Set(end, "diamonds", UText("TxDiamonds", t, "0000"));
+			Set(end, "coinsParticles", Add<ParticleSystem>("CoinsParticles", Obj("CoinsBox", t).transform));
+			Set(end, "diamondsParticles", Add<ParticleSystem>("DiamondsParticles", Obj("DiamondsBox", t).transform));
+		}
+
+		/// <summary>The doubler offers of a result screen.</summary>
+		static void Doublers(MonoBehaviour end, Transform t, Action coins, Action diamonds)
+		{
+			Set(end, "buyCoin", UButton("BtnDoubleCoins", t, "Double coins", coins).gameObject);
+			Set(end, "hasDoubleCoins", UText("TxHasDoubleCoins", t, "x2").gameObject);
+			Set(end, "buyDiamonds", UButton("BtnDoubleDiamonds", t, "Double diamonds", diamonds).gameObject);
+			Set(end, "hasDoubleDiamonds", UText("TxHasDoubleDiamonds", t, "x2").gameObject);
+			Set(end, "priceDoubleCoins", UText("TxPriceDoubleCoins", t));
+			Set(end, "priceDoubleDiamonds", UText("TxPriceDoubleDiamonds", t));
+			Set(end, "loading", UText("TxLoading", t, "...").gameObject);
+		}
+
 		static EndGameGUI EndGame(Transform hud)
 		{
 			var end = Add<EndGameGUI>("EndGame", hud);
@@ -537,10 +558,7 @@ namespace Play
 			a.AddEvent("Result", 3.5f, "ShowStars");
 			Set(end, "anim", a);
 			Set(end, "finalTime", UText("TxFinalTime", t));
-			Set(end, "coins", UText("TxCoins", t, "0000"));
-			Set(end, "diamonds", UText("TxDiamonds", t, "0000"));
-			Set(end, "coinsParticles", Add<ParticleSystem>("CoinsParticles", Obj("CoinsBox", t).transform));
-			Set(end, "diamondsParticles", Add<ParticleSystem>("DiamondsParticles", Obj("DiamondsBox", t).transform));
+			Counts(end, t);
 			for (int i = 1; i <= 3; i++)
 			{
 				var star = Add<RawImage>("Star0" + i, t);
@@ -549,13 +567,7 @@ namespace Play
 				Set(end, "star0" + i, star.gameObject);
 			}
 			Set(end, "position", Add<RawImage>("Position", t));
-			Set(end, "buyCoin", UButton("BtnDoubleCoins", t, "Double coins", end.OnBuyDoubleCoins).gameObject);
-			Set(end, "hasDoubleCoins", UText("TxHasDoubleCoins", t, "x2").gameObject);
-			Set(end, "buyDiamonds", UButton("BtnDoubleDiamonds", t, "Double diamonds", end.OnBuyDoubleDiamonds).gameObject);
-			Set(end, "hasDoubleDiamonds", UText("TxHasDoubleDiamonds", t, "x2").gameObject);
-			Set(end, "priceDoubleCoins", UText("TxPriceDoubleCoins", t));
-			Set(end, "priceDoubleDiamonds", UText("TxPriceDoubleDiamonds", t));
-			Set(end, "loading", UText("TxLoading", t, "...").gameObject);
+			Doublers(end, t, end.OnBuyDoubleCoins, end.OnBuyDoubleDiamonds);
 			UButton("BtnRetry", t, "Retry", end.OnButtonRetry);
 			UButton("BtnConfigure", t, "Garage", end.OnButtonConfigure);
 			UButton("BtnNext", t, "Next", end.OnButtonNext);
@@ -573,18 +585,9 @@ namespace Play
 			a.AddEvent("Result", 2.5f, "StartDiamondCount");
 			Set(end, "anim", a);
 			Set(end, "points", UText("TxFinalTime", t));
-			Set(end, "coins", UText("TxCoins", t, "0000"));
-			Set(end, "diamonds", UText("TxDiamonds", t, "0000"));
-			Set(end, "coinsParticles", Add<ParticleSystem>("CoinsParticles", Obj("CoinsBox", t).transform));
-			Set(end, "diamondsParticles", Add<ParticleSystem>("DiamondsParticles", Obj("DiamondsBox", t).transform));
+			Counts(end, t);
 			Set(end, "position", Add<RawImage>("Position", t));
-			Set(end, "buyCoin", UButton("BtnDoubleCoins", t, "Double coins", end.OnBuyDoubleCoins).gameObject);
-			Set(end, "hasDoubleCoins", UText("TxHasDoubleCoins", t, "x2").gameObject);
-			Set(end, "buyDiamonds", UButton("BtnDoubleDiamonds", t, "Double diamonds", end.OnBuyDoubleDiamonds).gameObject);
-			Set(end, "hasDoubleDiamonds", UText("TxHasDoubleDiamonds", t, "x2").gameObject);
-			Set(end, "priceDoubleCoins", UText("TxPriceDoubleCoins", t));
-			Set(end, "priceDoubleDiamonds", UText("TxPriceDoubleDiamonds", t));
-			Set(end, "loading", UText("TxLoading", t, "...").gameObject);
+			Doublers(end, t, end.OnBuyDoubleCoins, end.OnBuyDoubleDiamonds);
 			UButton("BtnNext", t, "Next", end.OnButtonNext);
 			return Fill(end);
 		}

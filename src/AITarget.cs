@@ -28,21 +28,8 @@ public class AITarget : MonoBehaviour
 			Destroy(gameObject);
 			return;
 		}
-		Vector3 pos = owner.position;
-		int seg = 0;
-		float t = 0f, best = float.MaxValue;
-		for (int i = 0; i + 1 < path.Length; i++)
-		{
-			Vector3 d = path[i + 1] - path[i];
-			float u = d.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(pos - path[i], d) / d.sqrMagnitude) : 0f;
-			float dist = (path[i] + d * u - pos).sqrMagnitude;
-			if (dist < best)
-			{
-				best = dist;
-				seg = i;
-				t = u;
-			}
-		}
+		float t;
+		int seg = Closest(path, owner.position, out t);
 		if (car != null)
 			car.pathIndex = seg;
 		float left = ahead + Vector3.Distance(path[seg], path[seg + 1]) * t;
@@ -58,18 +45,32 @@ public class AITarget : MonoBehaviour
 		}
 	}
 
-	public static Vector3 FindClosestPoint(Vector3 position)
+	/// <summary>
+	/// The segment of the path closest to pos, and in t how far along it (0..1) the closest point lies.
+	/// </summary>
+	public static int Closest(Vector3[] p, Vector3 pos, out float t)
 	{
-		Vector3[] p = GM.mainPath;
-		Vector3 best = p[0];
+		int seg = 0;
+		float best = float.MaxValue;
+		t = 0f;
 		for (int i = 0; i + 1 < p.Length; i++) {
 			Vector3 d = p[i + 1] - p[i];
-			float t = d.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(position - p[i], d) / d.sqrMagnitude) : 0f;
-			Vector3 q = p[i] + d * t;
-			if ((q - position).sqrMagnitude < (best - position).sqrMagnitude)
-				best = q;
+			float u = d.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(pos - p[i], d) / d.sqrMagnitude) : 0f;
+			float dist = (p[i] + d * u - pos).sqrMagnitude;
+			if (dist < best) {
+				best = dist;
+				seg = i;
+				t = u;
+			}
 		}
-		return best;
+		return seg;
+	}
+
+	public static Vector3 FindClosestPoint(Vector3 position)
+	{
+		float t;
+		int i = Closest(GM.mainPath, position, out t);
+		return Vector3.Lerp(GM.mainPath[i], GM.mainPath[i + 1], t);
 	}
 
 	public static int FindClosestIndexOnMainPath(Vector3 position)

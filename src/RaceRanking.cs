@@ -95,19 +95,9 @@ public class RaceRanking : MonoBehaviour
 	/// <summary>Distance along the centre line from its first point to the point closest to pos.</summary>
 	public float Arc(Vector3 pos)
 	{
-		float best = float.MaxValue, arc = 0;
-		for (int i = 0; i + 1 < mainPath.Length; i++)
-		{
-			Vector3 d = mainPath[i + 1] - mainPath[i];
-			float t = d.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(pos - mainPath[i], d) / d.sqrMagnitude) : 0f;
-			float dist = (mainPath[i] + d * t - pos).sqrMagnitude;
-			if (dist < best)
-			{
-				best = dist;
-				arc = arcs[i] + (arcs[i + 1] - arcs[i]) * t;
-			}
-		}
-		return arc;
+		float t;
+		int i = AITarget.Closest(mainPath, pos, out t);
+		return arcs[i] + (arcs[i + 1] - arcs[i]) * t;
 	}
 
 	float Ahead(Car car, int checkpoint)
