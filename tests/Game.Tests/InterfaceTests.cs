@@ -116,14 +116,6 @@ namespace Game.Tests
 			Assert.Contains("TxDiamonds: 0000020", again.Screen());
 		}
 
-		/// <summary>The ranking server stand-in on a free loopback port, named by GAME_SERVER for the run.</summary>
-		sealed class Ranking : IDisposable
-		{
-			public readonly RankingServer.RankingServer Rs = new RankingServer.RankingServer();
-			public Ranking() { Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + Rs.Start(0)); }
-			public void Dispose() { Environment.SetEnvironmentVariable("GAME_SERVER", null); Rs.Stop(); }
-		}
-
 		/// <summary>Cups from the main menu, a cup picked, the garage tabs gone through with Go: the cup's circuit loads.</summary>
 		static string CupRace(Game g, string cup)
 		{
@@ -135,7 +127,7 @@ namespace Game.Tests
 		[Fact]
 		public void J26_CupsShowRankingsPaidAgainUnlockWithDiamondsAndTheWeekEndBringsRewardsAndTrophies()
 		{
-			using var server = new Ranking();
+			using var server = new CupsTests.Server();
 			using (var rival = Menu())
 			{
 				rival.Do("click BtnCups", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnPlayT1", "wait 1");
@@ -171,7 +163,7 @@ namespace Game.Tests
 		[Fact]
 		public void J28_ACupRaceSpendsEnergyAndTheRepairCountsDownWithANotificationUntilDiamondsRepairIt()
 		{
-			using var server = new Ranking();
+			using var server = new CupsTests.Server();
 			string prefs;
 			using (var g = Menu())
 			{
@@ -193,7 +185,7 @@ namespace Game.Tests
 		[Fact]
 		public void RepairIsRefusedWhenDiamondsAreShort()
 		{
-			using var server = new Ranking();
+			using var server = new CupsTests.Server();
 			string prefs;
 			using (var g = Menu())
 			{
