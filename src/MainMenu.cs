@@ -175,7 +175,7 @@ public class MainMenu : MonoBehaviour {
 
     void LoadInterface(){
         GA.API.Design.NewEvent("Menu:Aventura");
-        // Cups opens customize in Cup state; any other game type opens it in Adventure state.
+        // Cups opens customize in the Cups state; any other game type opens it in the Custom state.
         IM.ShowCustomize((GT.Game == GT.TypeGame.Cups)?OptionsController.CustomState.Cups:OptionsController.CustomState.Custom);
     }
 

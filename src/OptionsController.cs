@@ -323,8 +323,8 @@ public class OptionsController : MonoBehaviour
         ThisState                           = CustomState.Custom;
         PlaySound.Play("BOTON-pintura");
         CustomPart.noInteractuate           = false;
-        upgradeBlocked                   = true;
-        CharracterSelection.buyBlocked = true;
+        upgradeBlocked                      = true;
+        CharracterSelection.buyBlocked      = true;
         ActivateMenuCustom(true);
         GA.API.Design.NewEvent("Torneo:Customizar");
         TutorialManager.ShowBadge(TutorialManager.Flag.Custom);
@@ -341,8 +341,8 @@ public class OptionsController : MonoBehaviour
         ThisState                           = CustomState.Stats;
         PlaySound.Play("BOTON-mecanico");
         CustomPart.noInteractuate           = true;
-        upgradeBlocked                   = false;
-        CharracterSelection.buyBlocked = true;
+        upgradeBlocked                      = false;
+        CharracterSelection.buyBlocked      = true;
         ActivateMenuStats(true);
         GA.API.Design.NewEvent("Torneo:Stats");
         TutorialManager.ShowBadge(TutorialManager.Flag.Stats);
@@ -360,8 +360,8 @@ public class OptionsController : MonoBehaviour
         ThisState                           = CustomState.Charr;
         PlaySound.Play("BOTON-personaje");
         CustomPart.noInteractuate           = true;
-        upgradeBlocked                   = true;
-        CharracterSelection.buyBlocked = false;
+        upgradeBlocked                      = true;
+        CharracterSelection.buyBlocked      = false;
         ActivateMenuCharacters(true);
         GA.API.Design.NewEvent("Torneo:Personajes");
         TutorialManager.ShowBadge(TutorialManager.Flag.Chars);
