@@ -143,7 +143,6 @@ namespace Play
 			Btn("BtnNameOk", c, toon, "OnNameSelected", "mnOk");
 			names.gameObject.SetActive(false);
 			Set(ui, "toonUserName", toon);
-			Tutorial(root);
 		}
 
 		static GameSettings Settings(Transform root, UIButton btnSettings)
@@ -242,20 +241,6 @@ namespace Play
 			Btn("BtnStoreClose", c, pop, "Hide", "mnClose");
 			pop.gameObject.SetActive(false);
 			Set(ui, "store", st);
-		}
-
-		static void Tutorial(Transform root)
-		{
-			var tm = Add<TutorialManager>("Tutorial", root);
-			tm.center = Obj("TutorialCenter", tm.transform).transform;
-			tm.center.gameObject.AddComponent<ShowAndHideAnim>().hideTime = 0.3f;
-			tm.text = Obj("TxTutorial", tm.center).AddComponent<TextMesh>();
-			tm.text.gameObject.AddComponent<MeshRenderer>();
-			tm.bg = Obj("TutorialBg", tm.transform).transform;
-			tm.bg.gameObject.AddComponent<MeshRenderer>();
-			tm.btnClose = Add<BasicButton>("BtnCloseTutorial", tm.center);
-			tm.btnClose.gameObject.AddComponent<BoxCollider>();
-			Set(ui, "tutorial", Fill(tm));
 		}
 
 		/// <summary>A grid of ranking rows (position, name, time), empty until a ranking fills them.</summary>

@@ -220,7 +220,6 @@ public class UICustomize : MonoBehaviour
 		if(a.Equals(1))
 		{
 			UIManager.UIZone = UIManager.Zone.Vehicle;
-			TutorialManager.ShowBadge(TutorialManager.Flag.Custom);
 			
 			btnCustomVehicle.normalSprite2D = sprtCustomVehicleEnable;
 			btnCustomStats.normalSprite2D = sprtCustomStatsDisable;
@@ -249,7 +248,6 @@ public class UICustomize : MonoBehaviour
 		else if(a.Equals(2))
 		{
 			UIManager.UIZone = UIManager.Zone.Stats;
-			TutorialManager.ShowBadge(TutorialManager.Flag.Stats);
 			
 			btnCustomVehicle.normalSprite2D = sprtCustomVehicleDisable;
 			btnCustomStats.normalSprite2D = sprtCustomStatsEnable;
@@ -277,7 +275,6 @@ public class UICustomize : MonoBehaviour
         else if (a.Equals(3))
         {
             UIManager.UIZone = UIManager.Zone.Character;
-            TutorialManager.ShowBadge(TutorialManager.Flag.Chars);
 
             btnCustomVehicle.normalSprite2D = sprtCustomVehicleDisable;
             btnCustomStats.normalSprite2D = sprtCustomStatsDisable;

@@ -25,7 +25,6 @@ public class UIManager : MonoBehaviour {
 	[SerializeField] UIMessagePopUp messages;
 	[SerializeField] UIParentalControl parentalControl;
 	[SerializeField] UpgradeStats upgradeStats;
-	[SerializeField] TutorialManager tutorial;
 	[SerializeField] ToonUserName toonUserName;
 	[SerializeField] UILabel txMoney;
 	[SerializeField] UILabel txDiamonds;
@@ -47,7 +46,6 @@ public class UIManager : MonoBehaviour {
 		uiCustomize.Setup();
 		upgradeStats.Setup();
 		tournamentManager.Setup();
-		tutorial.Setup();
 		Money.PurchaseData();
 		ShowEconomy();
 	}
@@ -118,7 +116,6 @@ public class UIManager : MonoBehaviour {
 		GT.Game = GT.TypeGame.Cups;
 		GM.inTournament = true;
 		Open(Zone.Tournament);
-		TutorialManager.ShowBadge(TutorialManager.Flag.TournamentBuy);
 	}
 
 	/// <summary>
@@ -143,7 +140,6 @@ public class UIManager : MonoBehaviour {
 
 	public void OnClickStore() {
 		Store.ShowStore();
-		TutorialManager.ShowBadge(TutorialManager.Flag.Store);
 	}
 
 	public static void Loader(bool show) {

@@ -14,12 +14,12 @@ namespace Game.Tests
 			public void Dispose() { Environment.SetEnvironmentVariable("GAME_SERVER", null); Rs.Stop(); }
 		}
 
-		/// <summary>MainUI's weekly cups, the cartoon name picked and the badge closed the first time.</summary>
+		/// <summary>MainUI's weekly cups, the cartoon name picked the first time.</summary>
 		internal static Game Cups(string prefs = null)
 		{
 			var g = new Game("MainUI", prefs);
 			g.Do("click BtnPlay", "click BtnCups", "wait 1");
-			if (g.Screen().Contains("[open] PopUpUserName")) g.Do("click BtnNameOk", "wait 1", "click BtnCloseTutorial", "wait 1");
+			if (g.Screen().Contains("[open] PopUpUserName")) g.Do("click BtnNameOk", "wait 1");
 			return g;
 		}
 
@@ -45,7 +45,7 @@ namespace Game.Tests
 			{
 				g.Do("click BtnPlay", "click BtnCups", "wait 1");
 				Assert.Contains("TxName1: Zorb", g.Screen());
-				g.Do("click BtnNameOk", "wait 1", "click BtnCloseTutorial", "wait 1");
+				g.Do("click BtnNameOk", "wait 1");
 				Assert.Matches(@"TxTournamentTimer: \d\d:\d\d:\d\d", g.Screen());
 				g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5", "drive 13", "wait 7.1",
 					"click BtnRankingNext", "wait 4", "click BtnNext", "wait 2");

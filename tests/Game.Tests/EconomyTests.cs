@@ -8,7 +8,7 @@ namespace Game.Tests
 		static Game Garage(string prefs = null)
 		{
 			var g = new Game("MainUI", prefs);
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1");
 			return g;
 		}
 
@@ -60,7 +60,7 @@ namespace Game.Tests
 			using (var g = Garage())
 			{
 				g.Do("click WHL-002", "wait 1", "click BtnBuyPart", "wait 2");
-				g.Do("click BtnCustomStats", "wait 1", "click BtnCloseTutorial", "click BtnSpeed", "wait 1", "click BtnBuyUpgrade", "wait 4");
+				g.Do("click BtnCustomStats", "wait 1", "click BtnSpeed", "wait 1", "click BtnBuyUpgrade", "wait 4");
 				Assert.Contains("TxPriceSpeed: 5", g.Screen());
 				Assert.Equal("600", g.Pref("Money"));
 				Assert.Equal("47", g.Pref("Diamonds"));

@@ -48,6 +48,22 @@ namespace Game.Tests
 			Assert.DoesNotContain("BtnRun", list);
 		}
 
+		[Fact]
+		public void J22_GarageTabsShowTheirBadgeOnceEach()
+		{
+			string prefs;
+			using (var g = Menu())
+			{
+				Assert.Contains("TxTutorial: Customize your bike here.", g.Do("click BtnAdventure", "wait 1", "screen"));
+				Assert.Contains("TxTutorial: Upgrade speed", g.Do("click BtnCloseTutorial", "wait 1.5", "click BtnStats", "wait 1", "screen"));
+				Assert.Contains("TxTutorial: Choose your driver here.", g.Do("click BtnCloseTutorial", "wait 1.5", "click BtnCharacters", "wait 1", "screen"));
+				prefs = g.Prefs;
+			}
+			using var again = Menu(prefs);
+			again.Do("click BtnAdventure", "wait 1", "click BtnStats", "wait 1", "click BtnCharacters", "wait 1");
+			Assert.DoesNotContain("TxTutorial", again.Screen());
+		}
+
 		/// <summary>Main menu, adventure garage, its tabs up to the drivers; then Go opens the adventure list.</summary>
 		static void ToAdventureList(Game g, params string[] inDrivers)
 		{
@@ -61,7 +77,7 @@ namespace Game.Tests
 		public void J25_AdventureFromMainUIOpensTheListThatUnlocksTheNextTournamentAndLoadsItsCircuit()
 		{
 			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnGo", "wait 2");
 			Assert.Contains("TxTournament: Sunny Cup", g.Screen());
 			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
 			Assert.Equal("1", g.Pref("Storm Cup"));

@@ -118,7 +118,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J21_J22_CupsAskForACartoonNameOnceAndEachBadgeShowsOnce()
+		public void J21_CupsAskForACartoonNameOnce()
 		{
 			using var g = new Game("MainUI");
 			g.Do("click BtnPlay", "click BtnCups", "wait 1");
@@ -128,13 +128,10 @@ namespace Game.Tests
 			Assert.NotEqual(before.Trim(), name);
 			g.Do("click BtnNameOk", "wait 1");
 			Assert.StartsWith(name + " ", g.Pref("UserName"));
+			Assert.Contains("TxCupName: Forest Cup", g.Screen());
+			g.Do("key Escape", "wait 1", "click BtnCups", "wait 1");
 			var s = g.Screen();
-			Assert.Contains("TxCupName: Forest Cup", s);
-			Assert.Contains("TxTutorial: Buy your way into a weekly cup", s);
-			g.Do("click BtnCloseTutorial", "wait 1", "key Escape", "wait 1", "click BtnCups", "wait 1");
-			s = g.Screen();
 			Assert.DoesNotContain("[open] PopUpUserName", s);
-			Assert.DoesNotContain("TxTutorial", s);
 			Assert.Contains("TxCupName: Forest Cup", s);
 		}
 	}

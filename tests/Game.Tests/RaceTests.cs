@@ -130,7 +130,7 @@ namespace Game.Tests
 		public void J12_StarsThatReachTheNextTournamentShowItsUnlockMessageReadable()
 		{
 			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnGo", "wait 2");
 			string end = "";
 			for (int c = 1; c <= 3; c++)
 				end = g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5", "drive 13", "wait 7.5", "screen",
