@@ -678,27 +678,6 @@ namespace Play
 			}
 		}
 
-		/// <summary>
-		/// pick quick|adventure TOURNAMENT|cup CIRCUIT: what the menus set before they load a circuit (the game mode, the
-		/// adventure tournament picked, the cup's track and rivals), then the circuit loads through the loading scene.
-		/// </summary>
-		[Command("pick")]
-		static void Pick(Session s, string arg)
-		{
-			var w = arg.Split(' ');
-			string kind = w[0], circuit = w[w.Length - 1], name = string.Join(" ", w.Skip(1).Take(w.Length - 2));
-			GT.Game = kind == "cup" ? GT.TypeGame.Cups : GT.TypeGame.Adventure;
-			GM.inTournament = kind != "quick";
-			if (kind == "adventure") TournamentControl.lastTournament = Data.Tournaments().First(t => t.name == name);
-			if (kind == "cup")
-				CupsManager.InfoTrack = new CupsManager.Track { id = "T1", tournamentName = "Weekly Cup", circuit = circuit, laps = 3, order = 1,
-					playerNames = new[] { "Me", "Finn", "Gumball", "Mordecai", "Ben" }, difficultyMin = 0.99f, difficultyMax = 1.1f };
-			LoadCircuit.Show(circuit);
-			foreach (var scene in new[] { "LoadCircuit", circuit })
-				for (int i = 0; i < 5 && Application.loadedLevelName != scene; i++) s.Frame();
-			s.Frame();
-		}
-
 		/// <summary>code CODE: the audio-code decoder hears a promotion code.</summary>
 		[Command("code")]
 		static void Code(Session s, string arg)

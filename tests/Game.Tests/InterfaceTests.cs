@@ -76,8 +76,7 @@ namespace Game.Tests
 		[Fact]
 		public void J25_AdventureFromMainUIOpensTheListThatUnlocksTheNextTournamentAndLoadsItsCircuit()
 		{
-			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnGo", "wait 2");
+			using var g = RaceTests.Tournaments();
 			Assert.Contains("TxTournament: Sunny Cup", g.Screen());
 			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
 			Assert.Equal("1", g.Pref("Storm Cup"));

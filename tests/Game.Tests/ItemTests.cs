@@ -12,9 +12,7 @@ namespace Game.Tests
 		{
 			var prefs = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N") + ".prefs");
 			File.WriteAllText(prefs, saved);
-			var g = new Game("Forest", prefs);
-			g.Do("pick adventure Sunny Cup Forest", "click BtnSkip", "wait 3.5");
-			return g;
+			return RaceTests.Forest(prefs);
 		}
 
 		static int Hud(string screen, string name) { return int.Parse(Regex.Match(screen, name + @": (\d+)").Groups[1].Value); }
@@ -44,13 +42,19 @@ namespace Game.Tests
 		[Fact]
 		public void J8_ItemsComeBackEachLapAndBoughtDoublingDoublesTheCoins()
 		{
-			using var g = Race("DoubleCoins\ti\t1\n");
+			// The doubler is bought on the result screen, behind the in-race quiz.
+			using var g = Race();
+			var offer = g.Do("drive 13", "wait 7.5", "click BtnDoubleCoins", "screen");
+			g.Call("Plugins", "GoogleIAB", "ApproveNextPurchaseForTest");
+			g.Do("click Answer", "type " + Answer(offer), "click BtnParentalOk", "wait 1");
+			Assert.Equal("1", g.Pref("DoubleCoins"));
+			int start = int.Parse(g.Pref("Money"));
+			g.Do("click BtnRetry", "wait 0.2", "click BtnSkip", "wait 3.5", "drive 4");
+			int lap1 = Hud(g.Screen(), "TxMoney") - start;
 			g.Do("drive 4");
-			int lap1 = Hud(g.Screen(), "TxMoney") - 1000;
-			g.Do("drive 4");
-			int both = Hud(g.Screen(), "TxMoney") - 1000;
+			int both = Hud(g.Screen(), "TxMoney") - start;
 			Assert.True(lap1 > 0 && both > lap1);
-			Assert.Equal((1000 + 2 * both).ToString(), g.Pref("Money"));
+			Assert.Equal((start + 2 * both).ToString(), g.Pref("Money"));
 		}
 
 		[Fact]
@@ -75,7 +79,9 @@ namespace Game.Tests
 			Assert.Contains("TxTurboPrice: 10", offer);
 			Assert.DoesNotContain("BtnTurbo:", offer);
 			g.Do("click BtnBuyTurbo", "wait 2.1", "click BtnTurbo", "click BtnBuyTurbo", "wait 2.1", "click BtnTurbo");
-			Assert.Equal("20", g.Pref("Diamonds"));
+			// 10 and then 20 of the 50 diamonds, and those picked up on the way.
+			int left = int.Parse(g.Pref("Diamonds"));
+			Assert.InRange(left, 20, 29);
 			g.Do("click BtnBuyTurbo");
 			var popup = g.Do("click BtnPack1", "screen");
 			Assert.Contains("[open] BuyDiamondsPopUp", popup);
@@ -85,16 +91,16 @@ namespace Game.Tests
 			g.Call("Plugins", "GoogleIAB", "ApproveNextPurchaseForTest");
 			var bought = g.Do("wait 0.5", "click BtnPack1", "screen");
 			Assert.Contains("Your purchase was successful!", g.Do("click Answer", "type " + Answer(bought), "click BtnParentalOk", "wait 0.5", "screen"));
-			Assert.Equal("120", g.Pref("Diamonds"));
+			Assert.Equal((left + 100).ToString(), g.Pref("Diamonds"));
 			g.Do("click BtnContinue", "click BtnBuyTurbo");
-			Assert.Equal("90", g.Pref("Diamonds"));
+			Assert.Equal((left + 70).ToString(), g.Pref("Diamonds"));
 		}
 
 		[Fact]
 		public void J32_AHeardAudioCodeUnlocksItsContentAndOpensThePack()
 		{
-			using var g = new Game("InteractiveInterface");
-			g.Do("wait 1", "pick quick Forest", "click BtnSkip", "wait 3.5", "drive 1", "code 999");
+			using var g = RaceTests.Quick();
+			g.Do("drive 1", "code 999");
 			Assert.DoesNotContain("BtnContinue", g.Screen());
 			g.Do("code 158601");
 			var pack = g.Screen();

@@ -7,12 +7,27 @@ namespace Game.Tests
 {
 	public class RaceTests
 	{
-		/// <summary>A circuit with the intro skipped and the countdown over.</summary>
-		static Game Started(string pick = null)
+		/// <summary>The 3D menu's quick race (a listed circuit at random), the intro skipped and the countdown over.</summary>
+		internal static Game Quick()
 		{
-			var g = new Game("Forest");
-			if (pick != null) g.Do("pick " + pick);
-			g.Do("click BtnSkip", "wait 3.5");
+			var g = new Game("InteractiveInterface");
+			g.Do("wait 1", "click BtnQuickRace", "wait 1", "click BtnSkip", "wait 3.5");
+			return g;
+		}
+
+		/// <summary>MainUI: Play, Adventure and the garage's Go open the 3D menu's tournament list.</summary>
+		internal static Game Tournaments(string prefs = null)
+		{
+			var g = new Game("MainUI", prefs);
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnGo", "wait 2");
+			return g;
+		}
+
+		/// <summary>The first tournament's first circuit (Sunny Cup, Forest), the intro skipped and the countdown over.</summary>
+		internal static Game Forest(string prefs = null)
+		{
+			var g = Tournaments(prefs);
+			g.Do("click SwipeCol", "wait 1", "click Circuit1", "wait 1", "click BtnSkip", "wait 3.5");
 			return g;
 		}
 
@@ -23,17 +38,18 @@ namespace Game.Tests
 		[Fact]
 		public void J5_RosterFromTheTournamentThenIntroCountdownAndStart()
 		{
-			using var g = new Game("Forest");
-			g.Do("pick adventure Storm Cup Beach");
+			// Storm Cup is unlocked with diamonds; its first circuit is rainy Beach.
+			using var g = Tournaments();
+			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3", "click SwipeCol", "wait 1", "click Circuit1", "wait 1");
 			var cars = g.Do("cars");
 			Assert.Contains("circuit Beach of Storm Cup: 3 laps, rain on", cars);
 			Assert.Matches(@"6\. Car5 Jake \(you\): speed 1\.00 accel 1\.00 turbo 2\.0s \| lap 0 .*CHS-001 ESC-001", cars);
 			var rivals = Regex.Matches(cars, @"\d\. Car[0-4] \w+: speed ([\d.]+) accel ([\d.]+)");
 			Assert.Equal(5, rivals.Count);
 			Assert.All(rivals, m => Assert.InRange(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), 0.9f, 1.1f));
-			g.Do("wait 8");
+			g.Do("wait 7.5");
 			Assert.Contains("BtnSkip", g.Screen());
-			g.Do("wait 0.6");
+			g.Do("wait 0.8");
 			Assert.Contains("TxCountDown: 3", g.Screen());
 			g.Do("wait 3");
 			var go = g.Screen();
@@ -46,7 +62,7 @@ namespace Game.Tests
 		[Fact]
 		public void J6_HoldAcceleratesReleaseBrakesAndOffTheRoadIsPutBack()
 		{
-			using var g = Started();
+			using var g = Forest();
 			g.Do("hold Wheel", "wait 2");
 			Assert.InRange(Speed(Me(g)), 4.5f, 5.5f);
 			g.Do("release", "wait 2");
@@ -61,7 +77,7 @@ namespace Game.Tests
 		[Fact]
 		public void J6_RespawnButtonPutsTheBikeOnItsLastCheckpoint()
 		{
-			using var g = Started();
+			using var g = Forest();
 			g.Do("drive 2", "wait 3", "click BtnRespawn");
 			Assert.Matches(@"\(last CP1\), 0\.0 u/s", Me(g));
 		}
@@ -69,7 +85,7 @@ namespace Game.Tests
 		[Fact]
 		public void J7_CheckpointsInOrderCountLapsAndTheHudFollows()
 		{
-			using var g = Started();
+			using var g = Forest();
 			Assert.Contains("drove 4 checkpoint(s)", g.Do("drive 4"));
 			var s1 = g.Screen();
 			Assert.Contains("TxLap: 1", s1);
@@ -87,7 +103,7 @@ namespace Game.Tests
 		[Fact]
 		public void J11_PauseFreezesTheRaceContinueResumesSuspendPausesAgainRestarts()
 		{
-			using var g = Started();
+			using var g = Forest();
 			g.Do("drive 1", "click BtnPause");
 			var paused = g.Screen();
 			Assert.Contains("TxPause: PAUSE", paused);
@@ -109,7 +125,7 @@ namespace Game.Tests
 		[Fact]
 		public void J12_AdventureFinishSavesBestPlaceStarsAndDiamondsAndKeepsTheBest()
 		{
-			using var g = Started("adventure Sunny Cup Forest");
+			using var g = Forest();
 			var place = int.Parse(Regex.Match(g.Do("drive 13"), @"place (\d)").Groups[1].Value);
 			g.Do("wait 15");
 			var end = g.Screen();
@@ -119,8 +135,8 @@ namespace Game.Tests
 			Assert.Contains("TxDiamonds: " + (int.Parse(g.Pref("Diamonds")) - 50).ToString("0000"), end);
 			Assert.Matches(@"TxFinalTime: 00:[23]\d:\d\d", end);
 			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));
-			// A worse place later does not replace the best one.
-			g.Do("click BtnRetry", "wait 0.2", "click BtnSkip", "wait 8", "drive 13", "wait 8");
+			// A worse place later (the others far ahead) does not replace the best one.
+			g.Do("click BtnRetry", "wait 0.2", "click BtnSkip", "wait 20", "drive 13", "wait 8");
 			Assert.Equal((place - 1).ToString(), g.Pref("Sunny CupForestP"));
 			g.Do("click BtnNext", "wait 0.5");
 			Assert.Contains("== InteractiveInterface", g.Screen());
@@ -129,8 +145,7 @@ namespace Game.Tests
 		[Fact]
 		public void J12_StarsThatReachTheNextTournamentShowItsUnlockMessageReadable()
 		{
-			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnGo", "wait 2");
+			using var g = Tournaments();
 			string end = "";
 			for (int c = 1; c <= 3; c++)
 				end = g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5", "drive 13", "wait 7.5", "screen",
@@ -142,7 +157,9 @@ namespace Game.Tests
 		[Fact]
 		public void J12_CupFinishRanksEveryRacerByTimeAndSavesCupPoints()
 		{
-			using var g = Started("cup Snow");
+			using var server = new CupsTests.Server();
+			using var g = CupsTests.Cups();
+			g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5");
 			var place = int.Parse(Regex.Match(g.Do("drive 13"), @"place (\d)").Groups[1].Value);
 			g.Do("wait 7.1");
 			var ranking = g.Screen();
@@ -150,7 +167,7 @@ namespace Game.Tests
 			Assert.Equal(5, times.Count);
 			Assert.Equal(times.OrderBy(t => t, System.StringComparer.Ordinal), times);
 			Assert.Contains("Name" + place + ": Jake", ranking);
-			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[place - 1].ToString(), g.Pref("T1-Score-Me"));
+			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[place - 1].ToString(), g.Pref("T0-Score-Me"));
 			g.Do("click BtnRankingNext", "wait 4");
 			var end = g.Screen();
 			Assert.Contains("Position: [Position" + place + "]", end);
@@ -162,9 +179,10 @@ namespace Game.Tests
 		[Fact]
 		public void J12_QuickRaceFinishKeepsItsBestPlaceApartFromAdventures()
 		{
-			using var g = Started();
+			using var g = Quick();
+			var circuit = g.Do("scene").Trim().Substring("scene: ".Length);
 			g.Do("drive 13", "wait 12");
-			Assert.NotNull(g.Pref("QuickForestP"));
+			Assert.NotNull(g.Pref("Quick" + circuit + "P"));
 			Assert.Contains("BtnRetry", g.Screen());
 		}
 	}
