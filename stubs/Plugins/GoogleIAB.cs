@@ -1,11 +1,11 @@
-// Stands in for Google in-app billing: answers unpaid (purchases fail) unless a test approves the next one.
+// Stands in for Google in-app billing on a device with no store account: the product query fails and purchases fail
+// (unpaid), unless a test approves the next purchase.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class GoogleIAB
 {
-	static readonly List<GooglePurchase> purchases = new List<GooglePurchase>();
 	static bool approveNext;
 
 	public static void ApproveNextPurchaseForTest()
@@ -15,10 +15,7 @@ public class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		List<GoogleSkuInfo> info = new List<GoogleSkuInfo>();
-		foreach (string s in skus)
-			info.Add(new GoogleSkuInfo(s, "$0.99"));
-		GoogleIABManager.RaiseInventory(new List<GooglePurchase>(purchases), info);
+		GoogleIABManager.RaiseInventoryFailed("no store account");
 	}
 
 	public static void purchaseProduct(string sku, string developerPayload)
@@ -28,22 +25,21 @@ public class GoogleIAB
 			return;
 		}
 		approveNext = false;
-		GooglePurchase p = new GooglePurchase(sku, "token-" + (purchases.Count + 1));
-		purchases.Add(p);
-		GoogleIABManager.RaiseSucceeded(p);
+		GoogleIABManager.RaiseSucceeded(new GooglePurchase(sku, "test"));
 	}
 }
 
 public class GoogleIABManager : MonoBehaviour
 {
-	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
-	public static event Action<string> queryInventoryFailedEvent { add { } remove { } }
+	// With no store account there is never an inventory to answer with.
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent { add { } remove { } }
+	public static event Action<string> queryInventoryFailedEvent;
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
 	public static event Action<string, int> purchaseFailedEvent;
 
-	internal static void RaiseInventory(List<GooglePurchase> p, List<GoogleSkuInfo> s)
+	internal static void RaiseInventoryFailed(string error)
 	{
-		queryInventorySucceededEvent?.Invoke(p, s);
+		queryInventoryFailedEvent?.Invoke(error);
 	}
 
 	internal static void RaiseSucceeded(GooglePurchase p)
@@ -73,10 +69,4 @@ public class GoogleSkuInfo
 {
 	public string productId { get; }
 	public string price { get; }
-
-	public GoogleSkuInfo(string productId, string price)
-	{
-		this.productId = productId;
-		this.price = price;
-	}
 }

@@ -17,9 +17,7 @@ namespace Game.Tests
 		{
 			using var online = new Online();
 			using var g = new Game("MainUI");
-			g.Do("click BtnStore", "wait 1");
-			Assert.Contains("TxPriceCoins1: $0.99", g.Screen());
-			g.Do("click BtnCoins1", "wait 1");
+			g.Do("click BtnStore", "wait 1", "click BtnCoins1", "wait 1");
 			Solve(g);
 			Assert.Contains("TxMessage: Sorry, your purchase failed!", g.Screen());
 			Assert.Null(g.Pref("Money"));
