@@ -25,6 +25,6 @@ public static class UserInfo
 	}
 
 	public static bool IsAutenticated {
-		get { return false; }
+		get { return UnityEngine.Social.localUser.authenticated; }
 	}
 }

@@ -234,11 +234,19 @@ namespace UnityEngine
 
 	public static class Social
 	{
+		/// <summary>A device with nobody signed in.</summary>
+		public static readonly LocalUser localUser = new LocalUser();
+
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			// A device with nobody signed in: every report fails.
 			if (callback != null) callback(false);
 		}
+	}
+
+	public sealed class LocalUser
+	{
+		public bool authenticated { get { return false; } }
 	}
 
 	public enum TouchScreenKeyboardType { Default, NumberPad }
