@@ -128,8 +128,8 @@ public class iTween : MonoBehaviour
 			dt = -delay;
 			Begin();
 		}
-		run += dt;
 		float t = time > 0 ? run / time : 1;
+		run += dt;
 		if (t < 0.9999f) {
 			Apply(back ? 1 - t : t);
 			return;

@@ -208,6 +208,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J29_LevelSelectWrapsRoundFromTheLastCircuitToTheFirst()
+		{
+			using var g = new Game("SelectLevel");
+			g.Do("wait 1", "swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1");
+			Assert.Matches("scene:? \"?Forest", g.Do("click BtnNext", "wait 1", "scene"));
+		}
+
+		[Fact]
 		public void J30_LobbyGoesFromConnectionToGameTypeToWaiting()
 		{
 			using var g = new Game("Multiplayer");

@@ -96,7 +96,7 @@ namespace Game.Tests
 			using var g = new Game("InteractiveInterface");
 			g.Do("wait 1", "pick quick Forest", "click BtnSkip", "wait 3.5", "drive 1", "code 999");
 			Assert.DoesNotContain("BtnContinue", g.Screen());
-			g.Do("code 158601");
+			g.Do("code 158601", "frames 1");
 			var pack = g.Screen();
 			Assert.Contains("Pack: [pack6]", pack);
 			Assert.Contains("BtnContinue", pack);
