@@ -49,6 +49,7 @@ public class IM : MonoBehaviour
 	void Awake()
 	{
 		Manager = this;
+		TournamentMode.AllStars = -1;
 	}
 
 	/// <summary>

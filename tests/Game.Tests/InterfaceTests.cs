@@ -87,6 +87,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J25_StarsThatUnlockATournamentOpenItBackInTheList()
+		{
+			using var g = Menu();
+			ToAdventureList(g);
+			for (int c = 1; c <= 3; c++)
+				g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5", "drive 13", "wait 13.5", "click BtnNext",
+					"wait 2", "click BtnCloseTutorial", "wait 1");
+			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("swipe SwipeCol left", "wait 1", "click SwipeCol", "wait 1", "screen"));
+		}
+
+		[Fact]
 		public void J27_StoreGateHeldReachesUnpaidBillingAndPurchasesStayOwnedAfterRestart()
 		{
 			// The MainUI garage, met first on the way here, has marked the free parts owned.
