@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Page index of a paged screen (the cups, the store's packs): a swipe that starts on this object's
-/// collider turns one page, one page per child, unless a pop-up blocks swiping.
+/// collider turns one page, one page per child, unless a pop-up blocks swiping; the store's own
+/// pages still turn while the store is open.
 /// </summary>
 public class SwipeCupControl : MonoBehaviour
 {
@@ -16,7 +17,7 @@ public class SwipeCupControl : MonoBehaviour
 	void Update()
 	{
 		Mouse.TouchInfo t = Mouse.GetTouch;
-		if (BlockSwipe) {
+		if (BlockSwipe && this != BuyPopUpManager.BPM.packsSwipe) {
 			dragging = false;
 		} else if (t.state == TouchPhase.Began) {
 			dragging = Mouse.hasCollidedFirst(collider);

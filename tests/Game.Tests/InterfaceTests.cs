@@ -127,6 +127,16 @@ namespace Game.Tests
 			Assert.Contains("TxDiamonds: 0000020", again.Screen());
 		}
 
+		[Fact]
+		public void J27_StorePacksPageTurnsAndBuyBuysThePackShown()
+		{
+			using var g = Menu();
+			g.Do("click BtnStore", "wait 1", "click BtnPacksArea", "wait 1", "swipe Packs left", "wait 1", "click BtnBuyPack", "wait 1");
+			g.Call("Plugins", "GoogleIAB", "ApproveNextPurchaseForTest");
+			g.Do("hold BtnHold", "wait 3.5", "release", "wait 1");
+			Assert.Equal("1", g.Pref("AdventureTimePackStore"));
+		}
+
 		/// <summary>Cups from the main menu, a cup picked, the garage tabs gone through with Go: the cup's circuit loads.</summary>
 		static string CupRace(Game g, string cup)
 		{
