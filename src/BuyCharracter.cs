@@ -343,11 +343,11 @@ public class BuyCharracter : MonoBehaviour {
 	}
 
 	private void CongratulationsAppears(){
-		CanInteractuate = false;
 		int qkbalnce = int.Parse(
 			areaCenter.FindChild("Price").GetComponent<TextMesh>().text);
 
 		if(Money.GameDiamonds >= qkbalnce){
+			CanInteractuate = false;
 			Money.GameDiamonds -= qkbalnce;
 			Money.HeaderDiamonds(IM.Manager.diamonds);
 			

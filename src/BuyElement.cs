@@ -207,8 +207,8 @@ public class BuyElement : MonoBehaviour {
 	void CongratulationsAppears(){
 		int qkbalnce = int.Parse( CustomPart.PresentItem.FindChild("PriceBoxItems").FindChild("PriceTextChar").
 				              GetComponent<TextMesh>().text );
-		CanInteractuate = false;
 		if(Money.GameMoney >= qkbalnce){
+			CanInteractuate = false;
 			Money.GameMoney -= qkbalnce;
 			Money.HeaderMoney(IM.Manager.money);
 			

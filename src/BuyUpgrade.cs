@@ -213,9 +213,9 @@ public class BuyUpgrade : MonoBehaviour
 	void CongratulationsAppears()
 	{
 		int CurrentPrice= int.Parse(transform.FindChild("Price").GetComponent<TextMesh>().text);
-		CanInteractuate = false;
 		if(Money.GameMoney>=CurrentPrice)
 		{
+			CanInteractuate = false;
 			Money.GameMoney -= CurrentPrice;
 			Money.HeaderMoney(HeaderMoney);
 			IM.ShowPopUp(PopUpBasic.PredefMessage.Congratulations);

@@ -137,6 +137,19 @@ namespace Game.Tests
 			Assert.Equal("1", g.Pref("AdventureTimePackStore"));
 		}
 
+		[Fact]
+		public void RefusedGaragePurchasesLeaveTheirPopUpsClosableAndGoWorking()
+		{
+			using var g = Menu();
+			g.Do("click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click customWheels", "wait 1", "click 1_WHL-002_Pro2/PriceBoxItems",
+				"wait 1", "click BtnBuyItem", "wait 1.5", "click 2_WHL-003_Pro3/PriceBoxItems", "wait 1", "click BtnBuyItem", "wait 0.5");
+			Assert.DoesNotContain("BtnCloseItem", g.Do("click BtnCloseItem", "wait 1", "screen"));
+			g.Do("click BtnCharacters", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnArrowRight", "click BtnArrowRight", "click BtnArrowRight",
+				"click BtnChar", "wait 1", "click BtnBuyChar", "wait 1", "click BtnArrowRight", "click BtnChar", "wait 1", "click BtnBuyChar", "wait 0.5",
+				"click BtnCloseChar", "wait 1", "click BtnRun", "wait 1.5");
+			Assert.DoesNotContain("BtnRun", g.Screen());
+		}
+
 		/// <summary>Cups from the main menu, a cup picked, the garage tabs gone through with Go: the cup's circuit loads.</summary>
 		static string CupRace(Game g, string cup)
 		{
