@@ -379,6 +379,7 @@ namespace Play
 			Set(pa, "txUpgradePrice", Label("TxAdventurePrice", pa.transform));
 			Button("BtnPurchase", pa.transform, pa, "OnClickPurchase");
 			Button("BtnPack1", pa.transform, pa, "OnClickPack1");
+			Button("BtnCloseAdventure", pa.transform, pa.GetComponent<UIPopUp>(), "Hide", "mnClose");
 			Fill(pa);
 			Fill(tc);
 		}

@@ -87,6 +87,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RefusedUnlockPopUpClosesAndTheListSwipesAgain()
+		{
+			using var g = Menu();
+			ToAdventureList(g, "click BtnArrowRight", "click BtnArrowRight", "click BtnChar", "wait 1", "click BtnBuyChar", "wait 1");
+			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3", "swipe SwipeCol left", "wait 1",
+				"click BtnUnlock", "wait 1", "click BtnPurchase", "click BtnCloseAdventure", "wait 1", "swipe SwipeCol right", "wait 1");
+			Assert.Contains("TxTournament: Storm Cup", g.Screen());
+		}
+
+		[Fact]
 		public void J25_StarsThatUnlockATournamentOpenItBackInTheList()
 		{
 			using var g = Menu();
