@@ -35,7 +35,8 @@ public class Mouse
 	{
 		if (frame == Time.frameCount) return;
 		frame = Time.frameCount;
-		Collider under = Input.pointerCollider != null && Input.pointerCollider.enabled && Input.pointerCollider.gameObject.activeInHierarchy ? Input.pointerCollider : null;
+		RaycastHit hit;
+		Collider under = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider : null;
 		if (MouseUpdate.Locked || !(Input.GetMouseButton(0) || Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0))) {
 			touch.state = TouchPhase.Canceled;
 			touch.currentColl = null;

@@ -52,7 +52,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> keysQueued = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		/// <summary>The collider the host points at; pointer rays report it.</summary>
-		public static Collider pointerCollider;
+		internal static Collider pointerCollider;
 
 		public static Vector3 mousePosition { get { return pointer; } }
 		public static bool GetMouseButton(int b) { return b == 0 && held; }
