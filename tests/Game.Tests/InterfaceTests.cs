@@ -102,6 +102,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RefusedUnlockPopUpClosesAndTheListSwipesAgain()
+		{
+			using var g = Menu();
+			ToAdventureList(g, "click BtnArrowRight", "click BtnArrowRight", "click BtnChar", "wait 1", "click BtnBuyChar", "wait 1");
+			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3", "swipe SwipeCol left", "wait 1",
+				"click BtnUnlock", "wait 1", "click BtnPurchase", "click BtnCloseAdventure", "wait 1", "swipe SwipeCol right", "wait 1");
+			Assert.Contains("TxTournament: Storm Cup", g.Screen());
+		}
+
+		[Fact]
+		public void J25_StarsThatUnlockATournamentOpenItBackInTheList()
+		{
+			using var g = Menu();
+			ToAdventureList(g);
+			for (int c = 1; c <= 3; c++)
+				g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5", "drive 13", "wait 13.5", "click BtnNext",
+					"wait 2", "click BtnCloseTutorial", "wait 1");
+			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("swipe SwipeCol left", "wait 1", "click SwipeCol", "wait 1", "screen"));
+		}
+
+		[Fact]
 		public void J27_StoreGateHeldReachesUnpaidBillingAndPurchasesStayOwnedAfterRestart()
 		{
 			// The MainUI garage, met first on the way here, has marked the free parts owned.
@@ -129,6 +150,29 @@ namespace Game.Tests
 			Assert.Equal("2", again.Pref("Turbo"));
 			Assert.Equal("Princess", again.Pref("SelectedChar"));
 			Assert.Contains("TxDiamonds: 0000020", again.Screen());
+		}
+
+		[Fact]
+		public void J27_StorePacksPageTurnsAndBuyBuysThePackShown()
+		{
+			using var g = Menu();
+			g.Do("click BtnStore", "wait 1", "click BtnPacksArea", "wait 1", "swipe Packs left", "wait 1", "click BtnBuyPack", "wait 1");
+			g.Call("Plugins", "GoogleIAB", "ApproveNextPurchaseForTest");
+			g.Do("hold BtnHold", "wait 3.5", "release", "wait 1");
+			Assert.Equal("1", g.Pref("AdventureTimePackStore"));
+		}
+
+		[Fact]
+		public void RefusedGaragePurchasesLeaveTheirPopUpsClosableAndGoWorking()
+		{
+			using var g = Menu();
+			g.Do("click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click customWheels", "wait 1", "click 1_WHL-002_Pro2/PriceBoxItems",
+				"wait 1", "click BtnBuyItem", "wait 1.5", "click 2_WHL-003_Pro3/PriceBoxItems", "wait 1", "click BtnBuyItem", "wait 0.5");
+			Assert.DoesNotContain("BtnCloseItem", g.Do("click BtnCloseItem", "wait 1", "screen"));
+			g.Do("click BtnCharacters", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnArrowRight", "click BtnArrowRight", "click BtnArrowRight",
+				"click BtnChar", "wait 1", "click BtnBuyChar", "wait 1", "click BtnArrowRight", "click BtnChar", "wait 1", "click BtnBuyChar", "wait 0.5",
+				"click BtnCloseChar", "wait 1", "click BtnRun", "wait 1.5");
+			Assert.DoesNotContain("BtnRun", g.Screen());
 		}
 
 		/// <summary>Cups from the main menu, a cup picked, the garage tabs gone through with Go: the cup's circuit loads.</summary>
@@ -220,6 +264,14 @@ namespace Game.Tests
 		{
 			using var g = new Game("SelectLevel");
 			Assert.Matches("scene:? \"?City", g.Do("wait 1", "swipe SelectLevel up", "wait 1", "click BtnNext", "wait 1", "scene"));
+		}
+
+		[Fact]
+		public void J29_LevelSelectWrapsRoundFromTheLastCircuitToTheFirst()
+		{
+			using var g = new Game("SelectLevel");
+			g.Do("wait 1", "swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1");
+			Assert.Matches("scene:? \"?Forest", g.Do("click BtnNext", "wait 1", "scene"));
 		}
 
 		[Fact]
