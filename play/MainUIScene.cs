@@ -63,8 +63,6 @@ namespace Play
 		[Scene("MainUI")]
 		static void MainUI()
 		{
-			// Started here directly, the texts of the saved language are loaded as the boot would have.
-			if (LocalizationManager.GetText("en") == null) LocalizationManager.Init();
 			var cam = Obj("Camera");
 			cam.AddComponent<Camera>();
 			cam.tag = "MainCamera";

@@ -1,20 +1,16 @@
+// The device's local notifications, which the engine does not have: prints each one it schedules.
 using System;
-using System.Collections.Generic;
 
 public static class NotificationsManager
 {
 	public enum Notification { Health }
 
-	public static Dictionary<string, DateTime> scheduled = new Dictionary<string, DateTime>();
-
 	public static void CreateNotification(DateTime time, Notification type)
 	{
-		scheduled[type.ToString()] = time;
 		Console.WriteLine("[notification] " + type + " at " + time);
 	}
 
 	public static void DeleteNotification(string type)
 	{
-		scheduled.Remove(type);
 	}
 }

@@ -1,14 +1,10 @@
-// Stands in for the Etcetera plug-in on a device without a web view: prints and records the URL.
+// Stands in for the Etcetera plug-in on a device without a web view: prints the URL.
 using System;
-using System.Collections.Generic;
 
 public class EtceteraAndroid
 {
-	public static readonly List<string> Shown = new List<string>();
-
 	public static void showWebView(string url)
 	{
 		Console.Out.WriteLine("[web view] " + url);
-		Shown.Add(url);
 	}
 }

@@ -1,10 +1,6 @@
-// Stands in for the GameAnalytics SDK: records design events in GA.Sent instead of sending them.
-using System.Collections.Generic;
-using System.Globalization;
-
+// Stands in for the GameAnalytics SDK: takes design events and sends nothing.
 public class GA
 {
-	public static readonly List<string> Sent = new List<string>();
 	public static GA_API API { get; } = new GA_API();
 }
 
@@ -17,11 +13,9 @@ public class GA_Design
 {
 	public void NewEvent(string eventName)
 	{
-		GA.Sent.Add(eventName);
 	}
 
 	public void NewEvent(string eventName, float eventValue)
 	{
-		GA.Sent.Add(eventName + " " + eventValue.ToString(CultureInfo.InvariantCulture));
 	}
 }

@@ -1,11 +1,9 @@
-// Stands in for the Google Analytics plug-in: records logged screens in Sent instead of sending them.
-using System.Collections.Generic;
+// Stands in for the Google Analytics plug-in: takes logged screens and sends nothing.
 using UnityEngine;
 
 public class GoogleAnalytics : MonoBehaviour
 {
 	public static GoogleAnalytics instance;
-	public static readonly List<string> Sent = new List<string>();
 
 	void Awake()
 	{
@@ -14,6 +12,5 @@ public class GoogleAnalytics : MonoBehaviour
 
 	public void LogScreen(string title)
 	{
-		Sent.Add(title);
 	}
 }

@@ -4,8 +4,6 @@ using System.IO;
 
 public class GooglePlayDownloader
 {
-	public static int Fetches;
-
 	public static string GetExpansionFilePath()
 	{
 		string dir = Environment.GetEnvironmentVariable("GAME_OBB_DIR");
@@ -23,6 +21,5 @@ public class GooglePlayDownloader
 	public static void FetchOBB()
 	{
 		Console.Out.WriteLine("[obb] fetch requested");
-		Fetches++;
 	}
 }

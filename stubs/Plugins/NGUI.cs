@@ -5,19 +5,12 @@ using System.Reflection;
 using UnityEngine;
 
 public class EventDelegate {
-	public delegate void Callback();
-
 	public MonoBehaviour target;
 	public string methodName;
 	// Arguments for a target method that takes parameters (set by the scene); defaults when null.
 	public object[] parameters;
-	Action call;
 
 	EventDelegate() {
-	}
-
-	public EventDelegate(Callback call) {
-		this.call = call.Invoke;
 	}
 
 	public EventDelegate(MonoBehaviour target, string methodName) {
@@ -26,10 +19,6 @@ public class EventDelegate {
 	}
 
 	public void Execute() {
-		if (call != null) {
-			call();
-			return;
-		}
 		if (!target || string.IsNullOrEmpty(methodName))
 			return;
 		for (Type t = target.GetType(); t != null; t = t.BaseType) {
@@ -76,11 +65,6 @@ public class UIWidget : MonoBehaviour {
 	public int width = 100;
 	public int height = 100;
 
-	public float alpha {
-		get { return color.a; }
-		set { color.a = value; }
-	}
-
 	public void SetDimensions(int w, int h) {
 		width = w;
 		height = h;
@@ -98,14 +82,7 @@ public class UI2DSprite : UIWidget {
 	public float fillAmount = 1f;
 }
 
-public class UIButtonColor : MonoBehaviour {
-	public virtual bool isEnabled {
-		get { return enabled; }
-		set { enabled = value; }
-	}
-}
-
-public class UIButton : UIButtonColor {
+public class UIButton : MonoBehaviour {
 	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	Sprite normal;
@@ -122,7 +99,7 @@ public class UIButton : UIButtonColor {
 	}
 
 	// A button whose collider is switched off takes no clicks.
-	public override bool isEnabled {
+	public bool isEnabled {
 		get {
 			if (!enabled)
 				return false;

@@ -1,22 +1,14 @@
-// Stands in for the Omniture (SiteCatalyst) bridge: records the data in Sent instead of sending it.
-using System.Collections.Generic;
-
+// Stands in for the Omniture (SiteCatalyst) bridge: takes the data and sends nothing.
 public class Omniture
 {
-	public static readonly List<string> Sent = new List<string>();
-
 	public static void SendData(string data)
 	{
-		Sent.Add(data);
 	}
 }
 
 public class OmnitureiOS
 {
-	public static readonly List<string> Sent = new List<string>();
-
 	public static void SendData(string data)
 	{
-		Sent.Add(data);
 	}
 }

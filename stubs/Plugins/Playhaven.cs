@@ -1,12 +1,7 @@
-// Stands in for the PlayHaven SDK: records content requests in Sent instead of showing content.
-using System.Collections.Generic;
-
+// Stands in for the PlayHaven SDK: takes content requests and shows no content.
 public class Playhaven
 {
-	public static readonly List<string> Sent = new List<string>();
-
 	public static void sendContentRequest(string placement, bool a, bool b)
 	{
-		Sent.Add(placement);
 	}
 }

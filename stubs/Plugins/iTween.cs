@@ -6,7 +6,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInCubic, easeInCirc, easeOutCirc, easeInOutExpo, easeOutExpo, easeInBack, easeOutBack, easeOutElastic, spring }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 	enum K { Color, Move, Scale, Rotate, PunchPos, PunchRot, PunchScale, Shake }
 
 	K kind;

@@ -156,7 +156,7 @@ namespace UnityEngine
 			{
 				var ps = m.GetParameters();
 				var r = m.Invoke(mb, ps.Length == 1 ? new[] { arg } : null);
-				if (r is IEnumerator e && m.ReturnType == typeof(IEnumerator)) StartCoroutine(mb, e, name);
+				if (r is IEnumerator e && m.ReturnType == typeof(IEnumerator)) StartCoroutine(mb, e);
 				return r;
 			}
 			catch (TargetInvocationException ex) { Report(mb, name, ex.InnerException); }
@@ -278,9 +278,9 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method = null)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
-			var c = new Coroutine { owner = mb, root = routine, method = method };
+			var c = new Coroutine { owner = mb };
 			c.stack.Push(routine);
 			if (!mb.go.activeInHierarchy) { Log("Coroutine couldn't be started because " + mb.name + " is inactive"); c.done = true; return c; }
 			routines.Add(c);
@@ -534,13 +534,10 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public class AsyncOperation : YieldInstruction { public bool isDone { get { return true; } } public float progress { get { return 1; } } }
+	public class AsyncOperation : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
-		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal object wait;

@@ -6,13 +6,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration, Impulse }
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Material material;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		public Rigidbody attachedRigidbody
 		{
@@ -49,20 +48,19 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider { }
 	public class Collider2D : Behaviour { }
 
 	public struct WheelHit
 	{
 		public Vector3 point, normal;
 		public Collider collider;
-		public float sidewaysSlip, forwardSlip;
+		public float sidewaysSlip;
 	}
 
 	public class WheelCollider : Collider
 	{
 		public Vector3 center;
-		public float radius = 0.5f, suspensionDistance = 0.3f, brakeTorque, motorTorque, steerAngle, mass = 1;
+		public float radius = 0.5f, suspensionDistance = 0.3f, brakeTorque;
 		public float rpm { get { var r = attachedRigidbody; return r ? r.velocity.magnitude / (2 * Mathf.PI * Mathf.Max(radius, 0.01f)) * 60 : 0; } }
 		public bool isGrounded { get { WheelHit h; return GetGroundHit(out h); } }
 		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.zero); } }
@@ -85,7 +83,6 @@ namespace UnityEngine
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct ContactPoint
@@ -102,18 +99,15 @@ namespace UnityEngine
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
-		public bool isKinematic, useGravity = true, freezeRotation, detectCollisions = true;
+		public bool isKinematic, freezeRotation;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -125,7 +119,6 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
 		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode)
@@ -134,16 +127,11 @@ namespace UnityEngine
 			angularVelocity += mode == ForceMode.Force ? torque / mass * Time.fixedDeltaTime : mode == ForceMode.Acceleration ? torque * Time.fixedDeltaTime : mode == ForceMode.Impulse ? torque / mass : torque;
 		}
 		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
 		public void AddExplosionForce(float force, Vector3 position, float radius)
 		{
 			var d = transform.position - position;
 			if (d.magnitude <= radius) AddForce(d.normalized * force * (1 - d.magnitude / Mathf.Max(radius, 0.001f)), ForceMode.Impulse);
 		}
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
-		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public class Joint : Component { public Rigidbody connectedBody; }
@@ -264,13 +252,8 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Cast(new Ray(origin, direction), Mathf.Infinity, ~0, out h); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Cast(new Ray(origin, direction), maxDistance, ~0, out h); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Cast(new Ray(origin, direction), Mathf.Infinity, ~0, out hitInfo); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Cast(new Ray(origin, direction), maxDistance, ~0, out hitInfo); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(new Ray(origin, direction), maxDistance, layerMask, out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Cast(ray, Mathf.Infinity, ~0, out hitInfo); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Cast(ray, maxDistance, ~0, out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(ray, maxDistance, layerMask, out hitInfo); }
 	}
 }

@@ -5,22 +5,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Shader : Object { }
 	public class Texture : Object { public int width = 64, height = 64; }
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 	public sealed class Sprite : Object
 	{
 		Texture2D _texture;
 		public Texture2D texture { get { return _texture ?? (_texture = new Texture2D { name = name }); } }
-		public Rect rect { get { return new Rect(0, 0, texture.width, texture.height); } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { _texture = texture, name = texture ? texture.name : "" }; }
 	}
 	public class Font : Object { public Material material; }
-	public sealed class AnimationClip : Object { public float length = 1; }
+	public sealed class AnimationClip : Object { }
 	public sealed class AudioClip : Object { public float length = 1; }
 
 	public class Material : Object
@@ -28,13 +26,9 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Shader shader;
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
-		public void SetFloat(string n, float v) { floats[n] = v; }
-		public float GetFloat(string n) { return floats.TryGetValue(n, out var v) ? v : 0; }
-		public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
+		public void SetFloat(string n, float v) { }
 	}
 
 	public class Renderer : Component
@@ -43,10 +37,8 @@ namespace UnityEngine
 		Material _material;
 		public Material sharedMaterial;
 		public Material material { get { return _material ?? (_material = sharedMaterial != null ? new Material(sharedMaterial) : new Material()); } set { _material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { if (value != null && value.Length > 0) material = value[0]; } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public int sortingOrder;
 	}
 	public class MeshRenderer : Renderer { }
 	public class SpriteRenderer : Renderer
@@ -63,29 +55,22 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
 		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 	}
-	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+	public class MeshFilter : Component { public Mesh mesh; }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
 	public sealed class TextMesh : Component
 	{
 		public string text = "";
 		public Font font;
 		public float characterSize = 1;
-		public int fontSize;
 		public Color color = Color.white;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 	}
 
 	public sealed class Camera : Behaviour
 	{
-		public float farClipPlane = 1000, nearClipPlane = 0.3f, fieldOfView = 60, orthographicSize = 5, depth;
+		public float farClipPlane = 1000, fieldOfView = 60, orthographicSize = 5;
 		public bool orthographic;
-		public int cullingMask = ~0;
 		public static Camera main
 		{
 			get
@@ -134,24 +119,19 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		/// <summary>What was played, newest last (host side, so a run can read it).</summary>
-		public static readonly List<string> played = new List<string>();
 		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1;
+		public bool loop;
 		bool playing;
 		float startedAt;
 		public float time { get { return playing ? Time.unscaledTime - startedAt : 0; } set { startedAt = Time.unscaledTime - value; } }
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.unscaledTime - startedAt < clip.length); } }
-		public void Play() { playing = true; startedAt = Time.unscaledTime; Note(clip); }
+		public void Play() { playing = true; startedAt = Time.unscaledTime; }
 		public void PlayDelayed(float delay) { Play(); startedAt += delay; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip c) { Note(c); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { Note(c); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { Note(c); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { Note(c); }
-		static void Note(AudioClip c) { if (c != null) { played.Add(c.name); if (played.Count > 50) played.RemoveAt(0); } }
+		public void PlayOneShot(AudioClip c, float volumeScale) { }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
 	}
 
 	public sealed class AnimationCurve
@@ -183,7 +163,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		public string current;
-		public bool isPlaying { get { return current != null; } }
 		public AnimationClip GetClip(string name)
 		{
 			if (!clips.TryGetValue(name, out var c)) clips[name] = c = new AnimationClip { name = name };
@@ -193,22 +172,17 @@ namespace UnityEngine
 		public bool Play(string name) { current = name; return true; }
 		public void CrossFade(string name) { current = name; }
 		public void PlayQueued(string name) { current = name; }
-		public void Stop() { current = null; }
-		public bool IsPlaying(string name) { return current == name; }
 	}
 
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
 	public sealed class Animator : Behaviour
 	{
-		/// <summary>The last state played or trigger set, so a run can read it.</summary>
-		public string state;
 		readonly HashSet<string> triggers = new HashSet<string>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public float speed = 1;
 		public AnimatorUpdateMode updateMode;
-		public void Play(string stateName) { state = stateName; Enter(stateName); }
-		public void SetTrigger(string name) { triggers.Add(name); state = name; }
+		public void Play(string stateName) { Enter(stateName); }
+		public void SetTrigger(string name) { triggers.Add(name); }
 		public void ResetTrigger(string name) { triggers.Remove(name); }
 
 		// The controller's clips, as the scene's animator asset holds them (host side): transitions from a state on a
@@ -233,28 +207,20 @@ namespace UnityEngine
 			foreach (var e in events.ToArray())
 				if (e.state == playing && e.time > from && e.time <= clipTime) gameObject.SendMessage(e.method, e.arg);
 		}
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0; }
-		public void SetBool(string name, bool value) { floats[name] = value ? 1 : 0; }
 	}
 
 	public sealed class ParticleSystem : Component
 	{
 		public float emissionRate = 10;
-		public bool enableEmission = true, loop = true;
-		bool playing;
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Emit(int count) { }
+		public bool enableEmission = true;
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit;
 		public float minEnergy, maxEnergy;
-		public int emitted;
-		public void Emit() { emitted++; }
-		public void Emit(int count) { emitted += count; }
+		public void Emit() { }
 	}
 }

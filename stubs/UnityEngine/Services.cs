@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : _delta; } }
 		public static float unscaledDeltaTime { get { return _unscaled; } }
@@ -43,14 +42,13 @@ namespace UnityEngine
 		public TouchPhase phase { get; internal set; }
 		public int tapCount { get; internal set; }
 	}
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+	public enum KeyCode { Return = 13, Escape = 27, Menu = 319 }
 
 	public static class Input
 	{
-		static bool held, wasHeld, pressQueued, releaseQueued, down, up;
+		static bool held, pressQueued, releaseQueued, down, up;
 		static Vector3 pointer, lastPointer;
 		static readonly HashSet<KeyCode> keysQueued = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		/// <summary>The collider the host points at; pointer rays report it.</summary>
 		public static Collider pointerCollider;
 
@@ -59,8 +57,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
 		public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-		public static bool GetKey(KeyCode k) { return keysDown.Contains(k); }
-		public static float GetAxis(string name) { return axes.TryGetValue(name, out var v) ? v : 0; }
 		public static bool touchSupported { get { return false; } }
 		public static int touchCount { get { return held || up ? 1 : 0; } }
 		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
@@ -77,7 +73,6 @@ namespace UnityEngine
 		public static void HostPress() { pressQueued = true; }
 		public static void HostRelease() { releaseQueued = true; }
 		public static void HostKey(KeyCode k) { keysQueued.Add(k); }
-		public static void HostAxis(string name, float v) { axes[name] = v; }
 
 		internal static void BeginFrame()
 		{
@@ -91,8 +86,8 @@ namespace UnityEngine
 			foreach (var k in keysQueued) keysDown.Add(k);
 			keysQueued.Clear();
 		}
-		internal static void EndFrame() { lastPointer = pointer; wasHeld = held; }
-		internal static void Reset() { held = wasHeld = pressQueued = releaseQueued = down = up = false; pointerCollider = null; keysQueued.Clear(); keysDown.Clear(); axes.Clear(); }
+		internal static void EndFrame() { lastPointer = pointer; }
+		internal static void Reset() { held = pressQueued = releaseQueued = down = up = false; pointerCollider = null; keysQueued.Clear(); keysDown.Clear(); }
 	}
 
 	public static class PlayerPrefs
@@ -140,18 +135,13 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { values[key] = value ?? ""; changed = true; }
 	}
 
-	public enum SystemLanguage { Arabic, Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Turkish, Unknown }
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
+	public enum SystemLanguage { Arabic, Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Turkish }
 
 	public static class Application
 	{
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static string persistentDataPath { get { return AppContext.BaseDirectory; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static void LoadLevel(int index) { Engine.RequestLevel(index >= 0 && index < Engine.BuildScenes.Count ? Engine.BuildScenes[index] : "#" + index); }
 		public static void Quit() { Engine.QuitRequested = true; }
@@ -162,19 +152,12 @@ namespace UnityEngine
 	{
 		public static bool enabled = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
 		public static void Log(object message) { if (enabled) Engine.Log("[log] " + message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Engine.Log("[error] " + message); }
-		public static void LogException(Exception e) { Engine.Log("[exception] " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; } = "";
 		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 	}
 
@@ -228,8 +211,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1280, height = 720;
-		public static float dpi { get { return 160; } }
-		public static int sleepTimeout;
 	}
 
 	public static class Social
@@ -260,7 +241,6 @@ namespace UnityEngine
 		public static Color color;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 	}
 
 	public sealed class WWWForm
@@ -285,7 +265,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (HttpContent)null) { }
 		public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form.fields)) { }
-		public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData)) { }
 		WWW(string url, HttpContent body)
 		{
 			this.url = url;

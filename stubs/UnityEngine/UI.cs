@@ -8,8 +8,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
 	}
 }
@@ -20,15 +18,12 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 		public void SetAllDirty() { }
 	}
 	public class MaskableGraphic : Graphic { }
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
-		public bool preserveAspect;
 	}
 	public class RawImage : MaskableGraphic { public Texture texture; }
 	public class Text : MaskableGraphic
