@@ -121,8 +121,7 @@ namespace Play
 			for (int i = 0; i + 1 < states.Length; i++) a.AddTransition(states[i], "Next", states[i + 1]);
 			foreach (var st in states) a.AddEvent(st, 0, "OnState", st);
 			var art = ti.gameObject.AddComponent<Panels>();
-			var texts = new[] { "Choose the hand you steer with.", "Hold the wheel to go, turn it to steer. Drive a lap!",
-				"Pick up the coins on this lap!", "Well done! You are ready to race." }.Select((x, i) => UText("TxTutorial" + i, t, x)).ToArray();
+			var texts = Enumerable.Range(0, 4).Select(i => UText("TxTutorial" + i, t)).ToArray();
 			var next = UButton("BtnNext", t, "Next", ti.OnClickNext).gameObject;
 			art.states = states;
 			art.panels = new[] { new[] { texts[0].gameObject, UButton("BtnLeft", t, "Left", () => ti.SelectedLeft(true)).gameObject, UButton("BtnRight", t, "Right", () => ti.SelectedRight(true)).gameObject },
