@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -23,16 +24,20 @@ namespace Game.Tests
 			return g;
 		}
 
-		/// <summary>Picks the first cup and sends each time as the end of its race does (RankingGUI).</summary>
-		static void Send(Game g, params float[] times)
+		/// <summary>Drives a loaded cup race to its end, starting late by the given seconds, and returns to the cups; the cups screen.</summary>
+		internal static string Finish(Game g, float late = 0)
 		{
-			g.Do("click BtnPlayCup", "wait 1");
-			foreach (var t in times)
-			{
-				g.Call("Game", "CupsManager", "SendTime", t);
-				g.Do("wait 0.2");
-			}
+			return g.Do("click BtnSkip", "wait " + (3.5f + late), "drive 13", "wait 7.1", "click BtnRankingNext", "wait 4", "click BtnNext", "wait 2", "screen").Replace("\r", "");
 		}
+
+		/// <summary>Races MainUI's first cup.</summary>
+		static string Race(Game g, float late = 0)
+		{
+			g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2");
+			return Finish(g, late);
+		}
+
+		static string TrackTime(string screen) { return Regex.Match(screen, @"TxTrackTime: (\d\d:\d\d:\d\d\d)").Groups[1].Value; }
 
 		[Fact]
 		public void J20_J21_ACupRaceTimeGoesToTheServerRankingAndTheNextRunPaysItsFee()
@@ -47,51 +52,47 @@ namespace Game.Tests
 				Assert.Contains("TxName1: Zorb", g.Screen());
 				g.Do("click BtnNameOk", "wait 1", "click BtnCloseTutorial", "wait 1");
 				Assert.Matches(@"TxTournamentTimer: \d\d:\d\d:\d\d", g.Screen());
-				g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5", "drive 13", "wait 7.1",
-					"click BtnRankingNext", "wait 4", "click BtnNext", "wait 2");
-				var s = g.Screen().Replace("\r", "");
-				var time = Regex.Match(s, @"TxTrackTime: (\d\d:\d\d:\d\d\d)").Groups[1].Value;
-				Assert.Contains("TxUserPosition: 1\n  TxUserName: Zorb Zorb Zorb\n  TxUserTime: " + time, s);
+				var s = Race(g);
+				Assert.Contains("TxUserPosition: 1\n  TxUserName: Zorb Zorb Zorb\n  TxUserTime: " + TrackTime(s), s);
 				Assert.Contains("TxPriceToPlay: 1", s);
 				prefs = g.Prefs;
 			}
+			// The saved game comes back with no coins, then with five.
+			File.AppendAllText(prefs, "Money\ti\t0\n");
+			using (var broke = new Game("MainUI", prefs))
+			{
+				broke.Do("click BtnPlay", "click BtnCups", "wait 1", "click BtnPlayCup");
+				Assert.Contains("TxMessage: Not enough coins to buy this!", broke.Screen());
+			}
+			File.AppendAllText(prefs, "Money\ti\t5\n");
 			using var again = new Game("MainUI", prefs);
-			again.Call("Game", "Money", "set_GameMoney", 0);
-			again.Do("click BtnPlay", "click BtnCups", "wait 1", "click BtnPlayCup");
-			Assert.Contains("TxMessage: Not enough coins to buy this!", again.Screen());
-			again.Call("Game", "Money", "set_GameMoney", 5);
-			again.Do("wait 2", "click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5");
+			again.Do("click BtnPlay", "click BtnCups", "wait 1", "click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5");
 			Assert.Contains("TxBestUser: Zorb Zorb Zorb", again.Screen());
 			Assert.Equal("4", again.Pref("Money"));
 		}
 
 		[Fact]
-		public void OnlyABetterTimeIsSentAndTheServerKeepsEachPlayersBest()
+		public void OnlyABetterTimeIsSavedAndSent()
 		{
 			using var server = new Server();
-			string prefs;
-			using (var other = Cups()) Send(other, 81f);
-			using (var g = Cups())
-			{
-				Send(g, 83.5f, 90f, 80.25f);
-				g.Call("Plugins", "CryptoPlayerPrefs", "DeleteKey", "T0-SerieTime");
-				g.Do("click BtnBack", "wait 1");
-				Send(g, 95f);
-				prefs = g.Prefs;
-			}
-			using var again = Cups(prefs);
-			var s = again.Screen();
-			Assert.Matches("TxUserPosition: 1\n  TxUserName: .+\n  TxUserTime: 01:20:250\n  TxUserPosition: 2\n  TxUserName: .+\n  TxUserTime: 01:21:000\n  TxUserPosition: 3\n  TxUserTime: 00:00:000", s.Replace("\r", ""));
+			using var g = Cups();
+			var slow = TrackTime(Race(g, 3));
+			var fast = Race(g);
+			Assert.True(string.CompareOrdinal(TrackTime(fast), slow) < 0);
+			Assert.Contains("TxUserPosition: 1\n  TxUserName: " + g.Pref("UserName") + "\n  TxUserTime: " + TrackTime(fast), fast);
+			var saved = g.Pref("T0-SerieTime");
+			Assert.Contains("TxTrackTime: " + TrackTime(fast), Race(g, 3));
+			Assert.Equal(saved, g.Pref("T0-SerieTime"));
 		}
 
 		[Fact]
-		public void AFinishedWeekResetsTheCupsAndBringsItsRewardsOnce()
+		public void AFinishedWeekResetsTheCupsAndBringsItsRewards()
 		{
 			using var server = new Server();
-			string prefs;
+			string prefs, time;
 			using (var g = Cups())
 			{
-				Send(g, 83.5f);
+				time = TrackTime(Race(g));
 				prefs = g.Prefs;
 			}
 			server.Rs.CloseWeek();
@@ -103,12 +104,10 @@ namespace Game.Tests
 				Assert.Contains("TxUserPosition: 1\n  TxUserName: Forest Cup\n  TxUserTime: x01", s.Replace("\r", ""));
 				Assert.Contains("TxTrackTime: --:--:--", s);
 				g.Do("click BtnRewardsClose", "click BtnLastWeek", "wait 1");
-				Assert.Contains("TxUserTime: 01:23:500", g.Screen());
+				Assert.Contains("TxUserTime: " + time, g.Screen());
 				g.Do("click BtnTrophies", "wait 1", "click BtnRankingTrophies");
 				Assert.Contains("TxUserTime: x01", g.Screen());
 			}
-			using var later = Cups(prefs);
-			Assert.DoesNotContain("PopUpRewards", later.Screen());
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -28,7 +29,7 @@ namespace Game.Tests
 		public void J23_QuickRaceLoadsAListedCircuitThroughTheLoadingScene()
 		{
 			using var g = Menu();
-			Assert.Matches("scene:? \"?(Forest|Beach|Desert|Snow|City|Volcano)", g.Do("click BtnQuickRace", "wait 1", "scene"));
+			Assert.Matches("scene: (Forest|Beach|Desert|Snow|City|Volcano)", g.Do("click BtnQuickRace", "wait 1", "scene"));
 		}
 
 		[Fact]
@@ -67,7 +68,7 @@ namespace Game.Tests
 			Assert.Equal("1", g.Pref("Storm Cup"));
 			Assert.Contains("TxDiamonds: 0000040", g.Screen());
 			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("click SwipeCol", "wait 1", "screen"));
-			Assert.Matches("scene:? \"?Snow", g.Do("click Circuit2", "wait 1", "scene"));
+			Assert.Contains("scene: Snow", g.Do("click Circuit2", "wait 1", "scene"));
 		}
 
 		[Fact]
@@ -130,26 +131,26 @@ namespace Game.Tests
 			using var server = new CupsTests.Server();
 			using (var rival = Menu())
 			{
-				rival.Do("click BtnCups", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnPlayT1", "wait 1");
-				rival.Call("Game", "CupsManager", "SendTime", 81f);
-				rival.Do("wait 0.5");
+				CupRace(rival, "T1");
+				CupsTests.Finish(rival, 3);
 			}
 			string prefs;
 			using (var g = Menu())
 			{
 				Assert.Contains("scene: Beach", CupRace(g, "T1"));
-				g.Call("Game", "CupsManager", "SendTime", 80f);
-				g.Do("wait 0.5");
+				CupsTests.Finish(g);
 				prefs = g.Prefs;
 			}
 			using (var g = Menu(prefs))
 			{
 				var s = g.Screen().Replace("\r", "");
-				Assert.Matches("txUserPosition: 1\n  txUserName: .+\n  txUserTime: 01:20:000\n  txUserPosition: 2\n  txUserName: .+\n  txUserTime: 01:21:000", s);
+				var rows = Regex.Match(s, "txUserPosition: 1\n  txUserName: .+\n  txUserTime: (.+)\n  txUserPosition: 2\n  txUserName: .+\n  txUserTime: (.+)");
+				Assert.True(string.CompareOrdinal(rows.Groups[1].Value, rows.Groups[2].Value) < 0);
 				Assert.Contains("TxPlayPrice: 1", s);
+				var diamonds = int.Parse(g.Pref("Diamonds"));
 				g.Do("click BtnCups", "wait 1", "click BtnPlayT1", "wait 1", "click BtnBuyCup", "wait 2");
 				Assert.Equal("1", g.Pref("T1-Unlocked"));
-				Assert.Equal("49", g.Pref("Diamonds"));
+				Assert.Equal((diamonds - 1).ToString(), g.Pref("Diamonds"));
 			}
 			server.Rs.CloseWeek();
 			using var next = Menu(prefs);
@@ -204,7 +205,7 @@ namespace Game.Tests
 		public void J29_LevelSelectSwipesToTheNextCircuitAndLoadsIt()
 		{
 			using var g = new Game("SelectLevel");
-			Assert.Matches("scene:? \"?City", g.Do("wait 1", "swipe SelectLevel up", "wait 1", "click BtnNext", "wait 1", "scene"));
+			Assert.Contains("scene: City", g.Do("wait 1", "swipe SelectLevel up", "wait 1", "click BtnNext", "wait 1", "scene"));
 		}
 
 		[Fact]
