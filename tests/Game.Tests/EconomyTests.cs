@@ -72,12 +72,5 @@ namespace Game.Tests
 				Assert.Contains("TxPriceSpeed: 5", g.Screen());
 			}
 		}
-
-		[Fact]
-		public void J19_AdventureFromTheGarageGoesToTheTournamentList()
-		{
-			using var g = Garage();
-			Assert.Contains("InteractiveInterface", g.Do("click BtnGo", "wait 1", "scene"));
-		}
 	}
 }

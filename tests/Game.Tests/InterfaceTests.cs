@@ -75,10 +75,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J25_AdventureFromMainUIOpensTheListThatUnlocksTheNextTournamentAndLoadsItsCircuit()
+		public void J19_J25_AdventureFromMainUIsGarageOpensTheListThatUnlocksTheNextTournamentAndLoadsItsCircuit()
 		{
 			using var g = RaceTests.Tournaments();
-			Assert.Contains("TxTournament: Sunny Cup", g.Screen());
+			var list = g.Screen();
+			Assert.Contains("== InteractiveInterface", list);
+			Assert.Contains("TxTournament: Sunny Cup", list);
 			g.Do("swipe SwipeCol left", "wait 1", "click BtnUnlock", "wait 1", "click BtnPurchase", "wait 3");
 			Assert.Equal("1", g.Pref("Storm Cup"));
 			Assert.Contains("TxDiamonds: 0000040", g.Screen());

@@ -61,9 +61,8 @@ namespace Game.Tests
 		public void J13_MenuReopensTheZoneItWasLeftIn()
 		{
 			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCustomStats", "wait 1");
-			g.Call("Game", "LoadCircuit", "Show", "MainUI", null);
-			g.Do("wait 1");
+			// Go leaves for the 3D menu's tournament list; its back key returns here.
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCustomStats", "wait 1", "click BtnGo", "wait 2", "key Escape", "wait 2");
 			var s = g.Screen();
 			Assert.Contains("TxStatSpeed: Speed", s);
 			Assert.DoesNotContain("TxPlay", s);

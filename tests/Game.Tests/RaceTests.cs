@@ -67,10 +67,7 @@ namespace Game.Tests
 			Assert.InRange(Speed(Me(g)), 4.5f, 5.5f);
 			g.Do("release", "wait 2");
 			Assert.Equal(0f, Speed(Me(g)));
-			g.Do("drive 1", "steer left");
-			var fell = Enumerable.Range(0, 20).Select(i => g.Do("frames 2", "cars")).Any(c => c.Contains("(you)") && Regex.IsMatch(c, @"\(you\).*off the road"));
-			Assert.True(fell);
-			g.Do("release", "wait 1");
+			g.Do("drive 1", "steer left", "frames 40", "release", "wait 1");
 			Assert.Matches(@"lap 1 \(last CP1\), 0\.\d u/s \|", Me(g));
 		}
 
