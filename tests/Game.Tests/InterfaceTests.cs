@@ -115,17 +115,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J25_StarsThatUnlockATournamentOpenItBackInTheList()
-		{
-			using var g = Menu();
-			ToAdventureList(g);
-			for (int c = 1; c <= 3; c++)
-				g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5", "drive 13", "wait 13.5", "click BtnNext",
-					"wait 2", "click BtnCloseTutorial", "wait 1");
-			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("swipe SwipeCol left", "wait 1", "click SwipeCol", "wait 1", "screen"));
-		}
-
-		[Fact]
 		public void J27_StoreGateHeldReachesUnpaidBillingAndPurchasesStayOwnedAfterRestart()
 		{
 			// The MainUI garage, met first on the way here, has marked the free parts owned.
@@ -263,18 +252,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J29_LevelSelectSwipesToTheNextCircuitAndLoadsIt()
+		public void J29_LevelSelectSwipesThroughTheCircuitsWrapsRoundAndLoadsOne()
 		{
 			using var g = new Game("SelectLevel");
-			Assert.Contains("scene: City", g.Do("wait 1", "swipe SelectLevel up", "wait 1", "click BtnNext", "wait 1", "scene"));
-		}
-
-		[Fact]
-		public void J29_LevelSelectWrapsRoundFromTheLastCircuitToTheFirst()
-		{
-			using var g = new Game("SelectLevel");
-			g.Do("wait 1", "swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1");
-			Assert.Matches("scene:? \"?Forest", g.Do("click BtnNext", "wait 1", "scene"));
+			Assert.Contains("Level-City: [Selected]", g.Do("wait 1", "swipe SelectLevel up", "wait 1", "screen"));
+			g.Do("swipe SelectLevel up", "wait 1", "swipe SelectLevel up", "wait 1");
+			Assert.Contains("scene: Forest", g.Do("click BtnNext", "wait 1", "scene"));
 		}
 
 		[Fact]

@@ -140,7 +140,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J12_StarsThatReachTheNextTournamentShowItsUnlockMessageReadable()
+		public void J12_J25_StarsThatReachTheNextTournamentShowItsUnlockMessageReadableAndOpenIt()
 		{
 			using var g = Tournaments();
 			string end = "";
@@ -149,6 +149,7 @@ namespace Game.Tests
 					"wait 6", "click BtnNext", "wait 2", "click BtnCloseTutorial", "wait 1");
 			Assert.Contains("TxPopup: Storm Cup Tournament unlocked:", end);
 			Assert.Equal("1", g.Pref("Tournament unlocked: Storm Cup"));
+			Assert.Contains("TxTournamentTitle: Storm Cup", g.Do("swipe SwipeCol left", "wait 1", "click SwipeCol", "wait 1", "screen"));
 		}
 
 		[Fact]
