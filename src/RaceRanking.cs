@@ -16,7 +16,7 @@ public class RaceRanking : MonoBehaviour
 	public Vector3[] mainPath;
 	public Transform[] Waypoints;
 
-	class Progress { public int next, passed; }
+	class Progress { public int next, passed; public float ahead; }
 
 	Dictionary<Car, Progress> progress = new Dictionary<Car, Progress>();
 	Node[] nodes;
@@ -100,15 +100,24 @@ public class RaceRanking : MonoBehaviour
 		return arcs[i] + (arcs[i + 1] - arcs[i]) * t;
 	}
 
-	float Ahead(Car car, int checkpoint)
+	float Ahead(Vector3 pos, int checkpoint)
 	{
-		return Mathf.Repeat(Arc(car.transform.position) - Arc(Waypoints[checkpoint].position), length);
+		return Mathf.Repeat(Arc(pos) - Arc(Waypoints[checkpoint].position), length);
 	}
 
 	void Rank()
 	{
 		foreach (Car car in order)
-			car.distance = car.lap == 0 ? 0 : Ahead(car, 0);
+		{
+			// Distance past the last checkpoint passed; a car that has just touched it, short of its
+			// centre, counts as just past it.
+			Progress p = progress[car];
+			int last = (p.next + Waypoints.Length - 1) % Waypoints.Length;
+			p.ahead = Ahead(car.transform.position, last);
+			if (p.ahead > Ahead(Waypoints[p.next].position, last))
+				p.ahead = 0;
+			car.distance = car.lap == 0 ? 0 : Ahead(Waypoints[last].position, 0) + p.ahead;
+		}
 		// Finished cars keep their finishing order; the others go by checkpoints passed, then by
 		// distance past the last one.
 		order.Sort((x, y) =>
@@ -120,8 +129,7 @@ public class RaceRanking : MonoBehaviour
 			Progress a = progress[x], b = progress[y];
 			if (a.passed != b.passed)
 				return b.passed.CompareTo(a.passed);
-			int last = (a.next + Waypoints.Length - 1) % Waypoints.Length;
-			return Ahead(y, last).CompareTo(Ahead(x, last));
+			return b.ahead.CompareTo(a.ahead);
 		});
 		GM.positions = order.ToArray();
 		float lead = GM.mainCar.lap * length + GM.mainCar.distance;
