@@ -90,7 +90,7 @@ namespace Play
 			return car;
 		}
 
-		/// <summary>The bike parts of the roster's list and the player's saved ones, as prefabs (CustomizeVehicle needs a chassis with a handlebar).</summary>
+		/// <summary>The bike parts and drivers of the roster's list and the player's saved ones, as prefabs (CustomizeVehicle needs a chassis with a handlebar, PlayerAnimation the driver's Animation).</summary>
 		static void Parts()
 		{
 			var list = Resources.Load<TextAsset>("VehicleResources").text.Split('\n').Where(l => !l.StartsWith("#")).Select(l => l.Trim().Split('\t')).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1].Split(' '));
@@ -102,6 +102,8 @@ namespace Play
 			foreach (var id in list["wheels"].Concat(saved.Where(s => s.StartsWith("WHL"))))
 				foreach (var end in new[] { "_FR", "_BK" })
 					Resources.Register("Moto/Parts/Wheels/" + id + end, Prefab(id + end, g => g.tag = "WHL"));
+			foreach (var id in list["characters"].Append(RaceCharracterSelection.CharracterName))
+				Resources.Register("Characters/" + id, Prefab(id, g => g.AddComponent<Animation>()));
 		}
 
 		/// <summary>
@@ -656,7 +658,7 @@ namespace Play
 			s.Frame();
 		}
 
-		/// <summary>cars: the roster in running order with each racer's stats, parts, lap and speed.</summary>
+		/// <summary>cars: the roster in running order with each racer's stats, parts, lap and speed, and what its driver plays.</summary>
 		[Command("cars")]
 		static void Cars(Session s, string arg)
 		{
@@ -674,7 +676,8 @@ namespace Play
 					car.lap, car.currentNode != null ? car.currentNode.node.name : "-", car.velMag,
 					car.transform.position.y < -0.01f ? ", off the road" : car.finishedRace ? ", finished " + Chronometer.GetTimeString(p.time) : "", parts)
 					+ (Get(car, "powerUp") is PowerUpUser u && u ? " | holds " + u.GetType().Name.Replace("PUUser", "") : "")
-					+ (car.powerUpEffect ? " | hit by " + car.powerUpEffect.GetType().Name.Replace("Active", "") : "") + (car.inTurbo ? " | turbo" : ""));
+					+ (car.powerUpEffect ? " | hit by " + car.powerUpEffect.GetType().Name.Replace("Active", "") : "") + (car.inTurbo ? " | turbo" : "")
+					+ (car.anim && car.anim.isPlaying ? " | " + car.anim.current : ""));
 			}
 		}
 

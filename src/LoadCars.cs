@@ -25,6 +25,7 @@ public class LoadCars : MonoBehaviour
 			Transform holder = car.transform.FindChild("pivot_master");
 			GameObject driver = Instantiate(Resources.Load("Characters/" + p.character), holder.position, holder.rotation) as GameObject;
 			driver.transform.parent = holder;
+			car.anim = driver.GetComponentInChildren<Animation>();
 		}
 		UserInfo.MotoChasis = chasis;
 		UserInfo.MotoEscape = escape;

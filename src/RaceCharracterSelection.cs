@@ -17,5 +17,8 @@ public static class RaceCharracterSelection
 			holder = car;
 		GameObject driver = Object.Instantiate(obj, holder.position, holder.rotation) as GameObject;
 		driver.transform.parent = holder;
+		Car c = car.GetComponent<Car>();
+		if (c != null)
+			c.anim = driver.GetComponentInChildren<Animation>();
 	}
 }

@@ -66,6 +66,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J9_ADriverHitByAHazardIsDazed()
+		{
+			using var g = new Game("MainUI");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			// The adventure's races, each power-up used as it comes, until a hazard hits a bike.
+			string hit = "";
+			for (int c = 1; c <= 3 && hit == ""; c++)
+			{
+				g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5");
+				for (int i = 0; i < 13 && hit == ""; i++)
+					hit = Regex.Match(g.Do("drive 1", "cars", "click BtnPowerUpRight"), @".*hit by (Tomato|Cloud|Anchor|Ice|Bubble|Water).*").Value;
+				g.Do("wait 13.5", "click BtnNext", "wait 2", "click BtnCloseTutorial", "wait 1");
+			}
+			Assert.EndsWith("| Dazed_Attack", hit.TrimEnd());
+		}
+
+		[Fact]
 		public void J10_TurboThenBuysWithDiamondsUntilTooFewOpenTheBuyDiamondsPopUp()
 		{
 			using var g = Race();
