@@ -496,8 +496,13 @@ namespace Play
 			s.CamPacks = Obj("CamPacks", s.transform);
 			s.CamPacks.SetActive(false);
 			Fill(s);
+			im.unlockPack = Pack();
+		}
 
-			var up = im.unlockPack = Add<UnlockPack>("UnlockPack");
+		/// <summary>The pack reveal (also in MainUI): the pack to cut open and what it holds.</summary>
+		internal static UnlockPack Pack()
+		{
+			var up = Add<UnlockPack>("UnlockPack");
 			up.renderPacks = Enumerable.Range(1, 5).Select(i => R("Content" + i, up.transform).GetComponent<Renderer>()).ToArray();
 			up.iconPack = R("Pack", up.transform).GetComponent<Renderer>();
 			up.BG = R("Bg", up.transform);
@@ -508,7 +513,7 @@ namespace Play
 			up.AdventurePackContent = Texs("adventure", 5);
 			up.RegularPackContent = Texs("regular", 5);
 			up.MisteryContent = Texs("mistery", 2);
-			Off(Fill(up));
+			return Off(Fill(up));
 		}
 
 		/// <summary>The NGUI settings window and the zone animations it asks for.</summary>

@@ -109,6 +109,7 @@ namespace Play
 			Garage(root, am);
 
 			Store(root);
+			Set(ui, "unlockPack", InterfaceScene.Pack());
 			Transform c;
 			var msg = PopUp("PopUpMessage", root, out c).gameObject.AddComponent<UIMessagePopUp>();
 			Set(msg, "iconMessage", Add<UI2DSprite>("IconMessage", c));

@@ -24,6 +24,7 @@ public class UIManager : MonoBehaviour {
 	[SerializeField] Store store;
 	[SerializeField] UIMessagePopUp messages;
 	[SerializeField] UIParentalControl parentalControl;
+	[SerializeField] UnlockPack unlockPack;
 	[SerializeField] UpgradeStats upgradeStats;
 	[SerializeField] TutorialManager tutorial;
 	[SerializeField] ToonUserName toonUserName;
@@ -40,6 +41,7 @@ public class UIManager : MonoBehaviour {
 		messages.Setup();
 		parentalControl.Setup();
 		store.Setup();
+		unlockPack.Setup();
 		popUpAge.Setup();
 		animations.Setup();
 		settings.Setup();

@@ -122,5 +122,14 @@ namespace Game.Tests
 			g.Do("code 158601");
 			Assert.Equal("1", g.Pref("Finn"));
 		}
+
+		[Fact]
+		public void J32_ACodeHeardInACupRaceFromMainUIOpensThePack()
+		{
+			using var server = new CupsTests.Server();
+			using var g = CupsTests.Cups();
+			g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5", "drive 1", "code 158602");
+			Assert.Contains("Pack: [pack8]", g.Screen());
+		}
 	}
 }
