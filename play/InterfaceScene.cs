@@ -499,11 +499,12 @@ namespace Play
 			im.unlockPack = Pack();
 		}
 
-		/// <summary>The pack reveal (also in MainUI): the pack to cut open and what it holds.</summary>
+		/// <summary>The pack reveal (also in MainUI): the pack to cut open and, under content, what it holds.</summary>
 		internal static UnlockPack Pack()
 		{
 			var up = Add<UnlockPack>("UnlockPack");
-			up.renderPacks = Enumerable.Range(1, 5).Select(i => R("Content" + i, up.transform).GetComponent<Renderer>()).ToArray();
+			up.content = Obj("Content", up.transform).transform;
+			up.renderPacks = Enumerable.Range(1, 5).Select(i => R("Content" + i, up.content).GetComponent<Renderer>()).ToArray();
 			up.iconPack = R("Pack", up.transform).GetComponent<Renderer>();
 			up.BG = R("Bg", up.transform);
 			up.cutZone = Coll("CutZone", up.transform);
@@ -542,7 +543,7 @@ namespace Play
 			Fill(gs).gameObject.SetActive(false);
 		}
 
-		/// <summary>A swipe over the named object: press on it, drag 300 pixels that way (left, right, up, down), release.</summary>
+		/// <summary>A swipe over the named object: press on it, drag 300 pixels that way (left, right, up, down) across it, release past it.</summary>
 		[Command("swipe")]
 		static void SwipeOver(Session s, string arg)
 		{
@@ -552,9 +553,10 @@ namespace Play
 			var dir = a.Length < 2 ? Vector3.left : a[1] == "right" ? Vector3.right : a[1] == "up" ? Vector3.up : a[1] == "down" ? Vector3.down : Vector3.left;
 			for (int i = 0; i < 4; i++)
 			{
-				Input.HostPointer(Input.mousePosition + dir * 75, null);
+				Input.HostPointer(Input.mousePosition + dir * 75, Input.pointerCollider);
 				s.Frame();
 			}
+			Input.HostPointer(Input.mousePosition, null);
 			s.Do("release");
 		}
 

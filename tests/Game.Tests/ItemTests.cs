@@ -124,12 +124,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J32_ACodeHeardInACupRaceFromMainUIOpensThePack()
+		public void J32_ACodeHeardInACupRaceFromMainUIOpensThePackAndTheCutShowsItsItem()
 		{
 			using var server = new CupsTests.Server();
 			using var g = CupsTests.Cups();
 			g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5", "drive 1", "code 158602");
-			Assert.Contains("Pack: [pack8]", g.Screen());
+			var pack = g.Screen();
+			Assert.Contains("Pack: [pack8]", pack);
+			Assert.DoesNotContain("Content4", pack);
+			Assert.Contains("Content4: [gumball", g.Do("swipe CutZone right", "screen"));
 		}
 	}
 }
