@@ -789,7 +789,6 @@ namespace Play
 					continue;
 				}
 				lateral += speed * Mathf.Sin(car.GetComponent<TorqueLook>().angle * Mathf.Deg2Rad) * dt;
-				if (car.AI) lateral = Mathf.Clamp(lateral, -RaceScenes.HalfWidth * 0.8f, RaceScenes.HalfWidth * 0.8f);
 				car.transform.position = q + right * lateral;
 				car.transform.rotation = Quaternion.LookRotation(t);
 				rb.velocity = t * speed;

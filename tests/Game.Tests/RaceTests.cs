@@ -162,11 +162,13 @@ namespace Game.Tests
 			var times = Regex.Matches(ranking, @"Time\d: (.*)").Select(m => m.Groups[1].Value.Trim()).ToList();
 			Assert.Equal(5, times.Count);
 			Assert.Equal(times.OrderBy(t => t, System.StringComparer.Ordinal), times);
-			Assert.Contains("Name" + place + ": Jake", ranking);
-			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[place - 1].ToString(), g.Pref("T1-Score-Me"));
+			// The player's row is at its place, or beside a racer that crossed the line in the same frame; the cup's place is the row.
+			int row = int.Parse(Regex.Match(ranking, @"Name(\d): Jake").Groups[1].Value);
+			Assert.Equal(times[place - 1], times[row - 1]);
+			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[row - 1].ToString(), g.Pref("T1-Score-Me"));
 			g.Do("click BtnRankingNext", "wait 4");
 			var end = g.Screen();
-			Assert.Contains("Position: [Position" + place + "]", end);
+			Assert.Contains("Position: [Position" + row + "]", end);
 			Assert.DoesNotContain("BtnRetry", end);
 			g.Do("click BtnNext", "wait 0.5");
 			Assert.Contains("== MainUI", g.Screen());
