@@ -497,9 +497,15 @@ namespace Play
 			s.CamPacks = Obj("CamPacks", s.transform);
 			s.CamPacks.SetActive(false);
 			Fill(s);
+			im.unlockPack = Pack();
+		}
 
-			var up = im.unlockPack = Add<UnlockPack>("UnlockPack");
-			up.renderPacks = Enumerable.Range(1, 5).Select(i => R("Content" + i, up.transform).GetComponent<Renderer>()).ToArray();
+		/// <summary>The pack reveal (also in MainUI): the pack to cut open and, under content, what it holds.</summary>
+		internal static UnlockPack Pack()
+		{
+			var up = Add<UnlockPack>("UnlockPack");
+			up.content = Obj("Content", up.transform).transform;
+			up.renderPacks = Enumerable.Range(1, 5).Select(i => R("Content" + i, up.content).GetComponent<Renderer>()).ToArray();
 			up.iconPack = R("Pack", up.transform).GetComponent<Renderer>();
 			up.BG = R("Bg", up.transform);
 			up.cutZone = Coll("CutZone", up.transform);
@@ -509,7 +515,7 @@ namespace Play
 			up.AdventurePackContent = Texs("adventure", 5);
 			up.RegularPackContent = Texs("regular", 5);
 			up.MisteryContent = Texs("mistery", 2);
-			Off(Fill(up));
+			return Off(Fill(up));
 		}
 
 		/// <summary>The NGUI settings window and the zone animations it asks for.</summary>
@@ -538,19 +544,21 @@ namespace Play
 			Fill(gs).gameObject.SetActive(false);
 		}
 
-		/// <summary>A swipe over the named object: press on it, drag 300 pixels that way (left, right, up, down), release.</summary>
+		/// <summary>A swipe over the named object: press on it, drag 300 pixels that way (left, right, up, down) across it, release past it.</summary>
 		[Command("swipe")]
 		static void SwipeOver(Session s, string arg)
 		{
 			var a = arg.Split(' ');
-			if (Session.Find(a[0]) == null) return;
+			var under = Session.Find(a[0]);
+			if (under == null) return;
 			s.Do("hold " + a[0]);
 			var dir = a.Length < 2 ? Vector3.left : a[1] == "right" ? Vector3.right : a[1] == "up" ? Vector3.up : a[1] == "down" ? Vector3.down : Vector3.left;
 			for (int i = 0; i < 4; i++)
 			{
-				Input.HostPointer(Input.mousePosition + dir * 75, null);
+				Input.HostPointer(Input.mousePosition + dir * 75, under.GetComponent<Collider>());
 				s.Frame();
 			}
+			Input.HostPointer(Input.mousePosition, null);
 			s.Do("release");
 		}
 

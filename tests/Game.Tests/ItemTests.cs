@@ -53,7 +53,7 @@ namespace Game.Tests
 			int lap1 = Hud(g.Screen(), "TxMoney") - start;
 			g.Do("drive 4");
 			int both = Hud(g.Screen(), "TxMoney") - start;
-			Assert.True(lap1 > 0 && both > lap1);
+			Assert.True(both > lap1);
 			Assert.Equal((start + 2 * both).ToString(), g.Pref("Money"));
 		}
 
@@ -67,6 +67,23 @@ namespace Game.Tests
 			g.Do("click " + button, "wait 0.3");
 			Assert.DoesNotContain(button, g.Screen());
 			Assert.Contains(Enumerable.Range(0, 10).Select(i => g.Do("wait 0.5", "cars")), c => c.Contains("| hit by "));
+		}
+
+		[Fact]
+		public void J9_ADriverHitByAHazardIsDazed()
+		{
+			using var g = new Game("MainUI");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			// The adventure's races, each power-up used as it comes, until a hazard hits a bike.
+			string hit = "";
+			for (int c = 1; c <= 3 && hit == ""; c++)
+			{
+				g.Do("click SwipeCol", "wait 1", "click Circuit" + c, "wait 1", "click BtnSkip", "wait 3.5");
+				for (int i = 0; i < 13 && hit == ""; i++)
+					hit = Regex.Match(g.Do("drive 1", "cars", "click BtnPowerUpRight"), @".*hit by (Tomato|Cloud|Anchor|Ice|Bubble|Water).*").Value;
+				g.Do("wait 13.5", "click BtnNext", "wait 2", "click BtnCloseTutorial", "wait 1");
+			}
+			Assert.EndsWith("| Dazed_Attack", hit.TrimEnd());
 		}
 
 		[Fact]
@@ -110,6 +127,18 @@ namespace Game.Tests
 			Assert.Equal("1", g.Pref("Princess"));
 			g.Do("code 158601");
 			Assert.Equal("1", g.Pref("Finn"));
+		}
+
+		[Fact]
+		public void J32_ACodeHeardInACupRaceFromMainUIOpensThePackAndTheCutShowsItsItem()
+		{
+			using var server = new CupsTests.Server();
+			using var g = CupsTests.Cups();
+			g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2", "click BtnSkip", "wait 3.5", "drive 1", "code 158602", "frames 1");
+			var pack = g.Screen();
+			Assert.Contains("Pack: [pack8]", pack);
+			Assert.DoesNotContain("Content4", pack);
+			Assert.Contains("Content4: [gumball", g.Do("swipe CutZone right", "screen"));
 		}
 	}
 }

@@ -98,6 +98,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J7_TouchingACheckpointOvertakesNobody()
+		{
+			using var g = new Game("MainUI");
+			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2",
+				"click SwipeCol", "wait 1", "click Circuit1", "wait 1", "click BtnSkip", "wait 3.5", "hold Wheel");
+			// Place and last checkpoint, frame by frame: the frame a checkpoint counts keeps the place of the frame before.
+			var me = Enumerable.Range(0, 150).Select(i => Regex.Match(g.Do("frames 1", "cars"), @"(\d)\. [^\n]*\(you\)[^\n]*\(last (CP\d)\)")).ToList();
+			var touches = Enumerable.Range(1, me.Count - 1).Where(i => me[i].Groups[2].Value != me[i - 1].Groups[2].Value).ToList();
+			Assert.True(touches.Count >= 2);
+			Assert.All(touches, i => Assert.Equal(me[i - 1].Groups[1].Value, me[i].Groups[1].Value));
+		}
+
+		[Fact]
 		public void J11_PauseFreezesTheRaceContinueResumesSuspendPausesAgainRestarts()
 		{
 			using var g = Forest();
@@ -164,11 +177,13 @@ namespace Game.Tests
 			var times = Regex.Matches(ranking, @"Time\d: (.*)").Select(m => m.Groups[1].Value.Trim()).ToList();
 			Assert.Equal(5, times.Count);
 			Assert.Equal(times.OrderBy(t => t, System.StringComparer.Ordinal), times);
-			Assert.Contains("Name" + place + ": Jake", ranking);
-			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[place - 1].ToString(), g.Pref("T0-Score-Me"));
+			// The player's row is at its place, or beside a racer that crossed the line in the same frame; the cup's place is the row.
+			int row = int.Parse(Regex.Match(ranking, @"Name(\d): Jake").Groups[1].Value);
+			Assert.Equal(times[place - 1], times[row - 1]);
+			Assert.Equal(new[] { 10, 8, 6, 4, 2 }[row - 1].ToString(), g.Pref("T0-Score-Me"));
 			g.Do("click BtnRankingNext", "wait 4");
 			var end = g.Screen();
-			Assert.Contains("Position: [Position" + place + "]", end);
+			Assert.Contains("Position: [Position" + row + "]", end);
 			Assert.DoesNotContain("BtnRetry", end);
 			g.Do("click BtnNext", "wait 0.5");
 			Assert.Contains("== MainUI", g.Screen());
