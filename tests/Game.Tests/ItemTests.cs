@@ -72,8 +72,7 @@ namespace Game.Tests
 		[Fact]
 		public void J9_ADriverHitByAHazardIsDazed()
 		{
-			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2");
+			using var g = RaceTests.Tournaments();
 			// The adventure's races, each power-up used as it comes, until a hazard hits a bike.
 			string hit = "";
 			for (int c = 1; c <= 3 && hit == ""; c++)

@@ -100,9 +100,8 @@ namespace Game.Tests
 		[Fact]
 		public void J7_TouchingACheckpointOvertakesNobody()
 		{
-			using var g = new Game("MainUI");
-			g.Do("click BtnPlay", "click BtnAdventure", "wait 1", "click BtnCloseTutorial", "wait 1", "click BtnGo", "wait 2",
-				"click SwipeCol", "wait 1", "click Circuit1", "wait 1", "click BtnSkip", "wait 3.5", "hold Wheel");
+			using var g = Forest();
+			g.Do("hold Wheel");
 			// Place and last checkpoint, frame by frame: the frame a checkpoint counts keeps the place of the frame before.
 			var me = Enumerable.Range(0, 150).Select(i => Regex.Match(g.Do("frames 1", "cars"), @"(\d)\. [^\n]*\(you\)[^\n]*\(last (CP\d)\)")).ToList();
 			var touches = Enumerable.Range(1, me.Count - 1).Where(i => me[i].Groups[2].Value != me[i - 1].Groups[2].Value).ToList();
