@@ -116,7 +116,6 @@ namespace UnityEngine
 				case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
 				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
 			}
 		}
 		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
@@ -124,7 +123,7 @@ namespace UnityEngine
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			if (isKinematic || freezeRotation) return;
-			angularVelocity += mode == ForceMode.Force ? torque / mass * Time.fixedDeltaTime : mode == ForceMode.Acceleration ? torque * Time.fixedDeltaTime : mode == ForceMode.Impulse ? torque / mass : torque;
+			angularVelocity += mode == ForceMode.Force ? torque / mass * Time.fixedDeltaTime : mode == ForceMode.Acceleration ? torque * Time.fixedDeltaTime : torque / mass;
 		}
 		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
 		public void AddExplosionForce(float force, Vector3 position, float radius)
