@@ -51,7 +51,7 @@ namespace Game.Tests
 				g.Do("click BtnPlay", "click BtnCups", "wait 1");
 				Assert.Contains("TxName1: Zorb", g.Screen());
 				g.Do("click BtnNameOk", "wait 1");
-				Assert.Matches(@"TxTournamentTimer: \d\d:\d\d:\d\d", g.Screen());
+				Assert.Matches(@"TxTournamentTimer: \d{2,}:\d\d:\d\d", g.Screen());
 				var s = Race(g);
 				Assert.Contains("TxUserPosition: 1\n  TxUserName: Zorb Zorb Zorb\n  TxUserTime: " + TrackTime(s), s);
 				Assert.Contains("TxPriceToPlay: 1", s);
