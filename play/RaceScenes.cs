@@ -213,6 +213,7 @@ namespace Play
 		static GameObject Coin(GameObject g)
 		{
 			g.tag = "C";
+			g.AddComponent<MeshRenderer>();
 			var c = g.AddComponent<SphereCollider>();
 			c.radius = 0.4f;
 			c.isTrigger = true;
@@ -241,6 +242,7 @@ namespace Play
 					b.tag = "PU";
 					b.transform.localPosition = new Vector3(x - 1.5f, 0, 0.5f);
 					b.gameObject.AddComponent<PowerUpIten>();
+					b.gameObject.AddComponent<MeshRenderer>();
 				}
 			});
 			var segments = Add<SegmentManager>("SegmentManager", items);

@@ -201,7 +201,7 @@ public class Car : MonoBehaviour
         }
 		
 		if(!finishedRace && GM.startTime>0)
-			properties.time+=Time.deltaTime * Time.timeScale;
+			properties.time+=Time.deltaTime;
 	}
 	
 	void FixedUpdate()
@@ -468,7 +468,7 @@ public class Car : MonoBehaviour
         transform.position = point.position;
         transform.rotation = point.rotation;
         rigidbody.velocity = Vector3.zero;
-        GM.SetWheelRotation(point.forward);
+        GM.SetWheelRotation(new Vector3(point.forward.x, point.forward.z, 0));
     }
 
     IEnumerator WaitDamage()
@@ -484,9 +484,10 @@ public class Car : MonoBehaviour
 
     public bool ActivateTurboFunction()
     {
-        // turbos is a byte, so decrementing at 0 wraps to 255. The return value reports whether
+        // turbos is a byte, so it is only decremented above 0. The return value reports whether
         // any turbo remains.
-        turbos--;
+        if (turbos > 0)
+            turbos--;
         // Setting sVel and sForce as well skips the easing, so the boost applies at once.
         cVel = sVel = turboVel * GM.maxVelTurbo;
 		if(powerUpTurbo !=null)
@@ -609,6 +610,7 @@ public class Car : MonoBehaviour
         rigidbody.freezeRotation = false;
         cVel = maxVel * GM.maxVel;
         cForce = force * GM.carForce;
+        coinMultiplier = 1;
         foreach (ParticleSystem p in turbosEffects)
         {
             p.Stop();
@@ -641,7 +643,7 @@ public class Car : MonoBehaviour
             cVel*= powerUpTurbo.descriptor.SetMaxVel(cVel);
             powerUpTurbo.StartEffect(RemoveEffectTurbo);
             // The latest effect's multiplier replaces the current one and is reset to 1 by
-            // RemoveEffect.
+            // RemoveEffectTurbo.
             coinMultiplier = powerUpTurbo.descriptor.coinMultipliter;
 
             if (powerUpTurbo.descriptor.damage)

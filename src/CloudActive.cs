@@ -24,8 +24,7 @@ public class CloudActive : PowerUpActive
 
 		transform.parent = car.transform;
 		transform.localEulerAngles = new Vector3(0, 180F, 0);
-		// The offset uses the car's world up vector but is assigned as a local position.
-		transform.localPosition = car.transform.up*0.75F;
+		transform.localPosition = V3.up*0.75F;
 	}
 
 	public override void DestroyEffect()

@@ -87,11 +87,10 @@ public class FollowPath : MonoBehaviour
 
         RaycastHit h;
 
-        // A missed ray leaves h at its default value, so dest becomes just the height above the
-        // world origin.
-        Physics.Raycast(p2 + V3.up * 0.5f, V3.down, out h, 10f, 1 << 9);
+        // A missed ray keeps the offset point itself as the ground.
+        bool hit = Physics.Raycast(p2 + V3.up * 0.5f, V3.down, out h, 10f, 1 << 9);
 
-        dest = h.point + V3.up * height;
+        dest = (hit ? h.point : p2) + V3.up * height;
     }
 
     private void Update()

@@ -71,6 +71,8 @@ public class ItenSegment : MonoBehaviour
 				go.transform.localPosition = grid[p.l, p.s];
 
 				objs.Add(go);
+				if(segment.rotate)
+					rotate.Add(go.transform);
 			}
 		}
 	}

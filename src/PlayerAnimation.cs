@@ -211,10 +211,10 @@ public class PlayerAnimation : MonoBehaviour
 			{
 				anim.CrossFade("Right_Impact");
 			}
-			else if(anim.GetClip("Left_Impact")!=null)
-			{
-				anim.CrossFade("Left_Impact");
-			}
+		}
+		else if(anim.GetClip("Left_Impact")!=null)
+		{
+			anim.CrossFade("Left_Impact");
 		}
 		state = State.damage;
 	}	

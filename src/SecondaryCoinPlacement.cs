@@ -25,6 +25,11 @@ public class SecondaryCoinPlacement : MonoBehaviour
 		GM.NewLap += Configure;
 	}
 
+	void OnDestroy()
+	{
+		GM.NewLap -= Configure;
+	}
+
 	void Configure()
 	{
 		foreach(GameObject go in diamonds)

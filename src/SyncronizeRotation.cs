@@ -27,8 +27,8 @@ public class SyncronizeRotation : MonoBehaviour {
 				Vector3 v = transform.localEulerAngles;
 				// Rotation is an offset from the starting z angle, so the mesh's rest pose is
 				// kept.
-				v.z = oRot + look.angle;
-				transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles,v,Time.deltaTime*5);
+				v.z = Mathf.LerpAngle(v.z, oRot + look.angle, Time.deltaTime*5);
+				transform.localEulerAngles = v;
 			}
 		}
 	}

@@ -30,9 +30,7 @@ public class TomatoActive : PowerUpActive
 
         transform.parent = car.transform;
         transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-        // The offset uses the car's world up vector, not Vector3.up, even though it is assigned as
-        // a local position.
-        transform.localPosition = car.transform.up * 0.5f + Vector3.forward * 0.5f;
+        transform.localPosition = Vector3.up * 0.5f + Vector3.forward * 0.5f;
     }
 
     public override void DestroyEffect()

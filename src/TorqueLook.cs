@@ -38,7 +38,8 @@ public class TorqueLook : MonoBehaviour {
 
 	//Initializes
 	void Start () {
-        GM.SetWheelRotation(direction = transform.forward);
+        direction = transform.forward;
+        GM.SetWheelRotation(new Vector3(direction.x, direction.z, 0));
 
 		force = 0.01f;
 	}
@@ -124,7 +125,7 @@ public class TorqueLook : MonoBehaviour {
         if (canTurn)
             rigidbody.AddRelativeTorque(pidI);
         else
-            rigidbody.AddRelativeTorque(pidI*10f);
+            rigidbody.AddRelativeTorque(Vector3.zero);
 
         Vector3 norm = Vector3.Cross(Vector3.up, right);
         // Signed angle between heading and desired direction, negative to one side, clamped to
@@ -144,7 +145,8 @@ public class TorqueLook : MonoBehaviour {
 			enabled = true;
 			// Re-seeds the shared wheel rotation event with the current forward when camera 0
 			// becomes active.
-			GM.SetWheelRotation(direction = transform.forward);
+			direction = transform.forward;
+			GM.SetWheelRotation(new Vector3(direction.x, direction.z, 0));
 		} else {
 			enabled = false;
 		}

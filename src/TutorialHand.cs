@@ -32,7 +32,7 @@ public  class TutorialHand : MonoBehaviour
             c.a = val;
             image.color = c;
         }, 0, 1, 0.75f).setDelay(2f);
-        GM.EnableControl -= OnControlEnable;
+        GM.invertControls -= OnControlEnable;
         GM.SetWheelRotation += OnTouchControls;
     }
 

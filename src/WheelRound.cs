@@ -123,7 +123,7 @@ public class WheelRound : MonoBehaviour
 			{
 				for(int i = 0; i < Input.touchCount; i++)
 				{
-					if(Input.touches[i].phase == TouchPhase.Began)
+					if(Input.touches[i].phase == TouchPhase.Began && Vector2.Distance(Input.touches[i].position, screenPos) < maxDist)
 					{
 						pos = Input.touches[i].position;
 						fingerId = Input.touches[i].fingerId;

@@ -201,6 +201,7 @@ public class WheelSincronize : MonoBehaviour {
                 audio.enabled = false;
             // In the air the wheel hangs at full suspension travel below its rest height.
             destY = initY - CorrespondingCollider.suspensionDistance;
+            lastPosition = transform.position;
             if (tire != null) {
                 tire.Release();
                 tire = null;

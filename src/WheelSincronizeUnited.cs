@@ -77,8 +77,8 @@ public class WheelSincronizeUnited : MonoBehaviour {
         }
 
         // Each new instance starts 0.015 seconds later than the one before, staggering the work
-        // across cars; the static value is never reset.
-        startTime += 0.015f;
+        // across cars; the delay wraps within the 0.12 second period.
+        startTime = Mathf.Repeat(startTime + 0.015f, 0.12f);
 
         InvokeRepeating("Calculate", startTime, 0.12f);
     }
@@ -139,9 +139,9 @@ public class WheelSincronizeUnited : MonoBehaviour {
                 }
 
             } else {
-                // initY already has suspensionDistance subtracted, so airborne wheels drop by
-                // twice the travel below rest.
-                w.destY = w.initY - w.collider.suspensionDistance;
+                // initY already has suspensionDistance subtracted, so airborne wheels hang at full
+                // travel below rest.
+                w.destY = w.initY;
                 if (w.tire != null) {
                     w.tire.Release();
                     w.tire = null;
@@ -242,9 +242,9 @@ public class WheelSincronizeUnited : MonoBehaviour {
     void Update() {
         Quaternion steerEffect = Quaternion.Euler(rotation, steerAngle, 270f);
 
-        // Moves by the ratio of frame time to fixed step; a frame longer than the fixed step makes
-        // the factor exceed 1 and overshoot.
-        float destdelta = (Time.deltaTime / Time.fixedDeltaTime);
+        // Moves by the ratio of frame time to fixed step, at most the whole way, so a long frame
+        // cannot overshoot.
+        float destdelta = Mathf.Clamp01(Time.deltaTime / Time.fixedDeltaTime);
 
         for (int i = 0; i < wheels.Length; i++) {
             Wheel w = wheels[i];
