@@ -27,7 +27,7 @@ public class IntroAnimation : MonoBehaviour {
     private float camLookDistance;
         
 	void Awake(){
-        // Subscribed in Awake so a skip press before Start still ends the intro.
+        // Subscribed in Awake, so the skip is heard from the first frame.
         GM.PressSkip += Finish;
 	}
 
@@ -97,6 +97,14 @@ public class IntroAnimation : MonoBehaviour {
 
     private void Finish()
     {
+        // Also ends a skipped intro: the fly-by stops where the intro would end it, and nothing
+        // left pending moves the camera or fires the start event again.
+        LeanTween.cancel(gameCamera.gameObject);
+        LeanTween.cancel(base.gameObject);
+        CancelInvoke("EndAnim");
+        CancelInvoke("Finish");
+        gameCamera.position = gameCam.startPos;
+        gameCamera.rotation = gameCam.lookStart;
         if (GM.EndStartAnimation != null)
             GM.EndStartAnimation();
     }

@@ -13,6 +13,7 @@ public class ParentaslControlPopUpIngame : MonoBehaviour
     private Animator anim;
     System.Action<bool> onEnd;
     int timeLimit;
+    int shown;
     [SerializeField]
     private GameObject incorrect;
     [SerializeField]
@@ -37,21 +38,24 @@ public class ParentaslControlPopUpIngame : MonoBehaviour
 
     public void OnButton()
     {
-        // A wrong answer reports false at once but leaves the pop-up up for two seconds so the
-        // "incorrect" message can be read.
+        // The first answer alone is reported. A wrong one reports false at once but leaves the
+        // pop-up up for two seconds so the "incorrect" message can be read, unless it is shown again.
+        System.Action<bool> end = onEnd;
+        int showing = shown;
+        onEnd = null;
         if (field.text != answer)
         {
             incorrect.SetActive(true);
 
-            if (onEnd != null)
-                onEnd(false);
+            if (end != null)
+                end(false);
 
-            Invoker.InvokeDelayed(Hide, 2f);
+            Invoker.InvokeDelayed(() => { if (showing == shown) Hide(); }, 2f);
         }
         else
         {
-            if (onEnd != null)
-                onEnd(true);
+            if (end != null)
+                end(true);
 
             Hide();
         }
@@ -75,6 +79,7 @@ public class ParentaslControlPopUpIngame : MonoBehaviour
         if (instance == null)
             return;
         instance.onEnd = OnComplete;
+        instance.shown++;
         instance.gameObject.SetActive(true);
         // Clears a Hide trigger left over from the previous showing so the Show state is not
         // overridden at once.

@@ -28,9 +28,8 @@ public class PositionCounterImg : MonoBehaviour
         if (lastPos != a)
         {
             lastPos = a;
-            // The clamp allows a == pos.Length, which is one past the last index of the image
-            // array.
-            int i = Mathf.Clamp(a, 0, pos.Length);
+            // Clamped to the last index of the image array.
+            int i = Mathf.Clamp(a, 0, pos.Length - 1);
             image.texture = pos[i];
             // Stopping the last tween and resetting scale keeps repeated punches from shrinking
             // the icon.

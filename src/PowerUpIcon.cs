@@ -78,6 +78,7 @@ public class PowerUpIcon : MonoBehaviour
 		// Only the icon on the last touched side shows; the other one hides itself.
 		if(GM.lastTouchSide != left)
 		{
+			StopAllCoroutines();
 			renderer.enabled = false;
 			renderer.material.mainTexture = null;
 			collider.enabled = false;

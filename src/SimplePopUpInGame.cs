@@ -20,11 +20,11 @@ public class SimplePopUpInGame : MonoBehaviour
 
 	public static void Show(Message messageType)
 	{
-		// Clears any Hide trigger still pending from an earlier showing, so it cannot fire right
-		// after Show.
+		// Active first, since an inactive animator ignores triggers. Clears any Hide trigger still
+		// pending from an earlier showing, so it cannot fire right after Show.
+		instance.gameObject.SetActive(true);
 		instance.anim.ResetTrigger("Hide");
 		instance.anim.SetTrigger("Show");
-		instance.gameObject.SetActive(true);
 
 		switch (messageType)
 		{

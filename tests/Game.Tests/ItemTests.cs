@@ -58,6 +58,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J12_AWrongQuizAnswerStaysRefusedWhenTheRightOneFollows()
+		{
+			using var g = Race();
+			var offer = g.Do("drive 13", "wait 7.5", "click BtnDoubleCoins", "screen");
+			g.Do("click Answer", "type 0", "click BtnParentalOk", "wait 0.5", "click Answer", "type " + Answer(offer), "click BtnParentalOk", "wait 1");
+			var s = g.Screen();
+			Assert.DoesNotContain("ParentalPopUp", s);
+			Assert.Contains("BtnDoubleCoins", s);
+		}
+
+		[Fact]
 		public void J9_ABoxFillsThePowerUpButtonAndUsingItPutsItsEffectOnACar()
 		{
 			using var g = Race();

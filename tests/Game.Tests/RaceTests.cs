@@ -60,6 +60,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J5_SkipStopsTheFlyByForGood()
+		{
+			using var g = Tournaments();
+			g.Do("click SwipeCol", "wait 1", "click Circuit1", "wait 1", "click BtnSkip");
+			var at = Camera(g);
+			g.Do("wait 2.5");
+			Assert.Equal(at, Camera(g));
+		}
+
+		static string Camera(Game g) { return ((dynamic)g.Call("UnityEngine", "UnityEngine.GameObject", "Find", "GameCamera")).transform.position.ToString(); }
+
+		[Fact]
 		public void J6_HoldAcceleratesReleaseBrakesAndOffTheRoadIsPutBack()
 		{
 			using var g = Forest();
