@@ -355,10 +355,14 @@ public class AnimationsManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears the static reference so a later instance can register through Setup.
+	/// Clears the static reference, when it is this instance, so a later instance can register
+	/// through Setup.
 	/// </summary>
 	private void OnDestroy()
 	{
-		AM = null;
+		if (AM == this)
+		{
+			AM = null;
+		}
 	}
 }

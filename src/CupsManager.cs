@@ -170,6 +170,12 @@ public class CupsManager : MonoBehaviour
 	void OnDestroy()
 	{
 		btnShowTrophies.onClick -= RankingTrophies.Show;
+		Web.GetRankingSuccess -= GetRankingSuccess;
+		Web.GetRankingFail -= GetRankingFail;
+		Web.GetRankingSuccess -= GetLastRankingSuccess;
+		Web.GetRankingFail -= GetLastRankingFail;
+		Web.GetRewardsSuccess -= GetRewardsSuccess;
+		Web.GetRewardsFail -= GetRewardsFail;
 	}
 
 	void Update()
@@ -393,11 +399,10 @@ public class CupsManager : MonoBehaviour
 
 		totalTime = time;
 		float best = CryptoPlayerPrefs.GetFloat(InfoTrack.id + "-SerieTime", float.MaxValue);
-		// Only a time that beats the stored best is saved and sent. With no stored value the
-		// default float.MaxValue makes the first finished time always count.
+		// Only a time that beats the stored best is sent, and saved once the server has it. With no
+		// stored value the default float.MaxValue makes the first finished time always count.
 		if (totalTime < best)
 		{
-			CryptoPlayerPrefs.SetFloat(InfoTrack.id + "-SerieTime", totalTime);
 			Web.SendScoreSuccess += SendScoreSuccess;
 			Web.SendScoreFail += SendScoreFail;
 			Web.SendScore(InfoTrack.SerieNumber, totalTime);
@@ -415,6 +420,7 @@ public class CupsManager : MonoBehaviour
 		Web.SendScoreSuccess = null;
 		Web.SendScoreFail = null;
 		sendTries = 0;
+		CryptoPlayerPrefs.SetFloat(InfoTrack.id + "-SerieTime", totalTime);
 		Debug.Log(InfoTrack.id + ": Sended Score Success!! " + success);
 	}
 
@@ -740,8 +746,12 @@ public class CustomPart : MonoBehaviour
 
 	void SlideForce()
 	{
-		if (fingerForce == 0f || transform.position.y == YLimit)
+		// A fling that has reached the upper limit ends there.
+		if (fingerForce == 0f || (transform.position.y == YLimit && fingerForce > 0f))
+		{
+			fingerForce = 0f;
 			return;
+		}
 
 		// The fling loses 0.01 each frame until it reaches zero. Example: a speed of 0.05 moves
 		// the list for five frames.

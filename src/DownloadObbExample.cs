@@ -60,6 +60,9 @@ public class DownloadObbExample : MonoBehaviour
 		Debugger = direction;
 		zeroconfig = WWW.LoadFromCacheOrDownload(direction,0);
 		yield return zeroconfig;
+		// On an error Update keeps showing it in txtPercent and the next level is not loaded.
+		if(zeroconfig.error != null)
+			yield break;
 		try
 		{	
 			Application.LoadLevel( Application.loadedLevel+1);

@@ -6,7 +6,7 @@ public class GooglePlayAchievements : MonoBehaviour {
     public const string ChampionCode = "ACHIEVEMENT_ID_CHAMPION";
     public const string BigBankCode = "ACHIEVEMENT_ID_BIGBANK";
     public const string TrainingCode = "ACHIEVEMENT_ID_TRAINING";
-    public const string CreativeCode = "ACHIEVEMENT_ID_TRAINING";
+    public const string CreativeCode = "ACHIEVEMENT_ID_CREATIVE";
 
     /// <summary>
     /// Reporting 0 percent makes each achievement visible without adding progress. Nothing is sent

@@ -105,13 +105,13 @@ public class OptionsController : MonoBehaviour
     /// The state passed in is ignored; the starting tab depends only on GT.Game.
     /// </summary>
     private void InitAnim(CustomState state) {
+        DeactivateMenu();
         if(GT.Game == GT.TypeGame.Adventure)
             ThisState = CustomState.Custom;
         else
             ThisState = CustomState.Cups;
 
-        // EndAnim is empty, so the first switch only opens the chosen tab without closing an
-        // earlier one.
+        // EndAnim is empty; the tab left open earlier was closed above, before ThisState changed.
         EndAnim();
         switch(ThisState) {
             case CustomState.Cups    : GoToCups()       ; break;
@@ -183,7 +183,7 @@ public class OptionsController : MonoBehaviour
     void ModeCup() {
         CupsManager.oldPoints.Clear();
         // Only four values exist, so a fifth non-"Me" player would read past the array and throw.
-        // The counter also advances on "Me", which therefore uses up one slot.
+        // The counter advances only on the other players.
         int[] playerPoint = CalcularNumeros();
         int myCont = 0;
         foreach(string player in CupsManager.InfoTrack.playerNames) {
@@ -194,10 +194,10 @@ public class OptionsController : MonoBehaviour
             } else {
                 points += playerPoint[myCont];
                 CupsManager.oldPoints.Add(player, playerPoint[myCont]);
+                myCont++;
             }
 
             GhostPrefs.SetInt(CupsManager.InfoTrack.id + "-Score-"+player, points);
-            myCont++;
         }
 		
 		// The stored diamond price goes up by one per race and is capped at 10, e.g. 9 becomes 10

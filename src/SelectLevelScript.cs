@@ -64,7 +64,7 @@ public class SelectLevelScript : MonoBehaviour
             //LevelName
             parts.transform.FindChild("LevelName").GetComponent<TextMesh>().text = "Circuit " + (i + 1);
 
-            parts.transform.position = new Vector3(parts.transform.position.x, parts.transform.position.y + (parts.transform.localScale.y + DivisorLine) * Posisionator, parts.transform.position.z);
+            parts.transform.position = new Vector3(parts.transform.position.x, parts.transform.position.y + (CurrentScale.y + DivisorLine) * Posisionator, parts.transform.position.z);
             // These recorded slots are the wrap-around targets in Carousel and the centre
             // reference in MainObject; they are only refreshed by DistributeItems.
             ObjectsPosition[i] = parts.transform.position;
@@ -154,7 +154,7 @@ public class SelectLevelScript : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         if (Up)
         {
-            if (Son.position.y >= ObjectsPosition[0].y)
+            if (Son.position.y > ObjectsPosition[0].y)
             {
                 // The tween is stopped first, otherwise iTween would keep driving the item back
                 // toward its old target.
@@ -164,7 +164,7 @@ public class SelectLevelScript : MonoBehaviour
         }
         else
         {
-            if (Son.position.y <= ObjectsPosition[transform.childCount - 1].y)
+            if (Son.position.y < ObjectsPosition[transform.childCount - 1].y)
             {
                 iTween.Stop(Son.gameObject);
                 Son.position = ObjectsPosition[0];

@@ -300,6 +300,8 @@ public class TournamentsManager : MonoBehaviour
 
     if (!currentFrame.CanPlayTournament)
     {
+      Web.GetRankingSuccess = null;
+      Web.GetRankingFail = null;
       Web.GetRankingSuccess += GetRankingSuccess;
       Web.GetRankingFail += GetRankingFail;
       Web.GetRanking(int.MinValue, currentFrame.serieNumber, 1, 50);

@@ -64,6 +64,8 @@ public class TutorialManager : MonoBehaviour
 		// Activated before the text and tweens are set, because iTween and Show need an active
 		// object.
 		mngr.gameObject.SetActive(true);
+		// A Die still pending from the last close would hide this badge.
+		mngr.CancelInvoke("Die");
 		
 		switch(flag)
 		{

@@ -119,8 +119,8 @@ public class UICustomMoto : MonoBehaviour
 			
 			if(im.unlocked)
 			{
-				// Cleared at the end of WaitToPutItem; if that coroutine stops early, every part
-				// list stays locked.
+				// Cleared at the end of WaitToPutItem, or in OnDisable if the list closes during the
+				// wait.
 				lockdown = true;
 
 				CustomizeVehicle.SetPartsOriginalPos(Moto);
@@ -164,6 +164,11 @@ public class UICustomMoto : MonoBehaviour
 		
 		lockdown = false;
 	}
+
+	void OnDisable()
+	{
+		lockdown = false;
+	}
 	
 	public void SetSelectedItem(Transform t)
 	{
@@ -187,9 +192,9 @@ public class UICustomMoto : MonoBehaviour
 			Destroy(t.FindChild("ItemPrice").gameObject);
 		}
 		
-		// currentItem must already be set by UnchaseItems, which needs an unlocked item whose id
-		// matches the saved part.
-		currentItem.GetComponent<UI2DSprite>().sprite2D = itemUnselected;
+		// currentItem is set by UnchaseItems only when an unlocked item's id matches the saved part.
+		if(currentItem)
+			currentItem.GetComponent<UI2DSprite>().sprite2D = itemUnselected;
 		currentItem = t;
 		currentItem.GetComponent<UI2DSprite>().sprite2D = itemSelected;
 	}

@@ -334,9 +334,8 @@ public class UICustomize : MonoBehaviour
 	{
 		if(CanRotateVehicle)
 		{
-			// Reads touch 0 with no touch-count check; Input.GetTouch throws when there is no
-			// touch.
-			y = Input.GetTouch(0).deltaPosition.x;
+			// Only a touch turns the bike; a mouse press reads no touch and turns nothing.
+			y = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition.x : 0;
 
 			// Horizontal swipe delta turns the bike about Y, with the sign flipped so the bike
 			// follows the finger.

@@ -4,7 +4,7 @@ using UnityEngine;
 public class UITextLocalized : MonoBehaviour
 {
 	public string id;
-	LocationText lt;
+	LocationText lt, lt2;
 	[SerializeField] UILabel secondaryText;
 	UILabel text;
 	[SerializeField] int ArabicLength;
@@ -45,7 +45,7 @@ public class UITextLocalized : MonoBehaviour
 				text.fontSize = ArabicLength;			
 			}
 			if(secondaryText != null){
-				LocationText lt2 = LocalizationManager.GetText(id + "-02");
+				lt2 = LocalizationManager.GetText(id + "-02");
 				if(lt2 == null){
 					secondaryText.text = secondaryText.text;
 					return;
@@ -66,5 +66,9 @@ public class UITextLocalized : MonoBehaviour
 		if(lt != null && !string.IsNullOrEmpty(lt.font)){
 			FontStore.ReleaseFont(lt.font);
 		}
+		if(lt2 != null && !string.IsNullOrEmpty(lt2.font)){
+			FontStore.ReleaseFont(lt2.font);
+		}
+		lt2 = null;
 	}
 }

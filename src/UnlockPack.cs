@@ -284,6 +284,21 @@ public class UnlockPack : MonoBehaviour
 			if(mngr.MoneyCant.activeSelf) mngr.MoneyCant.SetActive(false);
 			if(mngr.DiamondsCant.activeSelf) mngr.DiamondsCant.SetActive(false);
 			break;
+			
+		case Pack.Mistery1:
+			mngr.iconPack.material.mainTexture = mngr.packTextures[9];
+			mngr.oPackScale = new Vector3(mngr.packTextures[9].width/100f,mngr.packTextures[9].height/100f,1f);
+
+			scale = 0.5f;
+
+			mngr.renderPacks[3].material.mainTexture = mngr.MisteryContent[index];
+			mngr.renderPacks[3].transform.localScale = new Vector3(mngr.MisteryContent[index].width/100f,mngr.MisteryContent[index].height/100f,1f)*scale;
+
+			mngr.renderPacks[3].enabled = true;
+
+			if(mngr.MoneyCant.activeSelf) mngr.MoneyCant.SetActive(false);
+			if(mngr.DiamondsCant.activeSelf) mngr.DiamondsCant.SetActive(false);
+			break;
 		}
 		
 		mngr.gameObject.SetActive(true);
@@ -390,6 +405,7 @@ public class UnlockPack : MonoBehaviour
 				if((mngr.movePos - mngr.startPos).magnitude > 200)
 				{
 					mngr.ShowContent();
+					mngr.Hiting = false;
 				}
 			}
 		}

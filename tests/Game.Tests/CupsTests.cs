@@ -86,6 +86,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATimeTheServerNeverGotIsNotKeptAsBestSoTheNextRaceIsSent()
+		{
+			using var server = new Server();
+			using var g = Cups();
+			g.Do("click BtnPlayCup", "wait 1", "click BtnGo", "wait 2");
+			server.Dispose();
+			Finish(g);
+			Assert.Null(g.Pref("T0-SerieTime"));
+			using var back = new Server();
+			g.Do("click BtnRetry", "wait 1");
+			var s = Race(g, 3);
+			Assert.Contains("TxUserPosition: 1\n  TxUserName: " + g.Pref("UserName") + "\n  TxUserTime: " + TrackTime(s), s);
+		}
+
+		[Fact]
 		public void AFinishedWeekResetsTheCupsAndBringsItsRewards()
 		{
 			using var server = new Server();

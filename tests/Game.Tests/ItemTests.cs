@@ -138,6 +138,9 @@ namespace Game.Tests
 			Assert.Contains("Pack: [pack8]", pack);
 			Assert.DoesNotContain("Content4", pack);
 			Assert.Contains("Content4: [gumball", g.Do("swipe CutZone right", "screen"));
+			// The next pack waits for its own cut: a tap beside it opens nothing.
+			g.Do("wait 5", "code 158601", "frames 1", "tap", "wait 1");
+			Assert.DoesNotContain("Content4", g.Screen());
 		}
 	}
 }
