@@ -28,9 +28,9 @@ public class BuyDiamondsPopUp : MonoBehaviour
 
 	public static void Show()
 	{
+		instance.gameObject.SetActive(true);
 		instance.anim.ResetTrigger("Hide");
 		instance.anim.SetTrigger("Show");
-		instance.gameObject.SetActive(true);
 		instance.loading.SetActive(false);
 	}
 

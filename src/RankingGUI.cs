@@ -77,8 +77,9 @@ public class RankingGUI : MonoBehaviour
             // points needs at least as many entries as there are cars, or this indexing throws.
             specCar.properties.points += points[i];
             CupsManager.SaveScore(charName, points[i]);
-            // The same final time is sent once for every car in the loop.
-            CupsManager.SendTime(GUIManager.finalTime);
+            // The player's final time is sent once, on the player's row.
+            if (specCar == GM.mainCar)
+                CupsManager.SendTime(GUIManager.finalTime);
             if (i < positions.Length)
             {
                 positions[i].Configue(specCar.properties.character, color, charTime);
