@@ -67,7 +67,7 @@ public class GM : MonoBehaviour {
         mainPath = this.raceRanking.mainPath;
         checkPoints = this.raceRanking.Waypoints;
         GM.gameCamera = this._gameCamera;
-        // Copied once here; later upgrades are not seen until a new process runs Setup.
+        // Copied here; later upgrades are not seen until the next Setup.
         speedPoint = UpgradeStats.statSpeed;
     }
 
@@ -191,7 +191,7 @@ public class GM : MonoBehaviour {
 
     /// <summary>
     /// Drops per-race delegates and references so a new scene does not call into destroyed objects;
-    /// the touch, camera and pause handlers added in Setup are not cleared here.
+    /// the touch and camera handlers added in Setup are not cleared here.
     /// </summary>
     public static void Clean()
     {
