@@ -11,8 +11,8 @@ public class ItenSegmentDefinition : MonoBehaviour
 	/// </summary>
 	public void CalculatePoints()
 	{
-		int line = 4;
-		int seg = 16;
+		int line = ItenSegment.LINES;
+		int seg = ItenSegment.SEGMENTS;
 		
 		grid = new Pair[line, seg];
 
