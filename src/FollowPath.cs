@@ -71,13 +71,13 @@ public class FollowPath : MonoBehaviour
             closestIndex -= length;
 
         Vector3 p = path[closestIndex];
-        int index2 = closestIndex + 1;
+        int nextIndex = closestIndex + 1;
 
-        if (index2 >= length)
-            index2 -= length;
+        if (nextIndex >= length)
+            nextIndex -= length;
 
         // The cross product of up with the path segment gives the horizontal side direction.
-        Vector3 normVec = Vector3.Cross(p + V3.up - p, path[index2] - p);
+        Vector3 normVec = Vector3.Cross(p + V3.up - p, path[nextIndex] - p);
 
         normVec /= normVec.magnitude;
         // The sign flip keeps the offset on the same side of the path as the object.
