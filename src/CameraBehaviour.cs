@@ -71,13 +71,13 @@ public class CameraBehaviour : MonoBehaviour
 	
 	void VehicleDistribution()
 	{// Calcula a traves de las posiciones de las Motos, su distribucion en el espacio
-		float Clock = Target.GetChild(0).position.z;
+		float PositionZ = Target.GetChild(0).position.z;
 		for(int k=0; k<Target.childCount; k++)
 		{
 			Target.GetChild(k).position = new Vector3(Target.GetChild(k).position.x,Target.GetChild(k).position.y,
-			                               Clock); // Une sus propiedades
+			                               PositionZ); // Une sus propiedades
 			Target.GetChild(k).name = Target.GetChild(k).name + " " + (k + 1); 
-			Clock += MoveSpace;
+			PositionZ += MoveSpace;
 		}
 		Vehicle = Target.GetChild(0); // Ya no se usa este vehiculo, pero se usara en el torneo
 		CustomizeVehicle.LoadCustom(Vehicle.GetChild(0),false);
