@@ -12,7 +12,7 @@ public class SecondaryCoinPlacement : MonoBehaviour
 	void Start()
 	{
 		// The inspector value is always overwritten with 1.
-		diamondsPerLap = 1;
+		diamondsPerLap = DIAMONDS_PER_LAP_CONST;
 		if(transform.childCount < 1)
 		{
 			return;
