@@ -14,10 +14,10 @@ public class TrackLine : MonoBehaviour
     {
         for (int i = 0; i < GM.cars.Length; i++)
         {
-            var a = GM.cars[i];
+            var car = GM.cars[i];
 
             GameObject ob;
-            if (a == GM.mainCar)
+            if (car == GM.mainCar)
                 ob = main.gameObject;
             else
             {
@@ -28,7 +28,7 @@ public class TrackLine : MonoBehaviour
             }
             // Multiplying by zero places every marker at the left end before the race starts.
             ob.transform.position = (right.position - left.position) * 0 + left.position;
-            a.minimap = ob.transform;
+            car.minimap = ob.transform;
         }
 
     }
@@ -37,10 +37,10 @@ public class TrackLine : MonoBehaviour
     {
         for (int i = 0; i < GM.cars.Length; i++)
         {
-            var a = GM.cars[i];
-            // a.distance / GM.pathDistance gives the fraction of the bar; half the path puts the
+            var car = GM.cars[i];
+            // car.distance / GM.pathDistance gives the fraction of the bar; half the path puts the
             // marker midway.
-            a.minimap.position = (right.position - left.position) * (a.distance / GM.pathDistance) + left.position;
+            car.minimap.position = (right.position - left.position) * (car.distance / GM.pathDistance) + left.position;
         }
     }
 }
