@@ -21,10 +21,9 @@ public class TrackLine : MonoBehaviour
                 ob = main.gameObject;
             else
             {
-                GameObject o = (GameObject)Instantiate(chars);
-                ob = o;
-                o.transform.SetParent(transform, false);
-                o.transform.localScale = Vector3.one;
+                ob = (GameObject)Instantiate(chars);
+                ob.transform.SetParent(transform, false);
+                ob.transform.localScale = Vector3.one;
             }
             // Multiplying by zero places every marker at the left end before the race starts.
             ob.transform.position = (right.position - left.position) * 0 + left.position;
