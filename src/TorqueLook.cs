@@ -110,10 +110,10 @@ public class TorqueLook : MonoBehaviour {
         // leave the ground and is zero in the air.
         Vector3 FDirection = direction * force * car.wheels.grounded;
 
-        Vector3 right = transform.forward;
+        Vector3 forward = transform.forward;
         // The cross product with forward gives a vector along the up axis whose length grows with
         // the heading error; its sign gives the turn side.
-        Vector3 perpendicular = Vector3.Cross(right, FDirection);
+        Vector3 perpendicular = Vector3.Cross(forward, FDirection);
         Vector3 pidI = headingController.Update(perpendicular, Time.fixedDeltaTime);
         // Only yaw is kept, so the controller never pitches or rolls the car.
         pidI.x = pidI.z = 0;
@@ -127,10 +127,10 @@ public class TorqueLook : MonoBehaviour {
         else
             rigidbody.AddRelativeTorque(Vector3.zero);
 
-        Vector3 norm = Vector3.Cross(Vector3.up, right);
+        Vector3 norm = Vector3.Cross(Vector3.up, forward);
         // Signed angle between heading and desired direction, negative to one side, clamped to
         // plus or minus 40 degrees for the wheel visuals.
-        angle = Mathf.Clamp(Vector3.Angle(FDirection, right) * (Vector3.Dot(FDirection, norm) > 0f ? 1f: -1f), -40f, 40f);
+        angle = Mathf.Clamp(Vector3.Angle(FDirection, forward) * (Vector3.Dot(FDirection, norm) > 0f ? 1f: -1f), -40f, 40f);
     }
 
     void SetWheelRotation(Vector3 dir) {
