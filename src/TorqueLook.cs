@@ -68,9 +68,9 @@ public class TorqueLook : MonoBehaviour {
 
             int neigThink = 0;
             Vector3 result = Vector3.zero;
-            Car[] t = GM.cars;
-            for (int j = t.Length, i = 0; i < j; i++) {
-                Car c = t[i];
+            Car[] cars = GM.cars;
+            for (int j = cars.Length, i = 0; i < j; i++) {
+                Car c = cars[i];
                 if (c == this.car)
                     continue;
                 float mag = Vector3.Distance(transform.position, c.transform.position);
