@@ -33,16 +33,16 @@ public class ObjectFollowPath : MonoBehaviour
         {
             int c = 0;
 
-            foreach (Car d in GM.cars)
+            foreach (Car car in GM.cars)
             {
-                float mag = Vector3.Distance(d.transform.position, transform.position);
+                float mag = Vector3.Distance(car.transform.position, transform.position);
 
                 if (mag < 5f)
                 {
                     c++;
                     // The push grows as a car gets closer; at 2 units away it is (5-2)*0.1 = 0.3
                     // toward that car, and it is subtracted below to steer away.
-                    distDiff += Vector3.Normalize(d.transform.position - transform.position) * (5f - mag) * 0.1f;
+                    distDiff += Vector3.Normalize(car.transform.position - transform.position) * (5f - mag) * 0.1f;
                 }
             }
 
