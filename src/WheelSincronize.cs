@@ -119,9 +119,7 @@ public class WheelSincronize : MonoBehaviour {
 
                 float volume = 0.25f;
 
-                string tagCol = hit.collider.tag;
-
-                switch (tagCol) {
+                switch (hit.collider.tag) {
                     case TAG.ROAD_METAL:
                     case TAG.ROAD_ASPHALT:
                         volume = 0.5f;

@@ -169,9 +169,7 @@ public class WheelSincronizeUnited : MonoBehaviour {
             // Efectos de particulas
             if (slip > 1f) {
 
-                string tagCol = hit.collider.tag;
-
-                switch (tagCol) {
+                switch (hit.collider.tag) {
                     case TAG.ROAD_METAL:
                     case TAG.ROAD_ASPHALT:
                         if (activeEffect != null && activeEffect != effectAsphalt)
