@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns a steering wheel, or a wheel collider's steer angle, to follow look.angle.
+/// Turns a steering wheel, or a WheelSincronize wheel's drawn steer angle, to follow look.angle.
 /// </summary>
 public class SyncronizeRotation : MonoBehaviour {
 	public TorqueLook look;
