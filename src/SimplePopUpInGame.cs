@@ -30,14 +30,13 @@ public class SimplePopUpInGame : MonoBehaviour
 		{
 			case Message.DiamondsBought:
 				LocationText text = LocalizationManager.GetText("purOK");
-				// The object cast makes this a plain reference check, bypassing any overloaded ==.
-				instance.message.text = (object)text == null ? "Your purchase was succefully!" : text.text;
+				instance.message.text = text == null ? "Your purchase was succefully!" : text.text;
 				instance.icon.sprite = instance.check;
 				break;
 
 			case Message.DiamondsError:
 				text = LocalizationManager.GetText("purNo");
-				instance.message.text = (object)text == null ? "Sorry, your purchase was failed!" : text.text;
+				instance.message.text = text == null ? "Sorry, your purchase was failed!" : text.text;
 				instance.icon.sprite = instance.noDiamonds;
 				break;
 		}
