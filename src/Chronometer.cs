@@ -60,12 +60,11 @@ public class Chronometer : MonoBehaviour {
 	
 	public static string GetTimeString(float time)
 	{
-		float t = time;
-		int min = (int)(t / 60);
-		int sec = (int)(t % 60);
+		int min = (int)(time / 60);
+		int sec = (int)(time % 60);
 		// The fraction of a second is scaled by 59, so the last pair reaches at most 58; 75.5
 		// gives "01:15:29".
-		float mil = ((float)t - (int)t ) *59;
+		float mil = (time - (int)time ) *59;
 		// Minutes above 99 lose their hundreds digit.
 		msg[0] = IntToChar(min / 10);
 		msg[1] = IntToChar(min % 10);
