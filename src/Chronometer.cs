@@ -65,7 +65,7 @@ public class Chronometer : MonoBehaviour {
 		// The fraction of a second is scaled by 59, so the last pair reaches at most 58; 75.5
 		// gives "01:15:29".
 		float mil = (time - (int)time ) *59;
-		// Minutes above 99 lose their hundreds digit.
+		// Minutes above 99 show only their last digit, after a 0: 123 shows as "03".
 		msg[0] = IntToChar(min / 10);
 		msg[1] = IntToChar(min % 10);
 		msg[3] = IntToChar(sec / 10);
