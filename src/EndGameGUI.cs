@@ -316,8 +316,7 @@ public class EndGameGUI : MonoBehaviour
 		if(animatingTime > 0)
 		{
 			animatingTime -= Time.deltaTime;
-			string t = Chronometer.GetTimeString(Mathf.Lerp(GUIManager.finalTime, 0, animatingTime / finalTimeTime));
-			finalTime.text = t;
+			finalTime.text = Chronometer.GetTimeString(Mathf.Lerp(GUIManager.finalTime, 0, animatingTime / finalTimeTime));
 			finalTime.SetAllDirty();
 		}
 		if(animatingDiamonds > 0)
@@ -325,8 +324,7 @@ public class EndGameGUI : MonoBehaviour
 			animatingDiamonds -= Time.deltaTime;
 			// Lerp yields a float; "0000" rounds it and pads to four digits, e.g. 7.6 shows as
 			// "0008".
-			string t = Mathf.Lerp(targetDiamonds, baseDiamonds, animatingDiamonds / diamondsTime).ToString("0000");
-			diamonds.text = t;
+			diamonds.text = Mathf.Lerp(targetDiamonds, baseDiamonds, animatingDiamonds / diamondsTime).ToString("0000");
 			diamonds.SetAllDirty();
 			if (animatingDiamonds <= 0)
 			{
@@ -371,8 +369,7 @@ public class EndGameGUI : MonoBehaviour
 		if(animatingCoins > 0)
 		{
 			animatingCoins -= Time.deltaTime;
-			string t = Mathf.Lerp(targetCoins, baseCoins, animatingCoins / coinsTime).ToString("0000");
-			coins.text = t;
+			coins.text = Mathf.Lerp(targetCoins, baseCoins, animatingCoins / coinsTime).ToString("0000");
 			coins.SetAllDirty();
 			if (animatingCoins <= 0)
 			{
@@ -400,8 +397,7 @@ public class EndGameGUI : MonoBehaviour
 	{
 		diamondAnim.transform.localPosition = position.transform.localPosition + (V3.back * 0.1f);
 		targetDiamonds++;
-		string t = targetDiamonds.ToString("0000");
-		diamonds.text = t;
+		diamonds.text = targetDiamonds.ToString("0000");
 		diamonds.SetAllDirty();
 	}
 
