@@ -210,23 +210,20 @@ public class EndLeagueGUI : MonoBehaviour
 		if (animatingPoints > 0)
 		{
 			animatingPoints -= Time.deltaTime;
-			string t = Chronometer.GetTimeString(Mathf.Lerp(GUIManager.finalTime, 0, animatingPoints / pointsTime));
-			points.text = t;
+			points.text = Chronometer.GetTimeString(Mathf.Lerp(GUIManager.finalTime, 0, animatingPoints / pointsTime));
 			points.SetAllDirty();
 			// The last frame writes the exact final time, since the Lerp step can stop short of
 			// it.
 			if (animatingPoints <= 0)
 			{
-				t = Chronometer.GetTimeString(GUIManager.finalTime);
-				points.text = t;
+				points.text = Chronometer.GetTimeString(GUIManager.finalTime);
 				points.SetAllDirty();
 			}
 		}
 		if (animatingDiamonds > 0)
 		{
 			animatingDiamonds -= Time.deltaTime;
-			string t = Mathf.Lerp(targetDiamonds, baseDiamonds, animatingDiamonds / diamondsTime).ToString("0000");
-			diamonds.text = t;
+			diamonds.text = Mathf.Lerp(targetDiamonds, baseDiamonds, animatingDiamonds / diamondsTime).ToString("0000");
 			diamonds.SetAllDirty();
 			if (animatingDiamonds <= 0)
 			{
@@ -248,8 +245,7 @@ public class EndLeagueGUI : MonoBehaviour
 		if (animatingCoins > 0)
 		{
 			animatingCoins -= Time.deltaTime;
-			string t = Mathf.Lerp(targetCoins, baseCoins, animatingCoins / coinsTime).ToString("0000");
-			coins.text = t;
+			coins.text = Mathf.Lerp(targetCoins, baseCoins, animatingCoins / coinsTime).ToString("0000");
 			coins.SetAllDirty();
 			if (animatingCoins <= 0)
 			{
@@ -275,8 +271,7 @@ public class EndLeagueGUI : MonoBehaviour
 	{
 		diamondAnim.transform.localPosition = position.transform.localPosition + (V3.back * 0.1f);
 		targetDiamonds++;
-		string t = targetDiamonds.ToString("0000");
-		diamonds.text = t;
+		diamonds.text = targetDiamonds.ToString("0000");
 		diamonds.SetAllDirty();
 	}
 
