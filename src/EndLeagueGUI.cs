@@ -167,7 +167,7 @@ public class EndLeagueGUI : MonoBehaviour
 			buyCoin.SetActive(false);
 			hasDoubleCoins.SetActive(true);
 
-			// Counts from the shown total to double the race amount, e.g. 8 to 16 diamonds.
+			// Counts from the shown total to double the race amount, e.g. 8 to 16 coins.
 			baseCoins = targetCoins;
 			targetCoins = GM.mainCar.primaryCoin * 2;
 			animatingCoins = coinsTime;
