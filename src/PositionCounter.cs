@@ -16,11 +16,11 @@ public class PositionCounter : MonoBehaviour
     void Update()
     {
         // The position is zero-based; for the third of six cars this shows "3/6".
-        int a = GM.GetPosition(GM.mainCar);
+        int position = GM.GetPosition(GM.mainCar);
 
-        if (lastPos != a)
+        if (lastPos != position)
         {
-            text.text = ((lastPos = a) + 1).ToString() + positions;
+            text.text = ((lastPos = position) + 1).ToString() + positions;
         }
     }
 }

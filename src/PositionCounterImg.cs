@@ -23,13 +23,13 @@ public class PositionCounterImg : MonoBehaviour
 
     void Calculate()
     {
-        int a = GM.GetPosition(GM.mainCar);
+        int position = GM.GetPosition(GM.mainCar);
 
-        if (lastPos != a)
+        if (lastPos != position)
         {
-            lastPos = a;
+            lastPos = position;
             // Clamped to the last index of the image array.
-            int i = Mathf.Clamp(a, 0, pos.Length - 1);
+            int i = Mathf.Clamp(position, 0, pos.Length - 1);
             image.texture = pos[i];
             // Stopping the last tween and resetting scale keeps repeated punches from shrinking
             // the icon.
