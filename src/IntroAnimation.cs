@@ -40,11 +40,11 @@ public class IntroAnimation : MonoBehaviour {
         float pos = 0;
         for (int i = 0; i < sequences.Length; i++)
         {
-            AnimationSequence as1 = sequences[i];
-            int childCount = as1.track.childCount;
+            AnimationSequence sequence = sequences[i];
+            int childCount = sequence.track.childCount;
             List<Transform> timeline = new List<Transform>(childCount);
             for (int M = 0; M < childCount; M++)
-                timeline.Add(as1.track.GetChild(M));
+                timeline.Add(sequence.track.GetChild(M));
             // Waypoints are ordered by ordinal child name, not hierarchy order.
             timeline.Sort(delegate(Transform x, Transform y) { return String.CompareOrdinal(x.name, y.name); });
             Vector3[] pathPointsPosition = new Vector3[childCount];
@@ -62,13 +62,13 @@ public class IntroAnimation : MonoBehaviour {
             lastPos = pathPointsPosition[pathPointsPosition.Length - 1];
             lastLook = pathPointsLook[pathPointsLook.Length - 1];
 
-            LeanTween.moveSpline(gameCamera.gameObject, pathPointsPosition, as1.time).setEase(LeanTweenType.easeInOutSine).setDelay(pos);
+            LeanTween.moveSpline(gameCamera.gameObject, pathPointsPosition, sequence.time).setEase(LeanTweenType.easeInOutSine).setDelay(pos);
 
             LTSpline splineLook = new LTSpline(pathPointsLook);
             LeanTween.value(base.gameObject, delegate (float t) {
                 gameCamera.LookAt(splineLook.point(t));
-            }, 0f, 1f, as1.time).setEase(LeanTweenType.easeInOutSine).setDelay(pos);
-            pos += as1.time + 0.1f;
+            }, 0f, 1f, sequence.time).setEase(LeanTweenType.easeInOutSine).setDelay(pos);
+            pos += sequence.time + 0.1f;
         }
         // Ends the fly-through after all sequences plus their 0.1 s gaps.
         Invoke("EndAnim", pos);
@@ -127,13 +127,13 @@ public class IntroAnimation : MonoBehaviour {
     {
         for (int i = 0; i < sequences.Length; i++)
         {
-            AnimationSequence as1 = sequences[i];
-            if (as1 == null)
+            AnimationSequence sequence = sequences[i];
+            if (sequence == null)
                 continue;
-            int childCount = as1.track.childCount;
+            int childCount = sequence.track.childCount;
             List<Transform> timeline = new List<Transform>(childCount);
             for (int M = 0; M < childCount; M++)
-                timeline.Add(as1.track.GetChild(M));
+                timeline.Add(sequence.track.GetChild(M));
             timeline.Sort(delegate(Transform x, Transform y) { return String.CompareOrdinal(x.name, y.name); });
             Vector3[] pathPointsPosition = new Vector3[childCount];
             Vector3[] pathPointsLook = new Vector3[childCount];
