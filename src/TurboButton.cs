@@ -55,7 +55,7 @@ public class TurboButton : MonoBehaviour
 		}
 		// Each diamond picked up while depleted may show the buy popup again if there are now
 		// enough diamonds.
-		GM.mainCar.gotSecondaryCoin += (int nn, GameObject o)=>
+		GM.mainCar.gotSecondaryCoin += (int quantity, GameObject obj)=>
 		{
 			if(state == States.Depleated)
 			{
@@ -84,10 +84,10 @@ public class TurboButton : MonoBehaviour
 			anchorLeft.Hide ();
 			anchorRight.Hide ();
 		};
-		string nu = price.ToString();
+		string priceString = price.ToString();
 		foreach(TextMesh txt in priceText)
 		{
-			txt.text = nu;
+			txt.text = priceString;
 		}
 		state = States.Normal;
 		// Stays off until GM.Start, so LateUpdate does not move the anchors before the race.
