@@ -63,13 +63,11 @@ public class AnimationsManager : MonoBehaviour
 		}
 		AM = this;
 		// Select-mode panels start hidden at once, without their hide animation.
-		ShowAndHide[] array = this.animationsSelectMode;
-		foreach (ShowAndHide showAndHide in array)
+		foreach (ShowAndHide showAndHide in this.animationsSelectMode)
 		{
 			showAndHide.HideImd();
 		}
-		UIButtonScale[] scales = this.buttonScales;
-		foreach (UIButtonScale uIButtonScale in scales)
+		foreach (UIButtonScale uIButtonScale in this.buttonScales)
 		{
 			uIButtonScale.Setup();
 		}
@@ -100,15 +98,9 @@ public class AnimationsManager : MonoBehaviour
 			this.btnStore.Show();
 			this.btnMoreGames.Show();
 			this.btnBack.Hide();
-			AnimationsManager animationsManager7 = this;
-			ShowAndHide[] animationsTournament7 = this.animationsTournament;
-			animationsManager7.ShowAndHideAction(animationsTournament7, false);
-			AnimationsManager animationsManager8 = this;
-			ShowAndHide[] animationsSelectMode7 = this.animationsSelectMode;
-			animationsManager8.ShowAndHideAction(animationsSelectMode7, false);
-			AnimationsManager animationsManager9 = this;
-			ShowAndHide[] animationsMain7 = this.animationsMain;
-			animationsManager9.ShowAndHideAction(animationsMain7, true);
+			this.ShowAndHideAction(this.animationsTournament, false);
+			this.ShowAndHideAction(this.animationsSelectMode, false);
+			this.ShowAndHideAction(this.animationsMain, true);
 			// Characters are re-enabled only when returning to Main.
 			this.EnableCharacters();
 			break;
@@ -122,21 +114,11 @@ public class AnimationsManager : MonoBehaviour
 			this.money.Hide();
 			this.btnGo.Hide();
 			this.btnBack.Show();
-			AnimationsManager animationsManager2 = this;
-			ShowAndHide[] animationsCustomScene2 = this.animationsCustomScene;
-			animationsManager2.ShowAndHideAction(animationsCustomScene2, false);
-			AnimationsManager animationsManager3 = this;
-			ShowAndHide[] animationsMain2 = this.animationsMain;
-			animationsManager3.ShowAndHideAction(animationsMain2, false);
-			AnimationsManager animationsManager4 = this;
-			ShowAndHide[] animationsCustomVehicle2 = this.animationsCustomVehicle;
-			animationsManager4.ShowAndHideAction(animationsCustomVehicle2, false);
-			AnimationsManager animationsManager5 = this;
-			ShowAndHide[] animationsTournament2 = this.animationsTournament;
-			animationsManager5.ShowAndHideAction(animationsTournament2, false);
-			AnimationsManager animationsManager6 = this;
-			ShowAndHide[] animationsSelectMode2 = this.animationsSelectMode;
-			animationsManager6.ShowAndHideAction(animationsSelectMode2, true);
+			this.ShowAndHideAction(this.animationsCustomScene, false);
+			this.ShowAndHideAction(this.animationsMain, false);
+			this.ShowAndHideAction(this.animationsCustomVehicle, false);
+			this.ShowAndHideAction(this.animationsTournament, false);
+			this.ShowAndHideAction(this.animationsSelectMode, true);
 			break;
 		}
 		case UIManager.Zone.Tournament:
@@ -148,18 +130,10 @@ public class AnimationsManager : MonoBehaviour
 			this.money.Show();
 			this.btnBack.Show();
 			this.btnGo.Hide();
-			AnimationsManager animationsManager12 = this;
-			ShowAndHide[] animationsCustomScene3 = this.animationsCustomScene;
-			animationsManager12.ShowAndHideAction(animationsCustomScene3, false);
-			AnimationsManager animationsManager13 = this;
-			ShowAndHide[] animationsCustomVehicle3 = this.animationsCustomVehicle;
-			animationsManager13.ShowAndHideAction(animationsCustomVehicle3, false);
-			AnimationsManager animationsManager14 = this;
-			ShowAndHide[] animationsSelectMode3 = this.animationsSelectMode;
-			animationsManager14.ShowAndHideAction(animationsSelectMode3, false);
-			AnimationsManager animationsManager15 = this;
-			ShowAndHide[] animationsTournament3 = this.animationsTournament;
-			animationsManager15.ShowAndHideAction(animationsTournament3, true);
+			this.ShowAndHideAction(this.animationsCustomScene, false);
+			this.ShowAndHideAction(this.animationsCustomVehicle, false);
+			this.ShowAndHideAction(this.animationsSelectMode, false);
+			this.ShowAndHideAction(this.animationsTournament, true);
 			break;
 		}
 		case UIManager.Zone.Vehicle:
@@ -171,24 +145,12 @@ public class AnimationsManager : MonoBehaviour
 			this.money.Show();
 			this.btnGo.Show();
 			this.btnBack.Show();
-			AnimationsManager animationsManager20 = this;
-			ShowAndHide[] animationsTournament4 = this.animationsTournament;
-			animationsManager20.ShowAndHideAction(animationsTournament4, false);
-			AnimationsManager animationsManager21 = this;
-			ShowAndHide[] animationsSelectMode4 = this.animationsSelectMode;
-			animationsManager21.ShowAndHideAction(animationsSelectMode4, false);
-			AnimationsManager animationsManager22 = this;
-			ShowAndHide[] animationsCustomStats2 = this.animationsCustomStats;
-			animationsManager22.ShowAndHideAction(animationsCustomStats2, false);
-			AnimationsManager animationsManager23 = this;
-			ShowAndHide[] animationsCustomChars2 = this.animationsCustomChars;
-			animationsManager23.ShowAndHideAction(animationsCustomChars2, false);
-			AnimationsManager animationsManager24 = this;
-			ShowAndHide[] animationsCustomScene4 = this.animationsCustomScene;
-			animationsManager24.ShowAndHideAction(animationsCustomScene4, true);
-			AnimationsManager animationsManager25 = this;
-			ShowAndHide[] animationsCustomVehicle4 = this.animationsCustomVehicle;
-			animationsManager25.ShowAndHideAction(animationsCustomVehicle4, true);
+			this.ShowAndHideAction(this.animationsTournament, false);
+			this.ShowAndHideAction(this.animationsSelectMode, false);
+			this.ShowAndHideAction(this.animationsCustomStats, false);
+			this.ShowAndHideAction(this.animationsCustomChars, false);
+			this.ShowAndHideAction(this.animationsCustomScene, true);
+			this.ShowAndHideAction(this.animationsCustomVehicle, true);
 			break;
 		}
 		case UIManager.Zone.Stats:
@@ -200,24 +162,12 @@ public class AnimationsManager : MonoBehaviour
 			this.money.Show();
 			this.btnGo.Show();
 			this.btnBack.Show();
-			AnimationsManager animationsManager16 = this;
-			ShowAndHide[] animationsTournament5 = this.animationsTournament;
-			animationsManager16.ShowAndHideAction(animationsTournament5, false);
-			AnimationsManager animationsManager17 = this;
-			ShowAndHide[] animationsSelectMode5 = this.animationsSelectMode;
-			animationsManager17.ShowAndHideAction(animationsSelectMode5, false);
-			AnimationsManager animationsManager18 = this;
-			ShowAndHide[] animationsCustomChars3 = this.animationsCustomChars;
-			animationsManager18.ShowAndHideAction(animationsCustomChars3, false);
-			AnimationsManager animationsManager19 = this;
-			ShowAndHide[] animationsCustomVehicle5 = this.animationsCustomVehicle;
-			animationsManager19.ShowAndHideAction(animationsCustomVehicle5, false);
-			AnimationsManager animationsManager26 = this;
-			ShowAndHide[] animationsCustomScene5 = this.animationsCustomScene;
-			animationsManager26.ShowAndHideAction(animationsCustomScene5, true);
-			AnimationsManager animationsManager27 = this;
-			ShowAndHide[] animationsCustomStats3 = this.animationsCustomStats;
-			animationsManager27.ShowAndHideAction(animationsCustomStats3, true);
+			this.ShowAndHideAction(this.animationsTournament, false);
+			this.ShowAndHideAction(this.animationsSelectMode, false);
+			this.ShowAndHideAction(this.animationsCustomChars, false);
+			this.ShowAndHideAction(this.animationsCustomVehicle, false);
+			this.ShowAndHideAction(this.animationsCustomScene, true);
+			this.ShowAndHideAction(this.animationsCustomStats, true);
 			break;
 		}
 		case UIManager.Zone.Character:
@@ -229,24 +179,12 @@ public class AnimationsManager : MonoBehaviour
 			this.money.Show();
 			this.btnGo.Show();
 			this.btnBack.Show();
-			AnimationsManager animationsManager28 = this;
-			ShowAndHide[] animationsTournament6 = this.animationsTournament;
-			animationsManager28.ShowAndHideAction(animationsTournament6, false);
-			AnimationsManager animationsManager29 = this;
-			ShowAndHide[] animationsSelectMode6 = this.animationsSelectMode;
-			animationsManager29.ShowAndHideAction(animationsSelectMode6, false);
-			AnimationsManager animationsManager30 = this;
-			ShowAndHide[] animationsCustomStats4 = this.animationsCustomStats;
-			animationsManager30.ShowAndHideAction(animationsCustomStats4, false);
-			AnimationsManager animationsManager31 = this;
-			ShowAndHide[] animationsCustomVehicle6 = this.animationsCustomVehicle;
-			animationsManager31.ShowAndHideAction(animationsCustomVehicle6, false);
-			AnimationsManager animationsManager32 = this;
-			ShowAndHide[] animationsCustomScene6 = this.animationsCustomScene;
-			animationsManager32.ShowAndHideAction(animationsCustomScene6, true);
-			AnimationsManager animationsManager33 = this;
-			ShowAndHide[] animationsCustomChars4 = this.animationsCustomChars;
-			animationsManager33.ShowAndHideAction(animationsCustomChars4, true);
+			this.ShowAndHideAction(this.animationsTournament, false);
+			this.ShowAndHideAction(this.animationsSelectMode, false);
+			this.ShowAndHideAction(this.animationsCustomStats, false);
+			this.ShowAndHideAction(this.animationsCustomVehicle, false);
+			this.ShowAndHideAction(this.animationsCustomScene, true);
+			this.ShowAndHideAction(this.animationsCustomChars, true);
 			break;
 		}
 		// Every shared button is hidden, including Back.
@@ -259,20 +197,14 @@ public class AnimationsManager : MonoBehaviour
 			this.btnGo.Hide();
 			this.btnBack.Hide();
 			this.btnSettings.Hide();
-			AnimationsManager animationsManager34 = this;
-			ShowAndHide[] animationsMain3 = this.animationsMain;
-			animationsManager34.ShowAndHideAction(animationsMain3, false);
-			AnimationsManager animationsManager35 = this;
-			ShowAndHide[] animationsSelectMode7 = this.animationsSelectMode;
-			animationsManager35.ShowAndHideAction(animationsSelectMode7, false);
+			this.ShowAndHideAction(this.animationsMain, false);
+			this.ShowAndHideAction(this.animationsSelectMode, false);
 			break;
 		}
 		// Other zones only hide the main panels and leave the shared buttons as they are.
 		default:
 		{
-			AnimationsManager animationsManager10 = this;
-			ShowAndHide[] animationsMain4 = this.animationsMain;
-			animationsManager10.ShowAndHideAction(animationsMain4, false);
+			this.ShowAndHideAction(this.animationsMain, false);
 			break;
 		}
 		}
