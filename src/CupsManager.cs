@@ -540,11 +540,11 @@ public class CustomPart : MonoBehaviour
 	{
 		foreach (Transform child in transform)
 		{
-			string[] string2 = child.name.Split('_');
-			if (string2.Length > 1)
+			string[] nameParts = child.name.Split('_');
+			if (nameParts.Length > 1)
 			{
 
-				if (GhostPrefs.GetInt(string2[1], 0) == 1)
+				if (GhostPrefs.GetInt(nameParts[1], 0) == 1)
 				{
 					string GetPart = "MyWheels";
 					switch (PartType)
@@ -553,7 +553,7 @@ public class CustomPart : MonoBehaviour
 						case TypeOf.Escape: GetPart = "MyEscape"; break;
 						case TypeOf.Chasis: GetPart = "MyChasis"; break;
 					}
-					if (string2[1].Equals(GhostPrefs.GetString(GetPart)))
+					if (nameParts[1].Equals(GhostPrefs.GetString(GetPart)))
 					{
 						back = child.renderer.material;
 						string backName = back.mainTexture.name;
@@ -637,10 +637,10 @@ public class CustomPart : MonoBehaviour
 		for (int j = 0; j < transform.childCount; j++)
 		{
 			Transform Child = transform.GetChild(j);
-			string[] string2 = Child.name.Split('_');
+			string[] nameParts = Child.name.Split('_');
 			// Child names must look like "order_part_label". A name without an underscore throws
 			// here, and one without a third part throws at line 615.
-			if (string2[1] == GetPart)
+			if (nameParts[1] == GetPart)
 			{
 				i = j;
 			}
@@ -651,8 +651,8 @@ public class CustomPart : MonoBehaviour
 		for (int i2 = 0; i2 < orderedChilds.Length; i2++)
 		{
 			Transform Child = transform.GetChild(i);
-			string[] string2 = Child.name.Split('_');
-			Child.name = ord + "_" + string2[1] + "_" + string2[2];
+			string[] nameParts = Child.name.Split('_');
+			Child.name = ord + "_" + nameParts[1] + "_" + nameParts[2];
 			orderedChilds[i2] = Child;
 			i++;
 			ord++;
