@@ -639,7 +639,7 @@ public class CustomPart : MonoBehaviour
 			Transform Child = transform.GetChild(j);
 			string[] nameParts = Child.name.Split('_');
 			// Child names must look like "order_part_label". A name without an underscore throws
-			// here, and one without a third part throws at line 615.
+			// here, and one without a third part throws in the loop below.
 			if (nameParts[1] == GetPart)
 			{
 				i = j;
