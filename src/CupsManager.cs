@@ -700,8 +700,8 @@ public class CustomPart : MonoBehaviour
 				float swipeSpeed = 2.5f;
 				// Touch movement in pixels is turned into world units: 0.01 × 2.5 = 0.025 per
 				// pixel. The result is then held between the starting height and YLimit.
-				float limits = Input.GetTouch(0).deltaPosition.y * (.01f * swipeSpeed);
-				transform.position += new Vector3(0, limits, 0);
+				float deltaY = Input.GetTouch(0).deltaPosition.y * (.01f * swipeSpeed);
+				transform.position += new Vector3(0, deltaY, 0);
 
 				var posCalc = Mathf.Clamp(transform.position.y, CurrPos, YLimit);
 				transform.position = new Vector3(transform.position.x, posCalc, transform.position.z);
