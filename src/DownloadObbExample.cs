@@ -8,7 +8,7 @@ public class DownloadObbExample : MonoBehaviour
 	private string		Debugger;
 	private bool		dymamicEntry;
 	private bool		dynamicEntry2;
-	private WWW			zeroconfig = null;
+	private WWW			obbRequest = null;
 
 	public DownloadObbExample()
 	{
@@ -22,9 +22,9 @@ public class DownloadObbExample : MonoBehaviour
 			if(mainPath != null)
 			{
 				LoadingAssets( true );
-				if(zeroconfig != null)
+				if(obbRequest != null)
 				{
-					GameObject.Find("txtPercent").GetComponent<TextMesh>().text = zeroconfig.error == null ? (zeroconfig.progress * 100).ToString("#"):zeroconfig.error;
+					GameObject.Find("txtPercent").GetComponent<TextMesh>().text = obbRequest.error == null ? (obbRequest.progress * 100).ToString("#"):obbRequest.error;
 				}
 			}
 			else
@@ -58,10 +58,10 @@ public class DownloadObbExample : MonoBehaviour
 		string direction = "file://" + path;
 		
 		Debugger = direction;
-		zeroconfig = WWW.LoadFromCacheOrDownload(direction,0);
-		yield return zeroconfig;
+		obbRequest = WWW.LoadFromCacheOrDownload(direction,0);
+		yield return obbRequest;
 		// On an error Update keeps showing it in txtPercent and the next level is not loaded.
-		if(zeroconfig.error != null)
+		if(obbRequest.error != null)
 			yield break;
 		try
 		{	
