@@ -6,8 +6,8 @@ public class DownloadObbExample : MonoBehaviour
 	private string		mainPath;
 	private string		expPath;
 	private string		Debugger;
-	private bool		dymamicEntry;
-	private bool		dynamicEntry2;
+	private bool		loadStarted;
+	private bool		fetchStarted;
 	private WWW			obbRequest = null;
 
 	public DownloadObbExample()
@@ -37,18 +37,18 @@ public class DownloadObbExample : MonoBehaviour
 	{
 		if(assets)
 		{
-			if(!dymamicEntry)
+			if(!loadStarted)
 			{
 				StartCoroutine( LoadMainAssets( mainPath ) );
-				dymamicEntry = true;
+				loadStarted = true;
 			}
 		}
 		else
 		{
-			if( !dynamicEntry2 )
+			if( !fetchStarted )
 			{
 				GooglePlayDownloader.FetchOBB();
-				dynamicEntry2 = true;
+				fetchStarted = true;
 			}
 		}
 
