@@ -10,9 +10,6 @@ public class DownloadObbExample : MonoBehaviour
 	private bool		fetchStarted;
 	private WWW			obbRequest = null;
 
-	public DownloadObbExample()
-	{
-	}
 	void Update () 
 	{
 		expPath = GooglePlayDownloader.GetExpansionFilePath ();
