@@ -493,17 +493,17 @@ public class BuyPopUpManager : MonoBehaviour {
 	
 	#endregion
 	
-	void SokiFire(bool FireStyle)
+	void SokiFire(bool blocked)
 	{
-		Coins01.block = FireStyle;
-		Coins02.block = FireStyle;
-		Coins03.block = FireStyle;
+		Coins01.block = blocked;
+		Coins02.block = blocked;
+		Coins03.block = blocked;
 		
-		Diamonds01.block = FireStyle;
-		Diamonds02.block = FireStyle;
-		Diamonds03.block = FireStyle;
+		Diamonds01.block = blocked;
+		Diamonds02.block = blocked;
+		Diamonds03.block = blocked;
 
-		buttonClose.block = FireStyle;
+		buttonClose.block = blocked;
 
 		
 	}
