@@ -125,8 +125,7 @@ public class BuyUpgrade : MonoBehaviour
 			if(ThisChild.name == "MyMoney")
 			{
 				TextMesh ThisPrice = ThisChild.FindChild("Money").GetComponent<TextMesh>();
-				int result = Money.GameMoney;
-				ThisPrice.text = result.ToString();
+				ThisPrice.text = Money.GameMoney.ToString();
 			}
 			else if (ThisChild.name == "Price")
 			{
