@@ -124,8 +124,8 @@ public class BuyUpgrade : MonoBehaviour
 		{
 			if(ThisChild.name == "MyMoney")
 			{
-				TextMesh ThisPrice = ThisChild.FindChild("Money").GetComponent<TextMesh>();
-				ThisPrice.text = Money.GameMoney.ToString();
+				TextMesh ThisMoney = ThisChild.FindChild("Money").GetComponent<TextMesh>();
+				ThisMoney.text = Money.GameMoney.ToString();
 			}
 			else if (ThisChild.name == "Price")
 			{
