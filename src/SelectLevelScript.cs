@@ -195,8 +195,8 @@ public class SelectLevelScript : MonoBehaviour
                     Part.transform.FindChild("LevelName").GetComponent<Renderer>().material.color = new Color32(142, 86, 33, 255);
                 }
                 Part.GetComponent<Renderer>().material.mainTexture = Selected;
-                string[] Galick = Part.name.Split('-');
-                LevelName = Galick[1];
+                string[] nameParts = Part.name.Split('-');
+                LevelName = nameParts[1];
                 // Ends here so the centred card is not reset to normal below.
                 yield break;
             }
