@@ -240,30 +240,30 @@ public class OptionsController : MonoBehaviour
         int[] vals  = new int[] { 15, 20, 25, 30 };
         int[] ret   = new int[4];
 
-        int yy = 0;
-        int xx = 0;
+        int drawn = 0;
+        int filled = 0;
         for(int i = 0; i < ret.Length; i++) {
-            yy = vals[UnityEngine.Random.Range(0, vals.Length)];
+            drawn = vals[UnityEngine.Random.Range(0, vals.Length)];
 
             bool m = false;
             while(!m) {
-                // The scan includes ret[xx], which is still 0. Since 0 is never drawn, that slot
+                // The scan includes ret[filled], which is still 0. Since 0 is never drawn, that slot
                 // never counts as a match.
-                for(int x = 0; x <= xx; x++) {
-                    if(yy == ret[x]) {
+                for(int x = 0; x <= filled; x++) {
+                    if(drawn == ret[x]) {
                         m = true;
-                        // Setting x to xx ends the scan at the first match.
-                        x = xx;
+                        // Setting x to filled ends the scan at the first match.
+                        x = filled;
                     }
                 }
 
                 if(m) {
-                    yy = vals[UnityEngine.Random.Range(0, vals.Length)];
+                    drawn = vals[UnityEngine.Random.Range(0, vals.Length)];
                     m = false;
                 } else {
                     m = true;
-                    ret[xx] = yy;
-                    xx++;
+                    ret[filled] = drawn;
+                    filled++;
                 }
             }
         }
