@@ -19,7 +19,7 @@ public class HardTextTrick : MonoBehaviour
     private Text syncText;
     #endregion
 
-    #region Awake & Update
+    #region Start & Update
     void Start()
     {
         myText = GetComponent<TextMesh>();
