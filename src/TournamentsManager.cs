@@ -236,10 +236,10 @@ public class TournamentsManager : MonoBehaviour
       return;
     }
     totalTime = time;
-    float friendTime;
-    friendTime = CryptoPlayerPrefs.GetFloat(CupsManager.InfoTrack.id + "-SerieTime", float.MaxValue);
+    float bestTime;
+    bestTime = CryptoPlayerPrefs.GetFloat(CupsManager.InfoTrack.id + "-SerieTime", float.MaxValue);
 
-    if (totalTime < friendTime)
+    if (totalTime < bestTime)
     {
       Web.SendScoreSuccess += SendScoreSuccess;
       Web.SendScoreFail += SendScoreFail;
