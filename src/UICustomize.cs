@@ -215,9 +215,9 @@ public class UICustomize : MonoBehaviour
 	/// <summary>
 	/// 1 is vehicle, 2 is stats, 3 is character; any other value does nothing.
 	/// </summary>
-	public void ToogleCustomArea(int a)
+	public void ToogleCustomArea(int area)
 	{
-		if(a.Equals(1))
+		if(area.Equals(1))
 		{
 			UIManager.UIZone = UIManager.Zone.Vehicle;
 			
@@ -238,14 +238,14 @@ public class UICustomize : MonoBehaviour
 			// shown animates at once.
 			if(!NGUITools.GetActive(pnlCustomVehicle))
 			{
-				StartCoroutine(onChangeWait(a));
+				StartCoroutine(onChangeWait(area));
 			}
 			else
 			{
 				AnimationsManager.Change(UIManager.UIZone);
 			}
 		}
-		else if(a.Equals(2))
+		else if(area.Equals(2))
 		{
 			UIManager.UIZone = UIManager.Zone.Stats;
 			
@@ -265,14 +265,14 @@ public class UICustomize : MonoBehaviour
 			
 			if(!NGUITools.GetActive(pnlCustomStats))
 			{
-				StartCoroutine(onChangeWait(a));
+				StartCoroutine(onChangeWait(area));
 			}
 			else
 			{
 				AnimationsManager.Change(UIManager.UIZone);
 			}
 		}
-        else if (a.Equals(3))
+        else if (area.Equals(3))
         {
             UIManager.UIZone = UIManager.Zone.Character;
 
@@ -292,7 +292,7 @@ public class UICustomize : MonoBehaviour
 
             if (!NGUITools.GetActive(pnlCustomCharacter))
             {
-                StartCoroutine(onChangeWait(a));
+                StartCoroutine(onChangeWait(area));
             }
             else
             {
