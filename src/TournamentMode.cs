@@ -124,7 +124,7 @@ public class TournamentMode : MonoBehaviour {
 		// tournaments array length.
 		orderTournaments = new TournamentDesc[tournaments.Length];
 
-		int num = 0;
+		int placedCircuits = 0;
 		int cont = 0;
 		int starts = 0;
 
@@ -217,14 +217,14 @@ public class TournamentMode : MonoBehaviour {
 						case 0:
 						case 1:
 						// Counts circuits that have any stored place from 0 to 2, not their stars.
-						case 2: num++; break;
+						case 2: placedCircuits++; break;
 					}
 				}
 			}
 		}
 		// Writes "TUN" only when the count has changed.
-		if(GhostPrefs.GetInt("TUN",0) != num) {
-			GhostPrefs.SetInt("TUN",num);
+		if(GhostPrefs.GetInt("TUN",0) != placedCircuits) {
+			GhostPrefs.SetInt("TUN",placedCircuits);
 		}
 	}
 	
