@@ -224,8 +224,7 @@ public class UITournament : MonoBehaviour {
 		// Both bounds of the AI difficulty are raised by 10 percent, for example 0.5 to 0.55.
 		CupsManager.InfoTrack.difficultyMax = Data.difficultyMax * 1.1f;
 		CupsManager.InfoTrack.BestRanking = BestUser;
-		int laps = 3;
-		CupsManager.InfoTrack.laps = laps;
+		CupsManager.InfoTrack.laps = 3;
 		UIManager.uiManager.GarageTournament();
 	}
 }
